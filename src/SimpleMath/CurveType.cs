@@ -1,0 +1,9 @@
+namespace SimpleMath
+{
+    public enum CurveType
+    {
+        Sin,
+        SpiralIn,
+        SpiralOut
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Start
+{
+	/// <summary>The scenes' root objects, as the Unity scenes hold them (the scenes themselves are not written).</summary>
+	public static class Scenes
+	{
+		public static void Register()
+		{
+			Runtime.AddScene("first", First);
+			Runtime.AddScene("loading", Loading);
+		}
+
+		/// <summary>The first scene: the loader of the scene "loading".</summary>
+		static void First()
+		{
+			new GameObject("ObbFirstLoadScene").AddComponent<ObbFirstLoadScene>();
+		}
+
+		/// <summary>The scene "loading": the game's controllers, forms and panels.</summary>
+		static void Loading()
+		{
+			GameObject loading = new GameObject("Loading");
+			GameObject label = Child(loading, "Label");
+			label.AddComponent<UILabel>();
+			label.AddComponent<LoadingLabel>();
+		}
+
+		static GameObject Child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			return go;
+		}
+	}
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using SimpleMath;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Tests
+{
+	public class BootTests
+	{
+		[Fact]
+		public void FirstSceneShowsProgressThenLoadsTheGame()
+		{
+			Play play = new Play();
+			List<string> seen = new List<string>();
+			for (int i = 0; i < 40 && Runtime.ActiveScene == "first"; i++)
+			{
+				string shown = play.Do("show ObbFirstLoadScene");
+				if (shown != "" && !seen.Contains(shown)) seen.Add(shown);
+				Runtime.Frame();
+			}
+			Assert.Contains("ObbFirstLoadScene/loadingProgress: Loading 50%...\n", seen);
+			Assert.Equal("ObbFirstLoadScene/loadingProgress: Loading 80%...\n", seen[seen.Count - 1]);
+			Assert.Equal("loading", Runtime.ActiveScene);
+			Assert.Null(GameObject.Find("ObbFirstLoadScene"));
+		}
+
+		[Fact]
+		public void LoadingLabelCyclesItsDots()
+		{
+			Play play = new Play().Loaded();
+			List<string> seen = new List<string>();
+			for (int i = 0; i < 5; i++)
+			{
+				seen.Add(play.Do("show Loading/Label").Trim());
+				play.Do("wait 0.5");
+			}
+			Assert.Equal(new[] { "Loading/Label: Loading", "Loading/Label: Loading.", "Loading/Label: Loading..", "Loading/Label: Loading...", "Loading/Label: Loading" }, seen);
+		}
+
+		[Theory]
+		[InlineData(999, "999")]
+		[InlineData(1500, "1.50K")]
+		[InlineData(2.5e6, "2.50M")]
+		[InlineData(3.1e9, "3.09B")]
+		[InlineData(7e15, "7AA")]
+		[InlineData(1e95, "1E+95")]
+		public void NumbersShowWithTheirUnit(double value, string shown)
+		{
+			Assert.Equal(shown, ACValue.instance.SetString(value));
+		}
+
+		[Fact]
+		public void CurvesGivePointsForwardAndLength()
+		{
+			SinCurve sin = new SinCurve(Vector3.zero, new Vector3(10, 0, 0)).Setup(1, 2, 0, 0);
+			Assert.Equal(new Vector3(2.5f, -20, 0), sin.GetPointAtTime(0.25f));
+			Assert.Equal(new Vector3(10, 0, 0), sin.GetForward());
+			Assert.Equal(CurveType.Sin, sin.GetCurveType());
+			Assert.InRange(sin.GetCurveLength(), 80f, 90f);
+
+			SpiralInCurve spiralIn = new SpiralInCurve(new Vector3(1, 0, 0), Vector3.zero);
+			Assert.Equal(new Vector3(0, 0.75f, 0), spiralIn.GetPointAtTime(0.25f));
+			Assert.Equal(2f * Mathf.PI, spiralIn.GetCurveLength(), 4);
+
+			SpiralOutCurve spiralOut = new SpiralOutCurve(Vector3.zero, new Vector3(0, 2, 0)).Setup(0.5f);
+			Assert.Equal(new Vector3(-1, 0, 0), spiralOut.GetPointAtTime(0.5f));
+			Assert.Equal(CurveType.SpiralOut, spiralOut.GetCurveType());
+		}
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using Start;
+using UnityEngine.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>A run of the start with its own data folder, driven by typed commands.</summary>
+	public class Play
+	{
+		public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+		public Play() { Host.Boot(Data); }
+
+		/// <summary>Starts the program again on the same data folder.</summary>
+		public void Restart() { Host.Boot(Data); }
+
+		public string Do(string command)
+		{
+			string output = Host.Execute(command);
+			Assert.DoesNotContain("error:", output);
+			return output;
+		}
+
+		/// <summary>Lets the first scene load the scene "loading".</summary>
+		public Play Loaded()
+		{
+			while (Runtime.ActiveScene != "loading") Runtime.Frame();
+			Runtime.Frame();
+			return this;
+		}
+	}
+}
