@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CashSkill1Move : MonoBehaviour
+{
+	public void Init()
+	{
+		gameObject.SetActive(false);
+	}
+}

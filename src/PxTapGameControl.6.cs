@@ -1,0 +1,237 @@
+using UnityEngine;
+using System.Collections;
+using SimpleJSON;
+using ZallaDexLogin;
+using TextLocalization;
+
+public partial class PxTapGameControl : MonoBehaviour
+{
+	public enum ScreenRatio
+	{
+		Mobile,
+		NewMobile
+	}
+
+	// 進入戰鬥: 主角, 目前關卡的地圖與魔物
+	void Start()
+	{
+		BakemonoInit();
+		GetHero();
+		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
+		m_LevelSceneBG.LoadLevel(_scenes);
+		m_BakemonoType = Random.Range(0, 6);
+		m_LevelBakemono.BakamonoInit(m_LevelSceneBG.m_NowBGT.m_MapNumber, m_BakemonoType);
+		m_isType = 0;
+		SetLevelLabel();
+		m_LoginPanel.SetActive(false);
+		StartCoroutine(NextBakemono(m_isType));
+		StartCoroutine(FlyRewardShow());
+		StartCoroutine(ServerSave());
+		StartCoroutine(DpsUpdate());
+	}
+
+	void SetLevelLabel()
+	{
+		int _level = (int)PXSave.instance.NowLevel + 1;
+		if (m_isType != 2)
+		{
+			m_Clontrol.m_LevelPointLabel.text = m_LevelPoint + " / " + m_LevelPointMax;
+			m_Clontrol.m_LevelLabel.text = _level.ToString();
+		}
+		else
+		{
+			m_Clontrol.m_LevelPointLabel.text = "BOSS";
+			m_Clontrol.m_LevelLabel.text = _level % 5 != 0 ? "MINI" : "POWER";
+		}
+	}
+
+	// 魔物被擊倒後: 關卡點數滿了換魔王, 擊倒魔王進入下一關, 每 5 關換地圖
+	void OnNextLevel()
+	{
+		m_TouchPanel.SetActive(false);
+		bool _newMap = false;
+		if (m_isType == 2)
+		{
+			PXSave.instance.NowLevel = (int)PXSave.instance.NowLevel + 1;
+			if (PXSave.instance.MaxLevel < (int)PXSave.instance.NowLevel)
+			{
+				PXSave.instance.MaxLevel = (int)PXSave.instance.NowLevel;
+			}
+			m_LevelPoint = 0;
+			m_isType = 0;
+			_newMap = (int)PXSave.instance.NowLevel % 5 == 0;
+			BeforeReportBattle();
+		}
+		else
+		{
+			m_LevelPoint = Mathf.Min(m_LevelPoint + 1, m_LevelPointMax);
+			m_isType = m_LevelPoint == m_LevelPointMax ? 2 : 0;
+		}
+		SetLevelLabel();
+		if (_newMap)
+		{
+			StartCoroutine(ExChangeWait(((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length, (int)PXSave.instance.NowLevel));
+		}
+		else
+		{
+			StartCoroutine(NextBakemono(m_isType));
+		}
+	}
+
+	void ExChangeLevel(int i_scenes)
+	{
+		m_LevelSceneBG.ExchangeLevel(i_scenes);
+	}
+
+	// 點擊畫面攻擊魔物
+	void TouchDamage(string i_name, bool i_auto)
+	{
+		if (i_name != m_TouchPanel.name || m_NowBakemono == null || m_NowBakemono.HP <= 0)
+		{
+			return;
+		}
+		double _hp = m_NowBakemono.HP;
+		if (m_WeekOrActivityBossScene)
+		{
+			double _damage = m_WeekOrActivity == 0 ? m_WeekBossUI.m_DMG * m_WeekBossUI.m_DmgMultiple : m_ActivityBossUI.m_DMG * m_ActivityBossUI.m_DmgMultiple;
+			m_NowBakemono.Damage(0, _damage, 1, false, false, false, false);
+			m_TotalDMG += _hp - m_NowBakemono.HP;
+		}
+		else
+		{
+			m_NowBakemono.Damage(0, HeroForm.instance.GetAllTouchDamage(), 1, true, false, false, false);
+			m_Dps += _hp - m_NowBakemono.HP;
+			// 觸控新攻擊: 集氣
+			if (HeroForm.instance.m_TouchAttackState > 0 && m_isType < 2)
+			{
+				m_NewAttackTouchCount += 1;
+				if (m_NewAttackTouchEffectMax <= 0)
+				{
+					NewAttackTouchEffect _effect = ObjectPool.instance.GetObj<NewAttackTouchEffect>(HeroForm.instance.m_TouchAttackState == 1 ? "TouchAttack1" : "TouchAttack2");
+					if (_effect != null)
+					{
+						UIWidget _area = m_Clontrol.m_BakemonoNewAttackUI[Random.Range(0, m_Clontrol.m_BakemonoNewAttackUI.Length)];
+						_effect.Setup(_area.transform.position);
+						m_NewAttackTouchEffectMax += 1;
+					}
+				}
+			}
+		}
+		PXSave.instance.TouchCount += 1;
+		GFX _touch = ObjectPool.instance.GetObj<GFX>(i_auto ? "Touch_Ton" : "Touch_Tap");
+		if (_touch != null)
+		{
+			_touch.Setup(m_NowBakemono.transform.position);
+		}
+		m_BossHP = m_NowBakemono.HP;
+		BakemonoisDeath(m_BossHP);
+	}
+
+	void OnEmMenuButClick(GameObject i_go)
+	{
+		if (m_NowMenu != 4)
+		{
+			m_NowMenu = 4;
+			m_Clontrol.m_FeaturesPanelUI.SetActive(true);
+			m_Clontrol.m_CharacterSkillField.CloseUI();
+			m_Clontrol.m_SummonPetField.CloseUI();
+			m_Clontrol.m_ArtifactField.CloseUI();
+			m_Clontrol.m_OtherItemField.CloseUI();
+			m_Clontrol.m_EquipmentField.OpenUI();
+			m_Clontrol.m_info.transform.localPosition = new Vector3(1000, this.transform.localPosition.y, this.transform.localPosition.z);
+		}
+		else if (m_Clontrol.m_FeaturesPanelUI.activeSelf)
+		{
+			OffUI(i_go);
+		}
+		else
+		{
+			m_Clontrol.m_FeaturesPanelUI.SetActive(true);
+			m_Clontrol.m_info.transform.localPosition = new Vector3(1000, this.transform.localPosition.y, this.transform.localPosition.z);
+		}
+	}
+
+	// 關閉功能頁
+	void OffUI(GameObject i_go)
+	{
+		m_Clontrol.m_FeaturesPanelUI.SetActive(false);
+		m_Clontrol.m_info.transform.localPosition = new Vector3(0, -100, this.transform.localPosition.z);
+	}
+
+	// 挑戰週魔王 / 活動魔王: 魔王血量歸零時先補滿 (OnUpdateBossHP), 再進入戰鬥
+	void OnEnterWeekClick(GameObject i_go)
+	{
+		m_WeekOrActivity = 0;
+		if (m_WeekBossUI.m_CP < m_WeekBossUI.m_UseCP)
+		{
+			m_WeekBossUI.TipBuyCPItem();
+			return;
+		}
+		m_WBKill = true;
+		m_WeekBossUI.ResetBossHP();
+	}
+
+	void OnEnterActivityClick(GameObject i_go)
+	{
+		m_WeekOrActivity = 1;
+		if (m_ActivityBossUI.m_CP < m_ActivityBossUI.m_UseCP)
+		{
+			m_ActivityBossUI.TipBuyCPItem();
+			return;
+		}
+		m_WBKill = true;
+		m_ActivityBossUI.ResetBossHP();
+	}
+
+	// 結算畫面 "繼續挑戰": 擊倒後換新的魔王, 逃走的魔王再回來
+	public void OnKeepEnterWeekClick(GameObject i_go)
+	{
+		if (m_WeekBossResultsUI.m_CP < m_WeekBossResultsUI.m_UseCP)
+		{
+			m_WeekBossResultsUI.TipBuyCPItem();
+		}
+		else if (m_WeekOrActivity == 0)
+		{
+			m_WeekBossUI.ResetBossHP();
+		}
+		else
+		{
+			m_ActivityBossUI.ResetBossHP();
+		}
+	}
+
+	public void OnUpdateBossHP(string err, string message)
+	{
+		Loading.Hide();
+		if (err != null)
+		{
+			TextEffect.Notice(Language.text("reportFail"));
+			return;
+		}
+		GameServer.Internetconnection(LoadActivityBossScene);
+	}
+
+	// 取得新主角: 換成擁有的主角中最後一位
+	public void GetHero()
+	{
+		int _hero = 0;
+		for (int i = 1; i < m_AllCharacter.Length; i++)
+		{
+			if (PXSave.instance.Heros[i])
+			{
+				_hero = i;
+			}
+		}
+		if (m_NowCharacter != null)
+		{
+			m_NowCharacter.CloseCharacter();
+		}
+		m_Character = _hero;
+		m_NowCharacter = m_AllCharacter[m_Character];
+		m_NowCharacter.OpenCharacter();
+		for (int i = 0; i < m_Clontrol.m_HeroSkill.Length; i++)
+		{
+			m_Clontrol.m_HeroSkill[i].SetSkill(m_Character);
+		}
+	}
+}

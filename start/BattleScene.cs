@@ -1,0 +1,124 @@
+using System.Linq;
+using UnityEngine;
+
+namespace Start
+{
+	/// <summary>The tap battle's part of the scene "loading": the forms, the controller with its monsters, map, hero,
+	/// HUD (m_Clontrol) and panels, as the scene holds them. The fields left null here are filled by the stand-in.</summary>
+	static class BattleScene
+	{
+		// the maps of LevelSceneBG.Init: the prefab Map/<name> holds its number
+		static readonly string[] Maps = { "plain_1", "forest_2", "river_3", "harbor_4", "snow_5", "ocean_6", "siege_7", "mountains_8", "swamp_9", "desert_10" };
+
+		public static void Build()
+		{
+			for (int i = 0; i < Maps.Length; i++) Resources.Load<BattleMapItem>("Map/" + Maps[i]).m_MapNumber = i;
+
+			Root<HeroForm>("HeroForm");
+			Root<HeroSkillForm>("HeroSkillForm");
+			Root<OtherSkillForm>("OtherSkillForm");
+			Root<ArtifactForm>("ArtifactForm");
+			Root<PetForm>("PetForm");
+			Root<EquipmentForm>("EquipmentForm");
+			Root<SoulEquipmentForm>("SoulEquipmentForm");
+			Root<NewAtvice>("NewAtvice");
+
+			FloatTextPanel floats = Root<FloatTextPanel>("FloatTextPanel");
+			floats.m_MaxCount = 10;
+			floats.m_TextObj = Child<UILabel>(floats.gameObject, "m_TextObj").gameObject;
+			floats.m_TextObj.AddComponent<FloatText>();
+			floats.m_TextObj.SetActive(false);
+
+			Child<UILabel>(Root<VideoSwitch>("VideoSwitch").gameObject, "m_txt");
+
+			PxTapGameControl game = new GameObject("PxTapGameControl").AddComponent<PxTapGameControl>();
+			GameObject g = game.gameObject;
+			game.m_BossBirthPos = Child(g, "m_BossBirthPos", new Vector3(0, 900, 0));
+			game.m_BossExitPos = Child(g, "m_BossExitPos", new Vector3(700, 100, 0));
+			game.m_TouchPanel = Child(g, "m_TouchPanel");
+			game.m_TouchPanel.AddComponent<BoxCollider>();
+			game.m_WobblePanel = new[] { Child(g, "m_WobblePanel[0]") };
+			game.m_FlyReward = new FlyReward[2];
+			game.m_AllCharacter = Enumerable.Range(0, 5).Select(i => Child<Character>(g, "m_AllCharacter[" + i + "]")).ToArray();
+			game.m_NowCharacter = game.m_AllCharacter[0];
+			game.m_HeroChange = Child<HeroChange>(g, "m_HeroChange");
+			game.m_HeroChange.gameObject.AddComponent<BoxCollider>();
+
+			// the monsters: 3 to a map, 6 bosses to a map, the money monster and the daily bosses
+			LevelBakemono monsters = Child<LevelBakemono>(g, "m_LevelBakemono");
+			monsters.m_Bakemono = Enumerable.Range(1, 30).Select(i => Monster(monsters, "Bakemono" + i.ToString("00"), false)).ToArray();
+			monsters.m_Boss = Enumerable.Range(1, 60).Select(i => Monster(monsters, "Boss" + i.ToString("00"), true)).ToArray();
+			monsters.m_MoneyBoss = Monster(monsters, "MoneyBakemono", false);
+			monsters.m_MoneyBoss.m_isMoneybakemono = true;
+			monsters.m_DailyBoss = Enumerable.Range(1, 3).Select(i => Monster(monsters, "DailyBoss" + i, true)).ToArray();
+			game.m_NowBakemono = game.m_NotKillBoss = monsters.m_Bakemono[0];
+
+			LevelSceneBG map = Child<LevelSceneBG>(g, "m_LevelSceneBG");
+			map.m_MapScale = Child<UISprite>(map.gameObject, "m_MapScale");
+			map.m_MapScale.height = 1280;
+			map.m_Warning = Child<UISprite>(map.gameObject, "m_Warning").gameObject;
+			map.m_Warning.SetActive(false);
+			map.m_MagicArray = Child(map.gameObject, "m_MagicArray");
+			map.m_MagicArray.SetActive(false);
+			map.m_Effect = Child(map.gameObject, "m_Effect");
+			map.m_Effect.SetActive(false);
+
+			// the HUD: the boss button and timer hold their labels, the features panel holds the fields
+			UI_Control ui = Child<UI_Control>(g, "m_Clontrol");
+			GameObject u = ui.gameObject;
+			ui.m_BossBut = Button(u, "m_BossBut");
+			ui.m_BossButtxt = Child<UILabel>(ui.m_BossBut, "m_BossButtxt");
+			ui.m_BossTimeTxtObj = Child(u, "m_BossTimeTxtObj");
+			ui.m_BossTimeTxt = Child<UILabel>(ui.m_BossTimeTxtObj, "m_BossTimeTxt");
+			ui.m_BossTimeBar = Child<UISprite>(ui.m_BossTimeTxtObj, "m_BossTimeBar");
+			foreach (string b in new[] { "m_EnterDailyBut", "m_ExitDailyBut", "m_EnterWeekBut", "m_ExitWeekBut", "m_EnterActivityBut", "m_ExitActivityBut",
+				"m_ChUIMenuBut", "m_PetUIMenuBut", "m_AFUIMenuBut", "m_OtUIMenuBut", "m_EmUIMenuBut", "m_CloseFeaturesBtn" })
+				typeof(UI_Control).GetField(b).SetValue(ui, Button(u, b));
+			ui.m_BakemonoNewAttackUI = new[] { Child<UIWidget>(u, "m_BakemonoNewAttackUI[0]") };
+			GameObject features = ui.m_FeaturesPanelUI = Child(u, "m_FeaturesPanelUI");
+			ui.m_CharacterSkillField = Child<CharacterSkillField>(features, "m_CharacterSkillField");
+			ui.m_SummonPetField = Child<SummonPetField>(features, "m_SummonPetField");
+			ui.m_ArtifactField = Child<ArtifactField>(features, "m_ArtifactField");
+			ui.m_OtherItemField = Child<OtherItemField>(features, "m_OtherItemField");
+			ui.m_OtherItemField.m_ProgressBar = new GameObject[2];
+			ui.m_EquipmentField = Child<EquipmentField>(features, "m_EquipmentField");
+			ui.m_PetDeathPanel = Child<PetDeath>(u, "m_PetDeathPanel");
+			ui.m_PetDeathPanel.gameObject.SetActive(false);
+			ui.m_HeroSkill = Enumerable.Range(0, 6).Select(i => Child<HeroSkill>(u, "m_HeroSkill[" + i + "]")).ToArray();
+			for (int i = 0; i < ui.m_HeroSkill.Length; i++)
+			{
+				ui.m_HeroSkill[i].m_SkillNumber = i;
+				ui.m_HeroSkill[i].gameObject.AddComponent<BoxCollider>();
+			}
+		}
+
+		static Bakemono Monster(LevelBakemono parent, string name, bool boss)
+		{
+			Bakemono b = Child<Bakemono>(parent.gameObject, name);
+			b.m_FixedPos = new Vector3(0, 100, 0);
+			b.m_isBoss = boss;
+			return b;
+		}
+
+		static T Root<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
+
+		static GameObject Child(GameObject parent, string name) { return Child(parent, name, Vector3.zero); }
+
+		static GameObject Child(GameObject parent, string name, Vector3 at)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			go.transform.localPosition = at;
+			return go;
+		}
+
+		static T Child<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
+
+		static GameObject Button(GameObject parent, string name)
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<BoxCollider>();
+			return go;
+		}
+	}
+}
