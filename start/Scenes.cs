@@ -25,6 +25,10 @@ namespace Start
 			GameObject label = Child(loading, "Label");
 			label.AddComponent<UILabel>();
 			label.AddComponent<LoadingLabel>();
+			EventPanel eventPanel = new GameObject("EventPanel").AddComponent<EventPanel>();
+			eventPanel.m_ToggleBtn = Child(eventPanel.gameObject, "m_ToggleBtn").AddComponent<UIToggle>();
+			eventPanel.m_ToggleBtn.onChange.Add(new EventDelegate(eventPanel, "CheckShowState")); // as the scene wires it
+			new GameObject("P5UI_Act").AddComponent<P5UI_Act>();
 		}
 
 		static GameObject Child(GameObject parent, string name)

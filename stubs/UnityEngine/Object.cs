@@ -29,6 +29,12 @@ namespace UnityEngine
 			t.position = position; t.rotation = rotation;
 			return o;
 		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+		{
+			T o = Instantiate(original, position, rotation);
+			(o is GameObject g ? g.transform : (o as Component).transform).SetParent(parent, true);
+			return o;
+		}
 		public static Object Instantiate(Object original) { return StandIn.Runtime.Clone(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate<Object>(original, position, rotation); }
 		public static void Destroy(Object obj) { StandIn.Runtime.Destroy(obj, 0f); }
@@ -145,6 +151,8 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 		public bool CompareTag(string t) { return m_GameObject.tag == t; }
+		/// <summary>The old shortcut to the object's collider. The scene's clickable widgets hold one; it is added when missing.</summary>
+		public Collider collider { get { return GetComponent<Collider>() ?? m_GameObject.AddComponent<BoxCollider>(); } }
 	}
 
 	public class Behaviour : Component

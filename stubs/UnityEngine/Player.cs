@@ -218,6 +218,12 @@ namespace UnityEngine
 			}
 		}
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
+		/// <summary>The UI camera: orthographic, size 1, at the origin (the screen's middle is (0, 0)).</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			float half = Screen.height / 2f;
+			return new Vector3((p.x - Screen.width / 2f) / half, (p.y - half) / half, p.z);
+		}
 	}
 
 	public class AsyncOperation : YieldInstruction
@@ -250,6 +256,21 @@ namespace UnityEngine
 	public class Light : Behaviour { public float intensity = 1f; }
 
 	public class Sprite : Object { }
+
+	/// <summary>A texture: a blank placeholder of its size.</summary>
+	public class Texture : Object
+	{
+		public int width { get; protected set; }
+		public int height { get; protected set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+
+	public class ParticleSystem : Component { public Color startColor = Color.white; }
 
 	public struct Bounds
 	{

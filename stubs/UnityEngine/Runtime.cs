@@ -312,6 +312,7 @@ namespace UnityEngine.StandIn
 				if (type == typeof(bool)) return bool.Parse(s);
 				if (typeof(IConvertible).IsAssignableFrom(type)) return System.Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture);
 				if (type == typeof(GameObject)) return Find(s);
+				if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type)) return Resources.Load(s, type); // an asset by name
 			}
 			return value;
 		}

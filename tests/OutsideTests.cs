@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class OutsideTests
+	{
+		[Fact]
+		public void EventPanelKeepsItsToggleInShowAndReadsItBack()
+		{
+			Play play = new Play().Loaded();
+			play.Do("send EventPanel Init banner");
+			play.Do("click EventPanel/m_ToggleBtn");
+			Assert.Equal(1, PlayerPrefs.GetInt("show"));
+
+			play.Restart();
+			play.Loaded();
+			UIToggle toggle = GameObject.Find("EventPanel/m_ToggleBtn").GetComponent<UIToggle>();
+			Assert.False(toggle.value);
+			play.Do("send EventPanel Init banner");
+			Assert.True(toggle.value);
+			play.Do("click EventPanel/m_ToggleBtn");
+			Assert.Equal(0, PlayerPrefs.GetInt("show"));
+		}
+
+		[Fact]
+		public void ActivityBannerOpensItsWindowAndItsClickLogsTheKey()
+		{
+			Play play = new Play().Loaded();
+			Assert.Equal("P5UI_Act/m_TitleMessage: Go To Website\n", play.Do("show P5UI_Act"));
+			TextWriter error = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try { play.Do("click P5UI_Act/m_BannerButton"); }
+			finally { Console.SetError(error); }
+			Assert.Contains("P5UI_Act OnBannerClick , key = http://www.studio.example/", log.ToString());
+		}
+	}
+}
