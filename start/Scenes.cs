@@ -25,6 +25,13 @@ namespace Start
 			GameObject label = Child(loading, "Label");
 			label.AddComponent<UILabel>();
 			label.AddComponent<LoadingLabel>();
+
+			// the game's title, in the player's language
+			GameObject title = new GameObject("Title");
+			title.AddComponent<UILabel>();
+			AlternativeTerms terms = title.AddComponent<AlternativeTerms>();
+			terms.Chinese = "十六張麻將";
+			terms.English = "16-Tile Mahjong";
 		}
 
 		static GameObject Child(GameObject parent, string name)
