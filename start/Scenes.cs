@@ -29,6 +29,13 @@ namespace Start
 			eventPanel.m_ToggleBtn = Child(eventPanel.gameObject, "m_ToggleBtn").AddComponent<UIToggle>();
 			eventPanel.m_ToggleBtn.onChange.Add(new EventDelegate(eventPanel, "CheckShowState")); // as the scene wires it
 			new GameObject("P5UI_Act").AddComponent<P5UI_Act>();
+
+			// the game's title, in the player's language
+			GameObject title = new GameObject("Title");
+			title.AddComponent<UILabel>();
+			AlternativeTerms terms = title.AddComponent<AlternativeTerms>();
+			terms.Chinese = "十六張麻將";
+			terms.English = "16-Tile Mahjong";
 		}
 
 		static GameObject Child(GameObject parent, string name)
