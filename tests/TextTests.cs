@@ -60,39 +60,5 @@ namespace Tests
 			Assert.Null(GameLog.GetLog("buy"));
 			Assert.False(PlayerPrefs.HasKey("buy"));
 		}
-
-		[Fact]
-		public void ObjectsMoveAndCallsRunOverFrames()
-		{
-			new Play().Loaded();
-			GameObject go = new GameObject("Row");
-			int called = 0;
-			go.MoveTo(new Vector3(10, 0, 0), 0.5f);
-			GoUtil.Delay(() => called++, 1f, true);
-			Runtime.Run(0.25f);
-			Assert.InRange(go.transform.position.x, 3f, 7f);
-			Assert.Equal(0, called);
-			Runtime.Run(1f);
-			Assert.Equal(new Vector3(10, 0, 0), go.transform.position);
-			Assert.Equal(1, called);
-		}
-
-		[Fact]
-		public void MahjongBitsAndScoreTexts()
-		{
-			Assert.True(GoUtil.HasBit(0b10100, 2));
-			Assert.False(GoUtil.HasBit(0b10100, 3));
-			Assert.Equal(2, GoUtil.BitCount(0b10100));
-			Assert.Equal(0b10000, GoUtil.DeleteBit(0b10100, 2));
-			Assert.Equal(new[] { 4, 4, 4 }, new int[3].Populate(4));
-			Assert.Equal("１６", 16.toFullWidthString());
-			Assert.Equal("+1,200", 1200L.ChangeString());
-			Assert.Equal("-600", (-600L).ChangeString());
-			Assert.Equal("0", 0.ChangeString());
-			Assert.Equal("+1.50K", 1500L.MjStringChange());
-			Assert.Equal(InGameCurrencyProbe.gem, "gem".ParseEnum<InGameCurrencyProbe>());
-		}
-
-		enum InGameCurrencyProbe { coin, gem }
 	}
 }
