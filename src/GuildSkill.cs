@@ -40,18 +40,18 @@ public class GuildSkill : MonoBehaviour
 
 	public void SetSkill()
 	{
-		EleCellLogin.GameServer.guildQuery( EleCellLogin.GuildAction.memberList , EleCellLogin.GameServer.playerInfo.guildID , OnSetGuild );
+		ZallaDexLogin.GameServer.guildQuery( ZallaDexLogin.GuildAction.memberList , ZallaDexLogin.GameServer.playerInfo.guildID , OnSetGuild );
 	}
 	
 	void OnSetGuild( string error , string message )
 	{
-		if( EleCellLogin.GameServer.playerInfo.guildID > 0 )
+		if( ZallaDexLogin.GameServer.playerInfo.guildID > 0 )
 		{
-			if( EleCellLogin.GameServer.playerInfo.guildRole > 0 )
+			if( ZallaDexLogin.GameServer.playerInfo.guildRole > 0 )
 			{
-				if( EleCellLogin.GameServer.playerInfo.guildRole < 99 )
+				if( ZallaDexLogin.GameServer.playerInfo.guildRole < 99 )
 				{
-					m_Lv = OtherSkillForm.ExpToLv( 1 , EleCellLogin.GameServer.GuildDetails.xp );
+					m_Lv = OtherSkillForm.ExpToLv( 1 , ZallaDexLogin.GameServer.GuildDetails.xp );
 
 					OtherSkillForm.instance.m_Utility[1] = 1f;
 
@@ -67,9 +67,9 @@ public class GuildSkill : MonoBehaviour
 
 					m_Exp.SetActive( true );
 
-					m_ExpBar.fillAmount = EleCellLogin.GameServer.GuildDetails.xp / OtherSkillForm.ExpBar( 1 , EleCellLogin.GameServer.GuildDetails.xp );
+					m_ExpBar.fillAmount = ZallaDexLogin.GameServer.GuildDetails.xp / OtherSkillForm.ExpBar( 1 , ZallaDexLogin.GameServer.GuildDetails.xp );
 
-					m_ExpValue.text = "Exp " + EleCellLogin.GameServer.GuildDetails.xp + " / " + OtherSkillForm.ExpBar( 1 , EleCellLogin.GameServer.GuildDetails.xp );
+					m_ExpValue.text = "Exp " + ZallaDexLogin.GameServer.GuildDetails.xp + " / " + OtherSkillForm.ExpBar( 1 , ZallaDexLogin.GameServer.GuildDetails.xp );
 
 					if( OtherSkillForm.GetSkillState( 1 ) == 1 )
 					{
@@ -89,7 +89,7 @@ public class GuildSkill : MonoBehaviour
 
 						double dd = 3150 - 150 * m_Lv;
 
-						OtherSkillForm.instance.m_UsageTime[1] = EleCellLogin.GameServer.ServerTime.AddSeconds( dd ).ToString();
+						OtherSkillForm.instance.m_UsageTime[1] = ZallaDexLogin.GameServer.ServerTime.AddSeconds( dd ).ToString();
 
 						OtherSkillForm.instance.m_SkillState[1] = 3;
 
@@ -224,11 +224,11 @@ public class GuildSkill : MonoBehaviour
 
 		OtherSkillForm.instance.m_Utility[1] = 1f + m_Lv * 0.1f;
 
-		OtherSkillForm.instance.m_UsageTime[1] = EleCellLogin.GameServer.ServerTime.AddSeconds( _all ).ToString();
+		OtherSkillForm.instance.m_UsageTime[1] = ZallaDexLogin.GameServer.ServerTime.AddSeconds( _all ).ToString();
 
-		System.DateTime _St = EleCellLogin.GameServer.ServerTime.AddSeconds( 15 + 15 * m_Lv );
+		System.DateTime _St = ZallaDexLogin.GameServer.ServerTime.AddSeconds( 15 + 15 * m_Lv );
 
-		System.TimeSpan _Et = _St.Subtract( EleCellLogin.GameServer.ServerTime );
+		System.TimeSpan _Et = _St.Subtract( ZallaDexLogin.GameServer.ServerTime );
 
 		GFXS _skillG = ObjectPool.instance.GetObj<GFXS>( "SkillG" );
 
@@ -243,7 +243,7 @@ public class GuildSkill : MonoBehaviour
 		{
 			_skillG.transform.position = PxTapGameControl.instance.m_NowCharacter.transform.position;
 			
-			_Et = _St.Subtract( EleCellLogin.GameServer.ServerTime );
+			_Et = _St.Subtract( ZallaDexLogin.GameServer.ServerTime );
 
 			m_StartMask.fillAmount = (float)_Et.TotalMilliseconds/((15 + 15 * m_Lv)*1000);
 
@@ -279,7 +279,7 @@ public class GuildSkill : MonoBehaviour
 			{
 				System.DateTime _cdtime = System.Convert.ToDateTime( OtherSkillForm.GetSkillUsage( 1 ) );
 				
-				System.TimeSpan _all = _cdtime.Subtract( EleCellLogin.GameServer.ServerTime );
+				System.TimeSpan _all = _cdtime.Subtract( ZallaDexLogin.GameServer.ServerTime );
 				
 				int _mm = _all.Minutes;
 

@@ -75,7 +75,7 @@ public class HeroAllSkill : MonoBehaviour
 
 		if( OtherSkillForm.GetSkillState( 0 ) > 0 )
 		{
-			_lv = OtherSkillForm.ExpToLv( 0 , EleCellLogin.GameServer.playerStats["xp"].AsInt );
+			_lv = OtherSkillForm.ExpToLv( 0 , ZallaDexLogin.GameServer.playerStats["xp"].AsInt );
 		}
 		else
 		{
@@ -95,7 +95,7 @@ public class HeroAllSkill : MonoBehaviour
 
 		if( OtherSkillForm.GetSkillState( 1 ) > 0 )
 		{
-			_lv = OtherSkillForm.ExpToLv( 1 , EleCellLogin.GameServer.GuildDetails.xp );
+			_lv = OtherSkillForm.ExpToLv( 1 , ZallaDexLogin.GameServer.GuildDetails.xp );
 		}
 		else
 		{

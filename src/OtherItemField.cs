@@ -27,11 +27,11 @@ public class OtherItemField : MonoBehaviour
         yield return new WaitForEndOfFrame();
         while (true)
         {
-            if (EleCellLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillTouchOverTime)
+            if (ZallaDexLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillTouchOverTime)
             {
                 m_ProgressBar[0].SetActive(true);
                 var _cdtime = PxTapGameControl.instance.m_CashSkillTouchOverTime;
-                var _all = _cdtime.Subtract(EleCellLogin.GameServer.ServerTime);
+                var _all = _cdtime.Subtract(ZallaDexLogin.GameServer.ServerTime);
                 int _hh = _all.Hours; // 經過的小時數
                 int _mm = _all.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
                 int _ss = _all.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
@@ -48,11 +48,11 @@ public class OtherItemField : MonoBehaviour
             {
                 m_ProgressBar[0].SetActive(false);
             }
-            if (EleCellLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillPetNotDeathOverTime)
+            if (ZallaDexLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillPetNotDeathOverTime)
             {
                 m_ProgressBar[1].SetActive(true);
                 var _cdtime = PxTapGameControl.instance.m_CashSkillPetNotDeathOverTime;
-                var _all = _cdtime.Subtract(EleCellLogin.GameServer.ServerTime);
+                var _all = _cdtime.Subtract(ZallaDexLogin.GameServer.ServerTime);
                 int _hh = _all.Hours; // 經過的小時數
                 int _mm = _all.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
                 int _ss = _all.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
@@ -70,11 +70,11 @@ public class OtherItemField : MonoBehaviour
                 m_ProgressBar[1].SetActive(false);
             }
 
-            if (EleCellLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillBakemonoTonTonOverTime)
+            if (ZallaDexLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillBakemonoTonTonOverTime)
             {
                 m_ProgressBar[2].SetActive(true);
                 var _cdtime = PxTapGameControl.instance.m_CashSkillBakemonoTonTonOverTime;
-                var _all = _cdtime.Subtract(EleCellLogin.GameServer.ServerTime);
+                var _all = _cdtime.Subtract(ZallaDexLogin.GameServer.ServerTime);
                 int _hh = _all.Hours; // 經過的小時數
                 int _mm = _all.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
                 int _ss = _all.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
@@ -91,11 +91,11 @@ public class OtherItemField : MonoBehaviour
             {
                 m_ProgressBar[2].SetActive(false);
             }
-            if (EleCellLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillAutoClearanceTime)
+            if (ZallaDexLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillAutoClearanceTime)
             {
                 m_ProgressBar[3].SetActive(true);
                 var _cdtime = PxTapGameControl.instance.m_CashSkillAutoClearanceTime;
-                var _all = _cdtime.Subtract(EleCellLogin.GameServer.ServerTime);
+                var _all = _cdtime.Subtract(ZallaDexLogin.GameServer.ServerTime);
                 int _hh = _all.Hours; // 經過的小時數
                 int _mm = _all.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
                 int _ss = _all.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果

@@ -31,6 +31,7 @@ public class P5UI_200 : MonoBehaviour {
 	public void Init()
 	{
 		UIEventListener.Get(m_InviteButton).onClick = OnInviteClick;
+		UIEventListener.Get(m_ShareButton).onClick = OnShareClick;
 	}
 	void OnShareClick(GameObject m_Go)
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System;
 using DarkTonic.MasterAudio;
-using EleCellLogin;
+using ZallaDexLogin;
 
 public partial class PxTapGameControl : MonoBehaviour
 {
@@ -433,9 +433,9 @@ public partial class PxTapGameControl : MonoBehaviour
 				m_WBKill = true;
 				Loading.WaitShow ();
 				if (m_WeekOrActivity == 0) {
-					GameServer.weeklyBossQuery (new WeeklyBossQuery (WeeklyBossAction.draw, m_WeekBossUI.m_WBBossDate [m_WeekBossUI.m_SelectBoss].BossName, m_WeekBossUI.m_UseCP), new EleCellProfileCallback (this.OnKillWeekBoss));
+					GameServer.weeklyBossQuery (new WeeklyBossQuery (WeeklyBossAction.draw, m_WeekBossUI.m_WBBossDate [m_WeekBossUI.m_SelectBoss].BossName, m_WeekBossUI.m_UseCP), new ZallaDexProfileCallback (this.OnKillWeekBoss));
 				} else {
-					GameServer.weeklyBossQuery (new WeeklyBossQuery (WeeklyBossAction.draw, m_ActivityBossUI.m_ABBossDate [m_ActivityBossUI.m_SelectBoss].BossName, m_ActivityBossUI.m_UseCP), new EleCellProfileCallback (this.OnKillWeekBoss));
+					GameServer.weeklyBossQuery (new WeeklyBossQuery (WeeklyBossAction.draw, m_ActivityBossUI.m_ABBossDate [m_ActivityBossUI.m_SelectBoss].BossName, m_ActivityBossUI.m_UseCP), new ZallaDexProfileCallback (this.OnKillWeekBoss));
 				}
 			} else {
 				m_FastLevel = true;
