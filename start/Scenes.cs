@@ -22,9 +22,13 @@ namespace Start
 		static void Loading()
 		{
 			GameObject loading = new GameObject("Loading");
+			loading.AddComponent<Loading>();
 			GameObject label = Child(loading, "Label");
 			label.AddComponent<UILabel>();
 			label.AddComponent<LoadingLabel>();
+			new GameObject("PXHUD").AddComponent<PXHUD>();
+			new GameObject("TextEffect").AddComponent<TextEffect>();
+			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
 		}
 
 		static GameObject Child(GameObject parent, string name)

@@ -1,0 +1,173 @@
+using System;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
+using GameSecurity;
+using UnityEngine;
+
+/// <summary>The player's save: kept as JSON under one PlayerPrefs key, loaded on first use.</summary>
+public class PXSave
+{
+	private const string Key = "PXSave";
+
+	private static PXSave m_Instance;
+
+	public static PXSave instance
+	{
+		get
+		{
+			if (m_Instance == null) m_Instance = Load();
+			return m_Instance;
+		}
+	}
+
+	// player
+	public string playerName = "";
+	public string playerTitle = "";
+	public safeInt level;
+	public safeInt xp;
+	public safeInt isVIP;
+	public int TeachProgress;
+
+	// currencies
+	public safeDouble coin;
+	public safeDouble gem;
+	public safeDouble TransCrystal;
+	public safeInt credit;
+
+	// mahjong
+	public safeInt win;
+	public safeInt topPoint;
+	public safeDouble topCoin;
+	public string coinUp;
+	public string xpUp;
+
+	// tap battle
+	public safeInt NowLevel;
+	public bool IsKillBoss;
+	public safeDouble ReincarnCount;
+	public DateTime LastTransTime;
+	public safeInt Peeling;
+	public bool[] Heros = new bool[5] { true, false, false, false, false };
+	public int NowHeros = 1;
+	public bool[] NewAttack = new bool[6];
+	public DateTime OfflineTime;
+	public DateTime PetAdsTime;
+	public int Daily_PetLevel;
+
+	// daily, week and activity bosses
+	public safeInt DailyBoss;
+	public safeInt DailyBossHP;
+	public DateTime WeekBossOverTime;
+	public DateTime WeekBoss_SSRTime;
+	public DateTime WeekBoss_URTime;
+	public DateTime WeekBoss_LGTime;
+	public DateTime ActivityBossOverTime;
+	public DateTime ActivityBoss_SSRTime;
+	public DateTime ActivityBoss_URTime;
+	public DateTime ActivityBoss_LGTime;
+	public string[] AB_Number = new string[6];
+
+	// statistics
+	public safeDouble KillBakemonoCount;
+	public safeDouble KillMoneyBakemonoCount;
+	public safeDouble KillBossCount;
+	public safeDouble Daily_KillBakemonoCount;
+	public safeDouble Daily_KillMoneyBakemonoCount;
+	public safeDouble Daily_KillBossCount;
+	public safeDouble AllPetDeathCount;
+	public safeDouble TouchCount;
+	public safeDouble CritCount;
+	public safeInt SkillCount;
+	public safeDouble MaxLevel;
+	public safeDouble MaxCoin;
+	public safeDouble TcCount;
+	public safeDouble MaxPetDps;
+	public safeInt MaxPetLv;
+
+	private static JsonSerializerOptions Options = new JsonSerializerOptions { NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
+
+	private static FieldInfo[] Fields { get { return typeof(PXSave).GetFields(BindingFlags.Public | BindingFlags.Instance); } }
+
+	private static PXSave Load()
+	{
+		PXSave save = new PXSave();
+		if (!PlayerPrefs.HasKey(Key)) return save;
+		JsonObject json = (JsonObject)JsonNode.Parse(PlayerPrefs.GetString(Key));
+		foreach (FieldInfo f in Fields)
+		{
+			JsonNode node;
+			if (!json.TryGetPropertyValue(f.Name, out node)) continue;
+			if (f.FieldType == typeof(safeInt)) f.SetValue(save, (safeInt)node.Deserialize<int>(Options));
+			else if (f.FieldType == typeof(safeDouble)) f.SetValue(save, (safeDouble)node.Deserialize<double>(Options));
+			else f.SetValue(save, JsonSerializer.Deserialize(node, f.FieldType, Options));
+		}
+		return save;
+	}
+
+	/// <summary>Writes the save into PlayerPrefs; flush also writes PlayerPrefs to disk at once.</summary>
+	public static void save(bool flush = false)
+	{
+		instance.OfflineTime = DateTime.Now;
+		JsonObject json = new JsonObject();
+		foreach (FieldInfo f in Fields)
+		{
+			object value = f.GetValue(instance);
+			if (value is safeInt) value = (int)(safeInt)value;
+			else if (value is safeDouble) value = (double)(safeDouble)value;
+			json[f.Name] = JsonSerializer.SerializeToNode(value, Options);
+		}
+		PlayerPrefs.SetString(Key, json.ToJsonString());
+		if (flush) PlayerPrefs.Save();
+	}
+
+	private static double Balance(InGameCurrency currency)
+	{
+		switch (currency)
+		{
+		case InGameCurrency.gem: return instance.gem;
+		case InGameCurrency.TransCrystal: return instance.TransCrystal;
+		case InGameCurrency.credit:
+		case InGameCurrency.GameCoin: return instance.credit;
+		default: return instance.coin;
+		}
+	}
+
+	private static void Change(InGameCurrency currency, double amount)
+	{
+		switch (currency)
+		{
+		case InGameCurrency.gem: instance.gem = instance.gem + amount; break;
+		case InGameCurrency.TransCrystal: instance.TransCrystal = instance.TransCrystal + amount; break;
+		case InGameCurrency.credit:
+		case InGameCurrency.GameCoin: instance.credit = (int)(instance.credit + amount); break;
+		default: instance.coin = instance.coin + amount; break;
+		}
+	}
+
+	public static bool canAfford(ItemCost cost)
+	{
+		return Balance(cost.currency) >= cost.amount;
+	}
+
+	/// <summary>Takes the price from the player's currency; refuses (false) what the player cannot afford.</summary>
+	public static bool pay(ItemCost cost)
+	{
+		if (!canAfford(cost)) return false;
+		Change(cost.currency, -cost.amount);
+		return true;
+	}
+
+	public static bool pay(InGameCurrency currency, double amount)
+	{
+		return pay(new ItemCost(currency, amount));
+	}
+
+	public static void earnCurrency(InGameCurrency currency, double amount)
+	{
+		Change(currency, amount);
+		if (currency == InGameCurrency.TransCrystal) instance.TcCount = instance.TcCount + amount;
+		if (instance.coin > instance.MaxCoin) instance.MaxCoin = instance.coin;
+	}
+}

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class SaveTests
+	{
+		[Fact]
+		public void EarnedCoinsSurviveARestart()
+		{
+			Play play = new Play().Loaded();
+			SprayCGValue.instance.SetCoin(3, 1500, SprayCGValue.instance.gameObject);
+			PXSave.instance.win++;
+			PXSave.save(true);
+
+			play.Restart();
+			play.Loaded();
+			Assert.Equal(1500, (double)PXSave.instance.coin);
+			Assert.Equal(1, (int)PXSave.instance.win);
+		}
+
+		[Fact]
+		public void PayRefusesWhatThePlayerCannotAfford()
+		{
+			new Play().Loaded();
+			PXSave.earnCurrency(InGameCurrency.gem, 50);
+			Assert.False(PXSave.canAfford(new ItemCost(InGameCurrency.gem, 51)));
+			Assert.False(PXSave.pay(InGameCurrency.gem, 51));
+			Assert.Equal(50, (double)PXSave.instance.gem);
+			Assert.True(PXSave.pay(new ItemCost(InGameCurrency.gem, 50)));
+			Assert.Equal(0, (double)PXSave.instance.gem);
+
+			PXSave.earnCurrency(InGameCurrency.GameCoin, 30);
+			Assert.False(PXSave.pay(new ItemCost(InGameCurrency.credit, 31)));
+			Assert.True(PXSave.pay(new ItemCost(InGameCurrency.GameCoin, 30)));
+		}
+
+		[Fact]
+		public void ConfirmationButtonsCallBackTrueOrFalse()
+		{
+			Play play = new Play().Loaded();
+			List<bool> answers = new List<bool>();
+			ConfirmationWindow.Create("Buy?", new ItemCost(InGameCurrency.gem, 100), answers.Add);
+			Assert.Equal("ConfirmationWindow/m_Message: Buy?\nConfirmationWindow/m_Cost: 100 gem\n", play.Do("show ConfirmationWindow"));
+			play.Do("click ConfirmationWindow/m_YesButton");
+			ConfirmationWindow.Create("Quit?", answers.Add);
+			play.Do("click ConfirmationWindow/m_NoButton");
+			Assert.Equal(new[] { true, false }, answers);
+			Assert.Null(GameObject.Find("ConfirmationWindow"));
+		}
+
+		[Fact]
+		public void PoolHandsOutFreeCopiesAndEffectsEndTheirLife()
+		{
+			Play play = new Play().Loaded();
+			ObjectPool.instance.RegisterObj<GFX>("Summon", "", 2);
+			GFX first = ObjectPool.instance.GetObj<GFX>("Summon");
+			first.Setup(new Vector3(1, 2, 0));
+			Assert.NotNull(ObjectPool.instance.GetObj<GFX>("Summon"));
+			Assert.Null(ObjectPool.instance.GetObj<GFX>("Summon"));
+			Assert.Equal(new Vector3(1, 2, 0), first.transform.position);
+
+			play.Do("wait " + (first.lifeTime + 0.1f));
+			Assert.False(first.gameObject.activeSelf);
+			Assert.Same(first, ObjectPool.instance.GetObj<GFX>("Summon"));
+		}
+	}
+}
