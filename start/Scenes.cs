@@ -22,6 +22,7 @@ namespace Start
 		static void Loading()
 		{
 			GameObject loading = new GameObject("Loading");
+			loading.AddComponent<Loading>();
 			GameObject label = Child(loading, "Label");
 			label.AddComponent<UILabel>();
 			label.AddComponent<LoadingLabel>();
@@ -36,6 +37,10 @@ namespace Start
 			AlternativeTerms terms = title.AddComponent<AlternativeTerms>();
 			terms.Chinese = "十六張麻將";
 			terms.English = "16-Tile Mahjong";
+
+			new GameObject("PXHUD").AddComponent<PXHUD>();
+			new GameObject("TextEffect").AddComponent<TextEffect>();
+			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
 		}
 
 		static GameObject Child(GameObject parent, string name)
