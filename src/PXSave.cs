@@ -28,7 +28,7 @@ public class PXSave
 	public safeInt level;
 	public safeInt xp;
 	public safeInt isVIP;
-	public int TeachProgress;
+	public int TeachProgress = 8; // the tutorial is not in the scripts: a new player has done it
 
 	// currencies
 	public safeDouble coin;

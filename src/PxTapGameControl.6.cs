@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SimpleJSON;
 using ZallaDexLogin;
 using TextLocalization;
 
@@ -28,6 +27,7 @@ public partial class PxTapGameControl : MonoBehaviour
 		StartCoroutine(FlyRewardShow());
 		StartCoroutine(ServerSave());
 		StartCoroutine(DpsUpdate());
+		StartCoroutine(UIUpdate());
 	}
 
 	void SetLevelLabel()
@@ -49,6 +49,7 @@ public partial class PxTapGameControl : MonoBehaviour
 	void OnNextLevel()
 	{
 		m_TouchPanel.SetActive(false);
+		m_Clontrol.m_BossBut.SetActive(false);
 		bool _newMap = false;
 		if (m_isType == 2)
 		{
@@ -233,5 +234,99 @@ public partial class PxTapGameControl : MonoBehaviour
 		{
 			m_Clontrol.m_HeroSkill[i].SetSkill(m_Character);
 		}
+	}
+
+	// 回報戰鬥進度: 金幣, 轉生水晶與統計 (伺服器的成就由這些數值達成)
+	public void BeforeReportBattle()
+	{
+		if (!m_isBeforeReportBattle)
+		{
+			return;
+		}
+		PXSave _save = PXSave.instance;
+		Report("coin", _save.coin);
+		Report("TransCrystal", _save.TransCrystal);
+		Report("TeachProgress", _save.TeachProgress);
+		Report("MaxLevel", _save.MaxLevel);
+		Report("KillBakemonoCount", _save.KillBakemonoCount);
+		Report("KillBossCount", _save.KillBossCount);
+		Report("KillMoneyBakemonoCount", _save.KillMoneyBakemonoCount);
+		Report("TouchCount", _save.TouchCount);
+		Report("CritCount", _save.CritCount);
+		Report("SkillCount", _save.SkillCount);
+		Report("ReincarnCount", _save.ReincarnCount);
+		Report("MaxCoin", _save.MaxCoin);
+		Report("TcCount", _save.TcCount);
+		Report("MaxPetLv", _save.MaxPetLv);
+		Report("MaxPetDps", _save.MaxPetDps);
+		Report("AllPetDeathCount", _save.AllPetDeathCount);
+		Report("DailyBoss", _save.DailyBoss);
+	}
+
+	void Report(string i_stat, double i_value)
+	{
+		GameServer.statsQuery(new StatsQuery(StatsAction.set, i_stat, i_value), GameServer.EmptyCallback);
+	}
+
+	// 回報購買: 付的金額 (依幣別) 與買到的寶石
+	public void BeforeReportBattleIAP(string i_id, string i_name, string i_currency, string i_pay, string i_get)
+	{
+		GameServer.statsQuery(new StatsQuery(StatsAction.earn, "pay" + i_currency, double.Parse(i_pay)), GameServer.EmptyCallback);
+		GameServer.statsQuery(new StatsQuery(StatsAction.earn, "gemBought", double.Parse(i_get)), GameServer.EmptyCallback);
+	}
+
+	// 伺服器回應後更新介面
+	public void UpdateUI(string err, string message)
+	{
+		UIUpdateNOW();
+	}
+
+	public void NowUpdateUI(string err, string message)
+	{
+		UIUpdateNOW();
+	}
+
+	// 介面每 m_WaitTime 秒更新
+	IEnumerator UIUpdate()
+	{
+		while (true)
+		{
+			UIUpdateNOW();
+			yield return new WaitForSeconds(m_WaitTime);
+		}
+	}
+
+	public void UIUpdateNOW()
+	{
+		m_Clontrol.m_CoinTxt.text = ACValue.instance.SetString(PXSave.instance.coin);
+		m_Clontrol.m_GemTxt.text = ACValue.instance.SetString(PXSave.instance.gem);
+		m_Clontrol.m_TCTxt.text = ACValue.instance.SetString(PXSave.instance.TransCrystal);
+	}
+
+	// 夥伴隨機升級: 出戰中的一隻夥伴升 i_amount 級
+	public void ShowPetUP(int i_amount)
+	{
+		ArrayList _pets = new ArrayList();
+		for (int i = 0; i < m_Pet.Length; i++)
+		{
+			if (PetForm.instance.GetPetState(i) == 1 || PetForm.instance.GetPetState(i) == 2)
+			{
+				_pets.Add(i);
+			}
+		}
+		if (_pets.Count == 0)
+		{
+			return;
+		}
+		int _pet = (int)_pets[Random.Range(0, _pets.Count)];
+		PetForm.instance.m_Lv[_pet] += i_amount;
+		m_Pet[_pet].PetLevelUP();
+		UIUpdateNOW();
+	}
+
+	// 夥伴全部復活時通知
+	public void PetTip(int i_seconds)
+	{
+		UM_NotificationController.Instance.ScheduleLocalNotification(Language.text("PetTip"), i_seconds);
 	}
 }

@@ -33,6 +33,11 @@ public class UI_Control : MonoBehaviour
 	public GameObject m_SettingBtn;
 	public GameObject m_OfflineCoinBtn;
 
+	// 貨幣
+	public UILabel m_CoinTxt;
+	public UILabel m_GemTxt;
+	public UILabel m_TCTxt;
+
 	// 魔物資訊
 	public UILabel m_BakemonoName;
 	public UILabel m_BakemonoHP;

@@ -26,7 +26,7 @@ namespace Start
 			FloatTextPanel floats = Root<FloatTextPanel>("FloatTextPanel");
 			floats.m_MaxCount = 10;
 			floats.m_TextObj = Child<UILabel>(floats.gameObject, "m_TextObj").gameObject;
-			floats.m_TextObj.AddComponent<FloatText>();
+			floats.m_TextObj.AddComponent<FloatText>().m_ShowPostiton = new Vector3(0, -50, 0);
 			floats.m_TextObj.SetActive(false);
 
 			Child<UILabel>(Root<VideoSwitch>("VideoSwitch").gameObject, "m_txt");
@@ -41,11 +41,17 @@ namespace Start
 			game.m_FlyReward = new FlyReward[2];
 			game.m_AllCharacter = Enumerable.Range(0, 5).Select(i => Child<Character>(g, "m_AllCharacter[" + i + "]")).ToArray();
 			game.m_NowCharacter = game.m_AllCharacter[0];
+			// the boss windows, closed
+			game.m_DailyBossUI = Window<DailyBossTask>("DailyBossWindow", "DailyBossTask");
+			game.m_WeekBossUI = Window<WeekBossPanel>("WeekBossWindow", "WeekBossPanel");
+			game.m_ActivityBossUI = Window<ActivityBossPanel>("ActivityBossWindow", "ActivityBossPanel");
+			game.m_WeekBossResultsUI = Root<WeekBossChallengeResults>("WeekBossChallengeResults");
+			game.m_WeekBossResultsUI.gameObject.SetActive(false);
 			game.m_HeroChange = Child<HeroChange>(g, "m_HeroChange");
 			game.m_HeroChange.gameObject.AddComponent<BoxCollider>();
 
 			// the monsters: 3 to a map, 6 bosses to a map, the money monster and the daily bosses
-			LevelBakemono monsters = Child<LevelBakemono>(g, "m_LevelBakemono");
+			LevelBakemono monsters = game.m_LevelBakemono = Child<LevelBakemono>(g, "m_LevelBakemono");
 			monsters.m_Bakemono = Enumerable.Range(1, 30).Select(i => Monster(monsters, "Bakemono" + i.ToString("00"), false)).ToArray();
 			monsters.m_Boss = Enumerable.Range(1, 60).Select(i => Monster(monsters, "Boss" + i.ToString("00"), true)).ToArray();
 			monsters.m_MoneyBoss = Monster(monsters, "MoneyBakemono", false);
@@ -53,7 +59,7 @@ namespace Start
 			monsters.m_DailyBoss = Enumerable.Range(1, 3).Select(i => Monster(monsters, "DailyBoss" + i, true)).ToArray();
 			game.m_NowBakemono = game.m_NotKillBoss = monsters.m_Bakemono[0];
 
-			LevelSceneBG map = Child<LevelSceneBG>(g, "m_LevelSceneBG");
+			LevelSceneBG map = game.m_LevelSceneBG = Child<LevelSceneBG>(g, "m_LevelSceneBG");
 			map.m_MapScale = Child<UISprite>(map.gameObject, "m_MapScale");
 			map.m_MapScale.height = 1280;
 			map.m_Warning = Child<UISprite>(map.gameObject, "m_Warning").gameObject;
@@ -64,26 +70,32 @@ namespace Start
 			map.m_Effect.SetActive(false);
 
 			// the HUD: the boss button and timer hold their labels, the features panel holds the fields
-			UI_Control ui = Child<UI_Control>(g, "m_Clontrol");
+			UI_Control ui = game.m_Clontrol = Child<UI_Control>(g, "m_Clontrol");
 			GameObject u = ui.gameObject;
-			ui.m_BossBut = Button(u, "m_BossBut");
+			ui.m_BossBut = Child(u, "m_BossBut");
 			ui.m_BossButtxt = Child<UILabel>(ui.m_BossBut, "m_BossButtxt");
 			ui.m_BossTimeTxtObj = Child(u, "m_BossTimeTxtObj");
 			ui.m_BossTimeTxt = Child<UILabel>(ui.m_BossTimeTxtObj, "m_BossTimeTxt");
 			ui.m_BossTimeBar = Child<UISprite>(ui.m_BossTimeTxtObj, "m_BossTimeBar");
-			foreach (string b in new[] { "m_EnterDailyBut", "m_ExitDailyBut", "m_EnterWeekBut", "m_ExitWeekBut", "m_EnterActivityBut", "m_ExitActivityBut",
-				"m_ChUIMenuBut", "m_PetUIMenuBut", "m_AFUIMenuBut", "m_OtUIMenuBut", "m_EmUIMenuBut", "m_CloseFeaturesBtn" })
-				typeof(UI_Control).GetField(b).SetValue(ui, Button(u, b));
 			ui.m_BakemonoNewAttackUI = new[] { Child<UIWidget>(u, "m_BakemonoNewAttackUI[0]") };
 			GameObject features = ui.m_FeaturesPanelUI = Child(u, "m_FeaturesPanelUI");
 			ui.m_CharacterSkillField = Child<CharacterSkillField>(features, "m_CharacterSkillField");
 			ui.m_SummonPetField = Child<SummonPetField>(features, "m_SummonPetField");
 			ui.m_ArtifactField = Child<ArtifactField>(features, "m_ArtifactField");
 			ui.m_OtherItemField = Child<OtherItemField>(features, "m_OtherItemField");
-			ui.m_OtherItemField.m_ProgressBar = new GameObject[2];
-			ui.m_EquipmentField = Child<EquipmentField>(features, "m_EquipmentField");
-			ui.m_PetDeathPanel = Child<PetDeath>(u, "m_PetDeathPanel");
-			ui.m_PetDeathPanel.gameObject.SetActive(false);
+			ui.m_OtherItemField.m_ProgressBar = new GameObject[4];
+			ui.m_OtherItemField.m_Progress = new UISprite[4];
+			ui.m_OtherItemField.m_ProgressTxt = new UILabel[4];
+			EquipmentField equipment = ui.m_EquipmentField = Child<EquipmentField>(features, "m_EquipmentField");
+			EquipmentShop shop = Closed<EquipmentShop>(equipment.gameObject, "m_EmShopUI");
+			shop.m_Item = new EquipmentItem[6];
+			equipment.m_EmShopUI = shop.gameObject;
+			equipment.m_EmListUI = Closed<Transform>(equipment.gameObject, "m_EmListUI").gameObject;
+			equipment.m_EmStockUI = Closed<HeroEquipmentStock>(equipment.gameObject, "m_EmStockUI");
+			equipment.m_EmStateUI = Closed<HeroEquipmentState>(equipment.gameObject, "m_EmStateUI");
+			equipment.m_SolEmStockUI = Closed<HeroSoulEquipmentStock>(equipment.gameObject, "m_SolEmStockUI");
+			equipment.m_EMlevelUpUI = Closed<EquipmentLevelUP>(equipment.gameObject, "m_EMlevelUpUI");
+			ui.m_PetDeathPanel = Closed<PetDeath>(u, "m_PetDeathPanel");
 			ui.m_HeroSkill = Enumerable.Range(0, 6).Select(i => Child<HeroSkill>(u, "m_HeroSkill[" + i + "]")).ToArray();
 			for (int i = 0; i < ui.m_HeroSkill.Length; i++)
 			{
@@ -100,6 +112,20 @@ namespace Start
 			return b;
 		}
 
+		static T Window<T>(string window, string name) where T : Component
+		{
+			GameObject go = new GameObject(window);
+			go.SetActive(false);
+			return Child<T>(go, name);
+		}
+
+		static T Closed<T>(GameObject parent, string name) where T : Component
+		{
+			GameObject go = Child(parent, name);
+			go.SetActive(false);
+			return go.GetComponent<T>() ?? go.AddComponent<T>();
+		}
+
 		static T Root<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
 		static GameObject Child(GameObject parent, string name) { return Child(parent, name, Vector3.zero); }
@@ -113,12 +139,5 @@ namespace Start
 		}
 
 		static T Child<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
-
-		static GameObject Button(GameObject parent, string name)
-		{
-			GameObject go = Child(parent, name);
-			go.AddComponent<BoxCollider>();
-			return go;
-		}
 	}
 }

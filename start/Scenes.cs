@@ -41,6 +41,7 @@ namespace Start
 			new GameObject("PXHUD").AddComponent<PXHUD>();
 			new GameObject("TextEffect").AddComponent<TextEffect>();
 			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
+			BattleScene.Build();
 		}
 
 		static GameObject Child(GameObject parent, string name)

@@ -54,16 +54,16 @@ namespace Tests
 		public void PoolHandsOutFreeCopiesAndEffectsEndTheirLife()
 		{
 			Play play = new Play().Loaded();
-			ObjectPool.instance.RegisterObj<GFX>("Summon", "", 2);
-			GFX first = ObjectPool.instance.GetObj<GFX>("Summon");
+			ObjectPool.instance.RegisterObj<GFX>("Spark", "", 2);
+			GFX first = ObjectPool.instance.GetObj<GFX>("Spark");
 			first.Setup(new Vector3(1, 2, 0));
-			Assert.NotNull(ObjectPool.instance.GetObj<GFX>("Summon"));
-			Assert.Null(ObjectPool.instance.GetObj<GFX>("Summon"));
+			Assert.NotNull(ObjectPool.instance.GetObj<GFX>("Spark"));
+			Assert.Null(ObjectPool.instance.GetObj<GFX>("Spark"));
 			Assert.Equal(new Vector3(1, 2, 0), first.transform.position);
 
 			play.Do("wait " + (first.lifeTime + 0.1f));
 			Assert.False(first.gameObject.activeSelf);
-			Assert.Same(first, ObjectPool.instance.GetObj<GFX>("Summon"));
+			Assert.Same(first, ObjectPool.instance.GetObj<GFX>("Spark"));
 		}
 	}
 }

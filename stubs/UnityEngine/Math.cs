@@ -191,6 +191,7 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		public List<Keyframe> m_Keys = new List<Keyframe>();
+		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { m_Keys.AddRange(keys); m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); }
 		public Keyframe[] keys { get { return m_Keys.ToArray(); } }
 		public int AddKey(float time, float value)
