@@ -30,6 +30,15 @@ namespace Start
 			eventPanel.m_ToggleBtn = Child(eventPanel.gameObject, "m_ToggleBtn").AddComponent<UIToggle>();
 			eventPanel.m_ToggleBtn.onChange.Add(new EventDelegate(eventPanel, "CheckShowState")); // as the scene wires it
 			new GameObject("P5UI_Act").AddComponent<P5UI_Act>();
+			// the in-app web page's button (its sprite greys while pressed)
+			GameObject webButton = new GameObject("WebviewButton");
+			webButton.AddComponent<UISprite>();
+			WebviewButton web = webButton.AddComponent<WebviewButton>();
+			web.url = "http://www.studio.example/";
+			web.sound = "Click";
+			// the open tab panels: the current mission, the Facebook invite and share
+			new GameObject("P5UI_310_Mission").AddComponent<P5UI_310_Mission>();
+			new GameObject("P5UI_200").AddComponent<P5UI_200>();
 
 			// the game's title, in the player's language
 			GameObject title = new GameObject("Title");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,33 @@ namespace Tests
 			try { play.Do("click P5UI_Act/m_BannerButton"); }
 			finally { Console.SetError(error); }
 			Assert.Contains("P5UI_Act OnBannerClick , key = http://www.studio.example/", log.ToString());
+		}
+
+		[Fact]
+		public void WebviewButtonLoadsItsPageWhichACloseMessageHides()
+		{
+			Play play = new Play().Loaded();
+			GameObject button = GameObject.Find("WebviewButton");
+			UICamera.Notify(button, "OnPress", true);
+			UICamera.Notify(button, "OnDrag", Vector2.one);
+			UICamera.Notify(button, "OnPress", false);
+			Assert.Null(MasterAudio.LastPlayed);
+			Assert.Null(GameObject.Find("UniWebView"));
+
+			play.Do("click WebviewButton");
+			Assert.Equal("Click", MasterAudio.LastPlayed);
+			UniWebView view = GameObject.Find("UniWebView").GetComponent<UniWebView>();
+			Assert.Equal("http://www.studio.example/", view.url);
+			Assert.True(view.isShowing);
+			play.Do("send UniWebView ReceivedMessage uniwebview://close");
+			Assert.False(view.isShowing);
+			Assert.False(Loading.isShowing);
+
+			// with the start's spinner gone, a press shows it after its delay
+			play.Do("click WebviewButton");
+			Assert.Equal("", play.Do("show Loading"));
+			play.Do("wait 0.5");
+			Assert.NotEqual("", play.Do("show Loading"));
 		}
 	}
 }

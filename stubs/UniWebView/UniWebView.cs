@@ -1,6 +1,6 @@
 // Stand-in for the UniWebView plug-in (UniWebView and its message, insets, orientation and edge types):
 // a web view with no network and nothing drawn. It records the page it is asked to load, raises its
-// load-complete event on the next frame (a blank page loads), keeps whether it is shown, and raises
+// load-complete event on the next frame (a blank page loads), keeps (and logs) whether it is shown, and raises
 // OnReceivedMessage when the page's message arrives: the start sends it with
 // `send UniWebView ReceivedMessage uniwebview://close`.
 using System;
@@ -61,8 +61,8 @@ public class UniWebView : MonoBehaviour
 		if (OnLoadComplete != null) OnLoadComplete(this, true, null);
 	}
 
-	public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction) { isShowing = true; if (finishAction != null) finishAction(); }
-	public void Hide(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction) { isShowing = false; if (finishAction != null) finishAction(); }
+	public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction) { isShowing = true; Debug.Log("UniWebView shown"); if (finishAction != null) finishAction(); }
+	public void Hide(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction) { isShowing = false; Debug.Log("UniWebView hidden"); if (finishAction != null) finishAction(); }
 
 	/// <summary>The page's message, as the native side delivers it.</summary>
 	public void ReceivedMessage(string rawMessage)

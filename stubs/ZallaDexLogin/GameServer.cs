@@ -134,10 +134,12 @@ namespace ZallaDexLogin
 		public static void trophyQuery(string trophyName, ZallaDexProfileCallback cb) { Reply(cb, a => Claim(a, ServerData.Trophies, trophyName)); }
 		public static void dailyQuery(string trophyName, ZallaDexProfileCallback cb) { Reply(cb, a => Claim(a, ServerData.Dailies, trophyName)); }
 
-		/// <summary>missionID 0 reloads LastMission; the current mission's id, once complete, pays it and moves to the next.</summary>
+		/// <summary>missionID 0 reloads LastMission; the current mission's id, once complete, pays it and moves to the next
+		/// (the client's LastMission stays the claimed one until it reloads).</summary>
 		public static void missionQuery(int missionID, ZallaDexProfileCallback cb)
 		{
-			Reply(cb, a =>
+			Mission claimed = LastMission;
+			Reply((error, message) => { if (missionID != 0) mission = claimed; if (cb != null) cb(error, message); }, a =>
 			{
 				if (missionID == 0) return "";
 				Mission m = MissionOf(a);
