@@ -47,15 +47,17 @@ public class AFInfo : MonoBehaviour {
 			ArtifactForm.instance.m_AFHaveCount--;
 			SetAbility(m_AFNumber);
 
-			EquipmentForm.instance.m_AFPoints[m_AFNumber] = 0;
+			EquipmentForm.instance.m_AFPoints[m_AFItemNumber] = 0;
 
 			for(int i = m_AFItemNumber; i < ArtifactForm.instance.GetAFHaveCount(); i++)
 			{
+				EquipmentForm.instance.m_AFPoints[i] = EquipmentForm.instance.m_AFPoints[i+1];
 				for(int j = 0; j < 3; j++)
 				{
 					ArtifactForm.instance.m_AFHave[i,j] = ArtifactForm.instance.m_AFHave[i+1,j];
 				}
 			}
+			EquipmentForm.instance.m_AFPoints[ArtifactForm.instance.GetAFHaveCount()] = 0;
 
 			for(int i = 0; i < 30; i++)
 			{
@@ -937,7 +939,7 @@ public class AFInfo : MonoBehaviour {
 	{
 		if(i_AFNumber == 0)
 		{
-			ArtifactForm.instance.m_Skill2_CD = 0;
+			ArtifactForm.instance.m_Skill1_CD = 0;
 		}
 		if(i_AFNumber == 1)
 		{

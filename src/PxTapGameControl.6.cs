@@ -16,6 +16,7 @@ public partial class PxTapGameControl : MonoBehaviour
 	{
 		BakemonoInit();
 		GetHero();
+		AFItem.LoadHave(m_Clontrol.m_ArtifactField.m_AFItem);
 		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
 		m_LevelSceneBG.LoadLevel(_scenes);
 		m_BakemonoType = Random.Range(0, 6);

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// 靈魂裝備資料 (由裝備的 issue 補上; 沒有裝備時加成為 0)
+// 靈魂裝備資料: 週魔王給的靈魂裝備 (伺服器上的 SOL 道具), 新的靈魂裝備.
+// 靈魂裝備的能力在 src 裡沒有資料: 加成為 0.
 public class SoulEquipmentForm : MonoBehaviour
 {
 	public static SoulEquipmentForm instance;
@@ -20,6 +21,18 @@ public class SoulEquipmentForm : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+	}
+
+	void Start()
+	{
+		SimpleJSON.JSONClass _items = ZallaDexLogin.GameServer.ItemList;
+		for (int i = 0; i < _items.Count; i++)
+		{
+			if (_items.getKeyAt(i).StartsWith("SOL"))
+			{
+				for (int j = 0; j < _items[i].AsInt; j++) m_SolEm.Add(_items.getKeyAt(i));
+			}
+		}
 	}
 
 	public static void AddSolEm(string i_item)

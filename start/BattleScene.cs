@@ -13,6 +13,9 @@ namespace Start
 		public static void Build()
 		{
 			for (int i = 0; i < Maps.Length; i++) Resources.Load<BattleMapItem>("Map/" + Maps[i]).m_MapNumber = i;
+			// the hero's 4xx equipment effect is placed at the first child of its mark
+			foreach (string mark in new[] { "GKLatkmahon", "GKRatkmahon" })
+				if (Resources.Load<GFX>(mark).transform.childCount == 0) new GameObject("fx").transform.SetParent(Resources.Load<GFX>(mark).transform, false);
 
 			Root<HeroForm>("HeroForm");
 			Root<HeroSkillForm>("HeroSkillForm");
@@ -82,19 +85,52 @@ namespace Start
 			ui.m_CharacterSkillField = Child<CharacterSkillField>(features, "m_CharacterSkillField");
 			ui.m_SummonPetField = Child<SummonPetField>(features, "m_SummonPetField");
 			ui.m_ArtifactField = Child<ArtifactField>(features, "m_ArtifactField");
+			// the artifacts: the buy button with its reveal, 30 rows (closed) and the detail that a row opens
+			ArtifactField artifacts = ui.m_ArtifactField;
+			AFInfo afInfo = Closed<AFInfo>(artifacts.gameObject, "m_AFInfo");
+			artifacts.m_AFItem = Enumerable.Range(0, 30).Select(i => Closed<AFItem>(artifacts.gameObject, "m_AFItem[" + i + "]")).ToArray();
+			foreach (AFItem row in artifacts.m_AFItem) row.m_AFInfo = afInfo;
+			AFBuyItem buy = artifacts.m_AFBuyItem = Child<AFBuyItem>(artifacts.gameObject, "m_AFBuyItem");
+			buy.gameObject.AddComponent<BoxCollider>();
+			buy.m_AFItem = artifacts.m_AFItem;
+			buy.m_SetColor = new UISprite[1];
+			buy.m_ShowPanel = Closed<ArtifactShow>(buy.gameObject, "m_ShowPanel");
+			buy.m_ShowPanel.m_Btn = buy;
 			ui.m_OtherItemField = Child<OtherItemField>(features, "m_OtherItemField");
 			ui.m_OtherItemField.m_ProgressBar = new GameObject[4];
 			ui.m_OtherItemField.m_Progress = new UISprite[4];
 			ui.m_OtherItemField.m_ProgressTxt = new UILabel[4];
+			// the cash skills: the item each uses and the timer it starts
+			ui.m_OtherItemField.m_CashItem = Enumerable.Range(0, 4).Select(i => Child<CashItem>(ui.m_OtherItemField.gameObject, "m_CashItem[" + i + "]")).ToArray();
+			for (int i = 0; i < 4; i++)
+			{
+				ui.m_OtherItemField.m_CashItem[i].m_ItemID = "1" + i + "1s";
+				ui.m_OtherItemField.m_CashItem[i].m_Skill = i;
+			}
 			EquipmentField equipment = ui.m_EquipmentField = Child<EquipmentField>(features, "m_EquipmentField");
 			EquipmentShop shop = Closed<EquipmentShop>(equipment.gameObject, "m_EmShopUI");
 			shop.m_Item = new EquipmentItem[6];
+			shop.m_NowHeros = new GameObject[5];
+			shop.m_Btn = Child(shop.gameObject, "m_Btn");
+			shop.m_Btn.AddComponent<UISprite>();
+			shop.m_Btn.AddComponent<BoxCollider>();
+			shop.m_BoxEM = Closed<EarnEquipment>(shop.gameObject, "m_BoxEM");
+			shop.m_BoxEM.m_Item = new EquipmentItem[12];
 			equipment.m_EmShopUI = shop.gameObject;
 			equipment.m_EmListUI = Closed<Transform>(equipment.gameObject, "m_EmListUI").gameObject;
 			equipment.m_EmStockUI = Closed<HeroEquipmentStock>(equipment.gameObject, "m_EmStockUI");
+			HeroEquipmentStock stock = equipment.m_EmStockUI;
+			stock.m_EqBtn = new GameObject[6];
+			stock.m_EqNewItemMask = new GameObject[6];
+			stock.m_EqForm = new UISprite[6];
+			stock.m_EqBtnIcon = new UISprite[6];
+			stock.m_EqItem = new EquipmentItem[30];
+			stock.m_AllHeros = new GameObject[5];
+			stock.m_ShopUI = shop.gameObject;
 			equipment.m_EmStateUI = Closed<HeroEquipmentState>(equipment.gameObject, "m_EmStateUI");
 			equipment.m_SolEmStockUI = Closed<HeroSoulEquipmentStock>(equipment.gameObject, "m_SolEmStockUI");
 			equipment.m_EMlevelUpUI = Closed<EquipmentLevelUP>(equipment.gameObject, "m_EMlevelUpUI");
+			equipment.m_EMlevelUpUI.m_Item = new UILabel[30];
 			ui.m_PetDeathPanel = Closed<PetDeath>(u, "m_PetDeathPanel");
 			ui.m_HeroSkill = Enumerable.Range(0, 6).Select(i => Child<HeroSkill>(u, "m_HeroSkill[" + i + "]")).ToArray();
 			for (int i = 0; i < ui.m_HeroSkill.Length; i++)

@@ -112,7 +112,8 @@ namespace UnityEngine
 		public static string Folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object Load(string path) { return Load(path, typeof(GameObject)); }
+		/// <summary>Untyped: the text asset when a file is at the path, else a prefab.</summary>
+		public static Object Load(string path) { return Load(path, typeof(TextAsset)) ?? Load(path, typeof(GameObject)); }
 		public static Object Load(string path, Type type)
 		{
 			string key = type.FullName + ":" + path;
