@@ -75,6 +75,7 @@ public class AFInfo : MonoBehaviour {
 			ZallaDexLogin.GameServer.statsQuery(new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.earn, "TransCrystal", m_af), PxTapGameControl.instance.NowUpdateUI);
 			PXSave.pay(InGameCurrency.gem, m_gem);
 			ZallaDexLogin.GameServer.statsQuery(new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.spend, "gem", m_gem), PxTapGameControl.instance.NowUpdateUI);
+			PXSave.save(true);
 			gameObject.SetActive(false);
 		} 
 		else {

@@ -74,6 +74,12 @@ namespace Tests
 			Assert.Equal(10, (double)PXSave.instance.TransCrystal);
 			Assert.Equal(64, (double)PXSave.instance.gem, 0);
 			Assert.Equal(0, GameServer.ItemList["AF0" + n.ToString("00")].AsInt);
+
+			play.Restart();
+			play.Loaded();
+			Assert.Equal(0, Form.GetAFHaveCount());
+			Assert.Equal(10, (double)PXSave.instance.TransCrystal);
+			Assert.Equal(64, (double)PXSave.instance.gem, 0);
 		}
 
 		[Fact]

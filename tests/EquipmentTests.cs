@@ -75,6 +75,11 @@ namespace Tests
 			play.Do("click " + Field + "/m_EmShopUI/m_BoxEM/m_Item[0]");
 			Assert.Equal(earned.m_Item[0].m_Name.text, earned.m_EmInfo.m_Name.text);
 			Assert.Equal(100, (double)PXSave.instance.gem);
+
+			play.Restart();
+			play.Loaded();
+			Assert.Equal(4, EquipmentForm.GetAllLv());
+			Assert.Equal(100, (double)PXSave.instance.gem);
 		}
 
 		[Fact]
