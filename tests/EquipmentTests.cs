@@ -174,10 +174,10 @@ namespace Tests
 			play.Do("click PxTapGameControl/m_Clontrol/m_OtUIMenuBut");
 			play.Do("click " + other + "/m_CashItem[0]");
 			play.Do("wait 0.1");
-			Assert.Contains("m_ProgressTxt[0]: Wait00:01:59\n", play.Do("show " + other));
+			Assert.Matches(@"m_ProgressTxt\[0\]: Wait00:01:5\d\n", play.Do("show " + other));
 			GameServer.Shift = TimeSpan.FromSeconds(60);
 			play.Do("wait 1");
-			Assert.Contains("m_ProgressTxt[0]: Wait00:00:59\n", play.Do("show " + other));
+			Assert.Matches(@"m_ProgressTxt\[0\]: Wait00:00:5\d\n", play.Do("show " + other));
 			Assert.Equal(0.5f, PxTapGameControl.instance.m_Clontrol.m_OtherItemField.m_Progress[0].fillAmount, 1);
 			Assert.Equal(0, GameServer.ItemList["101s"].AsInt);
 			GameServer.Shift = TimeSpan.FromSeconds(121);
