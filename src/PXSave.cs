@@ -86,6 +86,14 @@ public class PXSave
 	public safeDouble MaxPetDps;
 	public safeInt MaxPetLv;
 
+	// pets: PetForm's saved state, one entry a pet
+	public int[] PetLv = new int[33];
+	public int[] PetState = new int[33];
+	public int[] PetEvolution = new int[33];
+	public int[] PetSkillCount = new int[33];
+	public int[] PetStrengthenCount = new int[33];
+	public string[] PetRebornTime = new string[33];
+
 	private static JsonSerializerOptions Options = new JsonSerializerOptions { NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
 
 	private static FieldInfo[] Fields { get { return typeof(PXSave).GetFields(BindingFlags.Public | BindingFlags.Instance); } }

@@ -30,6 +30,7 @@ public class PetItem : MonoBehaviour
 	double m_DpsUp;
 	double m_SpendCoin;
 	int m_Gem;
+	float m_DDMGpasu;
 
 	void Start () 
 	{
@@ -322,8 +323,8 @@ public class PetItem : MonoBehaviour
 					m_tempLevel++;
 					
 					m_tempCoin = m_Evolution == 0 ? System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 
-						(System.Math.Pow(1.075f,m_tempLevel)) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f))) : System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 10 *
-						(System.Math.Pow(1.075f,m_tempLevel))* (1-(ArtifactForm.instance.m_Upgrade_SD/100f)));
+						(System.Math.Pow(1.075f,(m_tempLevel - 1))) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f))) : System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 10 *
+						(System.Math.Pow(1.075f,(m_tempLevel - 1)))* (1-(ArtifactForm.instance.m_Upgrade_SD/100f)));
 
 					m_allcoin += m_tempCoin;
 					PXSave.instance.Daily_PetLevel++;
@@ -343,8 +344,8 @@ public class PetItem : MonoBehaviour
 						m_tempLevel++;
 						
 						m_tempCoin = m_Evolution == 0 ? System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 
-							(System.Math.Pow(1.075f,m_tempLevel)) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f))) : System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 10 *
-							(System.Math.Pow(1.075f,m_tempLevel)) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f)));
+							(System.Math.Pow(1.075f,(m_tempLevel - 1))) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f))) : System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 10 *
+							(System.Math.Pow(1.075f,(m_tempLevel - 1))) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f)));
 						
 						m_allcoin += m_tempCoin;
 						PXSave.instance.Daily_PetLevel++;
@@ -369,8 +370,8 @@ public class PetItem : MonoBehaviour
 						m_tempLevel++;
 						
 						m_tempCoin = m_Evolution == 0 ? System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 
-							(System.Math.Pow(1.075f,m_tempLevel)) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f))) : System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 10 *
-							(System.Math.Pow(1.075f,m_tempLevel)) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f)));
+							(System.Math.Pow(1.075f,(m_tempLevel - 1))) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f))) : System.Math.Ceiling(PetForm.instance.GetSoldCoin(m_Number) * 10 *
+							(System.Math.Pow(1.075f,(m_tempLevel - 1))) * (1-(ArtifactForm.instance.m_Upgrade_SD/100f)));
 						
 						m_allcoin += m_tempCoin;
 						PXSave.instance.Daily_PetLevel++;
@@ -506,6 +507,8 @@ public class PetItem : MonoBehaviour
 		PetForm.instance.m_addCoin[m_Number] = 0;
 		PetForm.instance.m_addRWCoin[m_Number] = 0;
 		PetForm.instance.m_BossAddDamage[m_Number] = 0;
+		PetForm.instance.m_DDMGpasu -= m_DDMGpasu;
+		float _DDMGpasu = PetForm.instance.m_DDMGpasu;
 
 		switch(m_Number)
 		{
@@ -1599,6 +1602,7 @@ public class PetItem : MonoBehaviour
 			}
 			break;
 		}
+		m_DDMGpasu = PetForm.instance.m_DDMGpasu - _DDMGpasu;
 	}
 	public void TeachCkickBtn()
 	{

@@ -16,6 +16,13 @@ public partial class PxTapGameControl : MonoBehaviour
 	{
 		BakemonoInit();
 		GetHero();
+		// 存檔中的夥伴出戰, 死亡的等復活
+		for (int i = 0; i < m_Pet.Length; i++)
+		{
+			if (PetForm.instance.GetPetState(i) != 0) m_PetCount++;
+			if (PetForm.instance.GetPetState(i) == 1 || PetForm.instance.GetPetState(i) == 2) m_Pet[i].OpenPet(1);
+		}
+		StartCoroutine(RebornPet());
 		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
 		m_LevelSceneBG.LoadLevel(_scenes);
 		m_BakemonoType = Random.Range(0, 6);
@@ -301,6 +308,7 @@ public partial class PxTapGameControl : MonoBehaviour
 		m_Clontrol.m_CoinTxt.text = ACValue.instance.SetString(PXSave.instance.coin);
 		m_Clontrol.m_GemTxt.text = ACValue.instance.SetString(PXSave.instance.gem);
 		m_Clontrol.m_TCTxt.text = ACValue.instance.SetString(PXSave.instance.TransCrystal);
+		m_Clontrol.m_SummonPetField.UpdateUI();
 	}
 
 	// 夥伴隨機升級: 出戰中的一隻夥伴升 i_amount 級

@@ -9,10 +9,22 @@ namespace Start
 	{
 		// the maps of LevelSceneBG.Init: the prefab Map/<name> holds its number
 		static readonly string[] Maps = { "plain_1", "forest_2", "river_3", "harbor_4", "snow_5", "ocean_6", "siege_7", "mountains_8", "swamp_9", "desert_10" };
+		// the pets' prefabs Parfeb/Pet/<code>, in the order of PxTapGameControl.m_PetParfebName
+		static readonly string[] Pets = { "PT001", "PT004", "PT005", "PT006", "PT007", "PT008", "PT009", "PT010", "PT016", "PT019", "PT022", "PT023", "PT024", "PT025", "PT026", "PT027",
+			"PT034", "PT035", "PT036", "PT038", "PT039", "PT028", "PT041", "PT042", "PT043", "PT044", "PT045", "PT046", "PT047", "PT053", "PT054", "PT055", "PT059" };
 
 		public static void Build()
 		{
 			for (int i = 0; i < Maps.Length; i++) Resources.Load<BattleMapItem>("Map/" + Maps[i]).m_MapNumber = i;
+			// a pet prefab holds its number, colour and two bullets; a bullet flies m_BulletsSpeed x attack-interval frames
+			for (int i = 0; i < Pets.Length; i++)
+			{
+				PetAbility pet = Resources.Load<PetAbility>("Parfeb/Pet/" + Pets[i]);
+				pet.m_Number = i;
+				pet.m_BulletsSpeed = 20;
+				pet.m_Type = (PetAbility.PetType)(i < 15 ? 0 : i < 20 ? 1 : i < 26 ? 2 : 3); // as many of a colour as its laser pool holds
+				pet.m_Bullets = new[] { Child<PetBullets>(pet.gameObject, "m_Bullets[0]"), Child<PetBullets>(pet.gameObject, "m_Bullets[1]") };
+			}
 
 			Root<HeroForm>("HeroForm");
 			Root<HeroSkillForm>("HeroSkillForm");
@@ -81,6 +93,17 @@ namespace Start
 			GameObject features = ui.m_FeaturesPanelUI = Child(u, "m_FeaturesPanelUI");
 			ui.m_CharacterSkillField = Child<CharacterSkillField>(features, "m_CharacterSkillField");
 			ui.m_SummonPetField = Child<SummonPetField>(features, "m_SummonPetField");
+			PetInfo petInfo = Closed<PetInfo>(u, "m_PetInfoUI");
+			ui.m_SummonPetField.m_Item = Enumerable.Range(0, Pets.Length).Select(i => PetRow(ui.m_SummonPetField, petInfo, i)).ToArray();
+			// the pet enhancement overview, opened by its button; its pet sprites are named by number
+			PetWeapon weapon = Closed<PetWeapon>(u, "m_PetWeaponUI");
+			weapon.m_PetSprite = Enumerable.Range(0, Pets.Length).Select(i => Child<UISprite>(weapon.gameObject, i.ToString())).ToArray();
+			weapon.m_Quantity = new UILabel[Pets.Length];
+			UIEventListener.Get(ui.m_PetWeaponBtn = Child(u, "m_PetWeaponBtn")).onClick = go => weapon.gameObject.SetActive(true);
+			UIEventListener.Get(Child(weapon.gameObject, "Close")).onClick = go => weapon.gameObject.SetActive(false);
+			PetEary eary = Root<PetEary>("PetEary");
+			eary.m_BG = Child<UISprite>(eary.gameObject, "m_BG");
+			eary.m_BG.color = new Color(1, 1, 1, 0);
 			ui.m_ArtifactField = Child<ArtifactField>(features, "m_ArtifactField");
 			ui.m_OtherItemField = Child<OtherItemField>(features, "m_OtherItemField");
 			ui.m_OtherItemField.m_ProgressBar = new GameObject[4];
@@ -96,12 +119,36 @@ namespace Start
 			equipment.m_SolEmStockUI = Closed<HeroSoulEquipmentStock>(equipment.gameObject, "m_SolEmStockUI");
 			equipment.m_EMlevelUpUI = Closed<EquipmentLevelUP>(equipment.gameObject, "m_EMlevelUpUI");
 			ui.m_PetDeathPanel = Closed<PetDeath>(u, "m_PetDeathPanel");
+			ui.m_PetDeathPanel.m_Btn = Button(ui.m_PetDeathPanel.gameObject, "m_Btn");
+			ui.m_PetDeathPanel.m_AdsBtn = Button(ui.m_PetDeathPanel.gameObject, "m_AdsBtn");
+			ui.m_PetDeathPanel.m_rowHeight = 100;
+			UIEventListener.Get(Child(ui.m_PetDeathPanel.gameObject, "Close")).onClick = go => ui.m_PetDeathPanel.gameObject.SetActive(false);
 			ui.m_HeroSkill = Enumerable.Range(0, 6).Select(i => Child<HeroSkill>(u, "m_HeroSkill[" + i + "]")).ToArray();
 			for (int i = 0; i < ui.m_HeroSkill.Length; i++)
 			{
 				ui.m_HeroSkill[i].m_SkillNumber = i;
 				ui.m_HeroSkill[i].gameObject.AddComponent<BoxCollider>();
 			}
+		}
+
+		// a pet's row: closed until the pet can be hired; its head sprites are the pet's icon, normal and evolved
+		static PetItem PetRow(SummonPetField field, PetInfo info, int i)
+		{
+			PetItem row = Closed<PetItem>(field.gameObject, "m_Item[" + i + "]");
+			row.m_Number = i;
+			row.m_PetInfoUI = info;
+			row.m_Btn = Button(row.gameObject, "m_Btn");
+			row.m_EvolutionAvatarName = new[] { "PT0" + Pets[i].Substring(3) + "1h", "PT0" + Pets[i].Substring(3) + "3h" };
+			row.m_SkillSprite = new UISprite[7];
+			return row;
+		}
+
+		static GameObject Button(GameObject parent, string name)
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<UISprite>();
+			go.AddComponent<BoxCollider>();
+			return go;
 		}
 
 		static Bakemono Monster(LevelBakemono parent, string name, bool boss)

@@ -49,6 +49,8 @@ namespace Start
 				{
 					case "click":
 						GameObject go = Active(Arg(words, 1));
+						// NGUI reaches an object through its collider: a disabled one takes no click
+						if (go.GetComponent<Collider>() != null && !go.GetComponent<Collider>().enabled) throw new ArgumentException(words[1] + " is disabled");
 						UICamera.Notify(go, "OnPress", true);
 						UICamera.Notify(go, "OnPress", false);
 						UICamera.Notify(go, "OnClick", null);
