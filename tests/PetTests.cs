@@ -22,7 +22,7 @@ namespace Tests
 		}
 
 		// a click on a pet's row button (refused while the button is disabled)
-		static string Click(Play play, int pet) { return Start.Host.Execute("click " + Field + "/m_Item[" + pet + "]/m_Btn"); }
+		static string Click(int pet) { return Start.Host.Execute("click " + Field + "/m_Item[" + pet + "]/m_Btn"); }
 
 		static void Until(Play play, Func<bool> done) { for (int i = 0; i < 600 && !done(); i++) play.Do("wait 0.1"); }
 
@@ -34,7 +34,7 @@ namespace Tests
 		{
 			Play play = Open(60);
 			Assert.Equal("Hire 50", Row(0).m_BtnTitle.text + " " + Row(0).m_SpendCoinText.text);
-			Click(play, 0);
+			Click(0);
 			Assert.Equal(10, (double)PXSave.instance.coin);
 			Assert.Equal("1 5", Row(0).m_LvText.text + " " + Row(0).m_DpsText.text);
 			Assert.True(Game.m_Pet[0].gameObject.activeSelf);
@@ -52,7 +52,7 @@ namespace Tests
 		public void LevelsByOneTenHundredAndMaxChargeTheShownPriceAndRaiseTheDps()
 		{
 			Play play = Open(1e8);
-			Click(play, 0);
+			Click(0);
 			Pets.m_SkillCount[0] = 7;
 			foreach (int n in new[] { 1, 10, 100, 0 })
 			{
@@ -60,7 +60,7 @@ namespace Tests
 				string shown = Row(0).m_SpendCoinText.text;
 				double coin = PXSave.instance.coin, dps = Pets.GetAllDPS();
 				int lv = Pets.GetLv(0);
-				Click(play, 0);
+				Click(0);
 				double paid = coin - PXSave.instance.coin;
 				Assert.Equal(shown, ACValue.instance.SetString(paid));
 				Assert.Equal(Enumerable.Range(lv, Pets.GetLv(0) - lv).Sum(l => Price(0, l)), paid);
@@ -74,12 +74,12 @@ namespace Tests
 		public void ASkillIsLearnedAtItsLevelAndItsBonusApplies()
 		{
 			Play play = Open(2000);
-			Click(play, 0);
+			Click(0);
 			play.Do("send " + Field + " OnLvUpxN 10");
-			Click(play, 0);
+			Click(0);
 			Assert.Equal("Learn Skill 1", Row(0).m_BtnTitle.text + " " + Row(0).m_BtnText.text);
 			double coin = PXSave.instance.coin, dps = Pets.GetDps(0);
-			Click(play, 0);
+			Click(0);
 			Assert.Equal(coin - Math.Ceiling(50 * Math.Pow(1.075, 10) * 5), (double)PXSave.instance.coin);
 			Assert.Equal(1, Pets.GetSkillCount(0));
 			Assert.Equal(dps * 1.5, Pets.GetDps(0));
@@ -96,7 +96,7 @@ namespace Tests
 			PXSave.instance.coin = Math.Ceiling(10.75f * 50 * Math.Pow(1.075f, 1000));
 			play.Do("wait 0.3");
 			Assert.Equal("Evolve", Row(0).m_BtnTitle.text);
-			Click(play, 0);
+			Click(0);
 			Assert.Equal(0, (double)PXSave.instance.coin);
 			Assert.Equal("1 1001 0", Pets.GetEvolution(0) + " " + Pets.GetLv(0) + " " + Pets.GetSkillCount(0));
 			Assert.Equal("Mega Critical Slime PT0013h", Row(0).m_HeroName.text + " " + Row(0).m_Head.spriteName);
@@ -110,7 +110,7 @@ namespace Tests
 		public void PetsShootTheMonsterForTheirDpsAndLasersHitWhileTheyRoam()
 		{
 			Play play = Open(50);
-			Click(play, 0);
+			Click(0);
 			double hp = Game.m_NowBakemono.HP;
 			play.Do("wait 1.5");
 			Assert.Equal(hp - 5, Game.m_NowBakemono.HP);
@@ -130,7 +130,7 @@ namespace Tests
 		public void ABossKillsAPetThatGemsReviveButNoAd()
 		{
 			Play play = Open(50);
-			Click(play, 0);
+			Click(0);
 			PXSave.instance.NowLevel = 4; // the boss of level 5 attacks from 5 s on
 			ArtifactForm.instance.m_PetDeathPossibility = -2000; // and always hits
 			Game.m_LevelPoint = 9;
@@ -162,7 +162,7 @@ namespace Tests
 		public void ADeadPetComesBackWhenItsTimeHasPassed()
 		{
 			Play play = Open(50);
-			Click(play, 0);
+			Click(0);
 			Pets.m_State[0] = 3;
 			Pets.m_RebornTime[0] = DateTime.Now.AddMinutes(10).ToString();
 			PXSave.save();
@@ -182,7 +182,7 @@ namespace Tests
 		public void TheInfoPopupTheEnhancementOverviewAndTheBanner()
 		{
 			Play play = Open(50);
-			Click(play, 0);
+			Click(0);
 			play.Do("click " + Field + "/m_Item[0]/m_Info");
 			string info = play.Do("show PxTapGameControl/m_Clontrol/m_PetInfoUI");
 			Assert.Contains("m_Name: Critical Slime\n", info);
@@ -218,7 +218,7 @@ namespace Tests
 			PXSave.instance.coin = 10;
 			play.Do("send " + Field + " OnLvUpxN 0");
 			Assert.Equal(ACValue.instance.SetString(Math.Ceiling(674 * Math.Pow(1.075f, 30) * 0.9f)), Row(2).m_SpendCoinText.text);
-			Assert.Contains("disabled", Click(play, 2));
+			Assert.Contains("disabled", Click(2));
 			Assert.Equal(30, Pets.GetLv(2));
 		}
 
@@ -226,7 +226,7 @@ namespace Tests
 		public void DpsGrowsWithLevelSkillsStrengtheningAndTheFullSet()
 		{
 			Play play = Open(50);
-			Click(play, 0);
+			Click(0);
 			Assert.Equal(5, Pets.GetDps(0)); // floor(0.981 · 0.075 · 54 / 0.75)
 			Pets.m_SkillCount[0] = 3; // +50% +100% own, +10% all pets
 			Pets.m_StrengthenCount[0] = 2; // ×2
