@@ -16,6 +16,7 @@ public partial class PxTapGameControl : MonoBehaviour
 	{
 		BakemonoInit();
 		GetHero();
+		AFItem.LoadHave(m_Clontrol.m_ArtifactField.m_AFItem);
 		// 存檔中的夥伴出戰, 死亡的等復活
 		for (int i = 0; i < m_Pet.Length; i++)
 		{
