@@ -49,6 +49,8 @@ namespace Start
 				{
 					case "click":
 						GameObject go = Active(Arg(words, 1));
+						Collider collider = go.GetComponent<Collider>();
+						if (collider != null && !collider.enabled) throw new ArgumentException(words[1] + " can't be clicked: its collider is off");
 						UICamera.Notify(go, "OnPress", true);
 						UICamera.Notify(go, "OnPress", false);
 						UICamera.Notify(go, "OnClick", null);

@@ -55,8 +55,7 @@ namespace Tests
 			Assert.Equal("WP101", EquipmentForm.GetEMHave(0, 0, 1));
 			Assert.Contains("WP101", EquipmentForm.instance.m_NewEMItem);
 			Assert.Equal(5, EquipmentForm.GetAllDamage());
-			play.Do("click " + Field + "/m_EmShopUI/m_Btn");
-			Assert.Equal("The purchase failed.", TextEffect.instance.m_Label.text);
+			Assert.Contains("its collider is off", Start.Host.Execute("click " + Field + "/m_EmShopUI/m_Btn"));
 			Assert.Equal(1, GameServer.ItemList["WP101"].AsInt);
 
 			play.Do("click " + Field + "/m_EmShopUI/m_Item[1]");
