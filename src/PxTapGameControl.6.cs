@@ -209,7 +209,22 @@ public partial class PxTapGameControl : MonoBehaviour
 			TextEffect.Notice(Language.text("reportFail"));
 			return;
 		}
-		GameServer.Internetconnection(LoadActivityBossScene);
+		GameServer.Internetconnection(m_WeekOrActivity == 0 ? (System.Action)LoadWeekBossScene : LoadActivityBossScene);
+	}
+
+	// 週魔王: SSR/UR/LG 的 3 天挑戰期由第一次挑戰開始, 其餘同活動魔王 (LoadActivityBossScene 依活動魔王的選擇開始它的挑戰期: 此時不開始)
+	void LoadWeekBossScene()
+	{
+		System.DateTime _now = GameServer.ServerTime;
+		PXSave _save = PXSave.instance;
+		int _select = m_WeekBossUI.m_SelectBoss;
+		if (_select == 3 && _now > _save.WeekBoss_SSRTime) _save.WeekBoss_SSRTime = _now.AddDays(3);
+		if (_select == 4 && _now > _save.WeekBoss_URTime) _save.WeekBoss_URTime = _now.AddDays(3);
+		if (_select == 5 && _now > _save.WeekBoss_LGTime) _save.WeekBoss_LGTime = _now.AddDays(3);
+		_select = m_ActivityBossUI.m_SelectBoss;
+		m_ActivityBossUI.m_SelectBoss = 0;
+		LoadActivityBossScene();
+		m_ActivityBossUI.m_SelectBoss = _select;
 	}
 
 	// 取得新主角: 換成擁有的主角中最後一位

@@ -102,6 +102,63 @@ namespace Start
 				ui.m_HeroSkill[i].m_SkillNumber = i;
 				ui.m_HeroSkill[i].gameObject.AddComponent<BoxCollider>();
 			}
+			Bosses(game, ui);
+		}
+
+		/// <summary>The boss windows: the HUD's m_DailyBossBtn opens the daily boss's, each has tabs to the others and a close
+		/// button. The daily window's BossBtn is m_EnterDailyBut; the week and activity panels hold their six bosses, the CP
+		/// buttons, the scroll view that picks a boss and the enter button. The week bosses are prefabs, index 6 × NN + rarity.</summary>
+		static void Bosses(PxTapGameControl game, UI_Control ui)
+		{
+			DailyBossTask daily = game.m_DailyBossUI;
+			daily.buttons = Enumerable.Range(0, 7).Select(i => Child<TrophyBossButt>(daily.gameObject, "buttons[" + i + "]")).ToArray();
+			ui.m_EnterDailyBut = daily.BossBtn = Child(daily.gameObject, "BossBtn");
+			ui.m_EnterWeekBut = Child(BossPanel(game.m_WeekBossUI, "m_WBBossDate"), "m_EnterWeekBut");
+			ui.m_EnterActivityBut = Child(BossPanel(game.m_ActivityBossUI, "m_ABBossDate"), "m_EnterActivityBut");
+			game.m_LevelBakemono.m_WeekBoss = Enumerable.Range(1, 6).Select(k =>
+			{
+				Bakemono b = Resources.Load<Bakemono>("WeekBoss/WB00" + k);
+				b.m_FixedPos = new Vector3(0, 100, 0);
+				b.m_isBoss = true;
+				return b;
+			}).ToArray();
+
+			GameObject[] windows = { daily.transform.parent.gameObject, game.m_WeekBossUI.transform.parent.gameObject, game.m_ActivityBossUI.transform.parent.gameObject };
+			string[] tabs = { "DailyTab", "WeekTab", "ActivityTab" };
+			foreach (GameObject w in windows)
+			{
+				for (int i = 0; i < tabs.Length; i++)
+				{
+					GameObject open = windows[i];
+					UIEventListener.Get(Child(w, tabs[i])).onClick = go => OpenPanelButton.Open(open);
+				}
+				UIEventListener.Get(Child(w, "Close")).onClick = go => OpenPanelButton.Open(null);
+			}
+			UIEventListener.Get(ui.m_DailyBossBtn = Child(ui.gameObject, "m_DailyBossBtn")).onClick = go => OpenPanelButton.Open(windows[0]);
+		}
+
+		/// <summary>A week or activity boss panel's content m_Panel: the CP buttons (sprites), the scroll view and the six boss rows.</summary>
+		static GameObject BossPanel(MonoBehaviour panel, string rows)
+		{
+			System.Type t = panel.GetType();
+			GameObject content = Child(panel.gameObject, "m_Panel");
+			t.GetField("m_Panel").SetValue(panel, content);
+			foreach (string b in new[] { "m_UseCP1Btn", "m_UseCP3Btn", "m_UseCP5Btn" }) t.GetField(b).SetValue(panel, Child<UISprite>(content, b).gameObject);
+			UIPanel scroll = Child<UIPanel>(content, "m_BossScrollView");
+			scroll.gameObject.AddComponent<UIScrollView>();
+			t.GetField("m_BossScrollView").SetValue(panel, scroll);
+			System.Reflection.FieldInfo f = t.GetField(rows);
+			System.Array all = System.Array.CreateInstance(f.FieldType.GetElementType(), 6);
+			for (int i = 0; i < all.Length; i++)
+			{
+				object row = all.GetValue(i);
+				GameObject go = Child(scroll.gameObject, rows + "[" + i + "]");
+				foreach (System.Reflection.FieldInfo e in row.GetType().GetFields())
+					if (typeof(Component).IsAssignableFrom(e.FieldType)) e.SetValue(row, Child(go, e.Name).AddComponent(e.FieldType));
+				all.SetValue(row, i);
+			}
+			f.SetValue(panel, all);
+			return content;
 		}
 
 		static Bakemono Monster(LevelBakemono parent, string name, bool boss)

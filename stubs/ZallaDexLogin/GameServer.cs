@@ -4,8 +4,9 @@
 // folder (PlayerPrefs). Each request loads the file, is answered from the account's state (a spend lowers the
 // stat, a bought item is in ItemList, a claimed trophy is collected) or refused with an error string, is saved,
 // and refreshes the client's copies (playerStats, ItemList, Trophy, Daily, LastMission, BuildList); callbacks are
-// called at once. Sign-in and Facebook bind nothing and invite nobody; a share is only recorded in the account;
-// a purchase receipt is always refused. ServerTime is the machine's clock plus Shift, which a test may set.
+// called at once, but a request sent by a callback is answered after that callback returns, as over a network.
+// Sign-in and Facebook bind nothing and invite nobody; a share is only recorded in the account; a purchase receipt
+// is always refused. ServerTime is the machine's clock plus Shift, which a test may set.
 using System;
 using System.Globalization;
 using System.IO;
@@ -381,12 +382,23 @@ namespace ZallaDexLogin
 
 		static void Online() { if (info == null) Request(a => "", true); }
 
+		// as over a network, a request sent while a reply is handled is answered after that handler returns
+		static bool replying;
+		static System.Collections.Generic.List<Action> waiting = new System.Collections.Generic.List<Action>();
+
 		static void Reply(ZallaDexProfileCallback cb, Func<JSONClass, string> act, bool achievements = false)
 		{
-			string error = null, message = null;
-			try { message = Request(act, achievements); }
-			catch (Refused r) { error = r.Message; }
-			if (cb != null) cb(error, message);
+			waiting.Add(() =>
+			{
+				string error = null, message = null;
+				try { message = Request(act, achievements); }
+				catch (Refused r) { error = r.Message; }
+				if (cb != null) cb(error, message);
+			});
+			if (replying) return;
+			replying = true;
+			try { while (waiting.Count > 0) { Action next = waiting[0]; waiting.RemoveAt(0); next(); } }
+			finally { replying = false; waiting.Clear(); }
 		}
 
 		static void ReplyJson(ZallaDexJsonCallback cb, Func<JSONClass, string> act)
