@@ -41,6 +41,94 @@ namespace Start
 			new GameObject("PXHUD").AddComponent<PXHUD>();
 			new GameObject("TextEffect").AddComponent<TextEffect>();
 			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
+			Social();
+		}
+
+		/// <summary>The guild window (my guild with its chat, or the guild list), the friend lists, the mail panel, the profile: closed
+		/// until a button of the menu opens one (one at a time); the new-mail badge.</summary>
+		static void Social()
+		{
+			GuildControl guild = new GameObject("Guild").AddComponent<GuildControl>();
+			GuildPanel mine = Child(guild.gameObject, "MyGuild").AddComponent<GuildPanel>();
+			guild.MyGuild = mine.gameObject;
+			mine.myPanel = Child(mine.memberTab = Child(mine.gameObject, "memberTab"), "myPanel").AddComponent<UIPanel>();
+			mine.button = Child(mine.myPanel.gameObject, "button").AddComponent<GuildMemberItem>();
+			mine.applicantTab = Child(mine.gameObject, "applicantTab");
+			mine.applicantTab.SetActive(false);
+			mine.myPanel2 = Child(mine.applicantTab, "myPanel2").AddComponent<UIPanel>();
+			mine.button2 = Child(mine.myPanel2.gameObject, "button2").AddComponent<GuildMemberItem>();
+			mine.button2.selected = Child(mine.button2.gameObject, "selected").AddComponent<UISprite>();
+			mine.button2.selected.gameObject.SetActive(false); // applicants are not selected: they have accept and reject
+			mine.mottoEdit = Child(mine.mottoPanel = Child(mine.gameObject, "mottoPanel"), "mottoEdit").AddComponent<UIInput>();
+			GuildChat chat = Child(mine.gameObject, "GuildChat").AddComponent<GuildChat>();
+			chat.myInput = TextInput(chat, "myInput", "OnInputChange", "OnInputSubmit");
+			GuildListPanel list = Child(guild.gameObject, "GuildList").AddComponent<GuildListPanel>();
+			guild.GuildList = list.gameObject;
+			list.myPanel = Child(list.gameObject, "myPanel").AddComponent<UIPanel>();
+			list.button = Child(list.myPanel.gameObject, "button").AddComponent<GuildListItem>();
+			list.search = TextInput(list, "search", "OnSearchChange", "OnSearchSubmit");
+			list.createName = TextInput(list, "createName", "OnCreateChange", "OnCreateSubmit");
+
+			SendMail mail = new GameObject("SendMail").AddComponent<SendMail>();
+			mail.receiverID = TextInput(mail, "receiverID", "FixID", null);
+			mail.coin = TextInput(mail, "coin", "FixCoin", null);
+			GameObject friends = new GameObject("Friends");
+			ExistFriendPanel exist = Child(friends, "ExistFriend").AddComponent<ExistFriendPanel>();
+			exist.m_SendMail = mail;
+			FriendRows(exist, exist.buttons, exist.m_DataScrollView = Child(exist.gameObject, "m_DataScrollView"));
+			InviteFriendPanel invite = Child(friends, "InviteFriend").AddComponent<InviteFriendPanel>();
+			FriendRows(invite, invite.buttons, invite.m_DataScrollView = Child(invite.gameObject, "m_DataScrollView"));
+			SearchFriendPanel search = Child(friends, "SearchFriend").AddComponent<SearchFriendPanel>();
+			FriendRows(search, search.buttons, search.m_DataScrollView = Child(search.gameObject, "m_DataScrollView"));
+			Child(friends, "MjFriend").AddComponent<MjFriend>();
+			GameObject profile = new GameObject("MjProfile");
+			profile.AddComponent<MjProfile>();
+
+			GameObject menu = new GameObject("Menu");
+			GameObject[] panels = { guild.gameObject, friends, mail.gameObject, profile };
+			string[] buttons = { "Guild", "Friends", "Mail", "Profile" };
+			for (int i = 0; i < panels.Length; i++)
+			{
+				GameObject panel = panels[i];
+				panel.SetActive(false);
+				UIEventListener.Get(Child(menu, buttons[i])).onClick = go => OpenPanelButton.Open(panel);
+			}
+
+			// the new-mail badge on the mail box's button; the mail box (not in the scripts) is closed
+			NewMail badge = new GameObject("NewMail").AddComponent<NewMail>();
+			(badge.m_NewMailMask = Child(badge.gameObject, "m_NewMailMask").AddComponent<UISprite>()).gameObject.SetActive(false);
+			(badge.m_MailPanel = Child(badge.gameObject, "m_MailPanel")).SetActive(false);
+		}
+
+		static UIInput TextInput(MonoBehaviour owner, string name, string onChange, string onSubmit)
+		{
+			UIInput input = Child(owner.gameObject, name).AddComponent<UIInput>();
+			input.onChange.Add(new EventDelegate(owner, onChange));
+			if (onSubmit != null) input.onSubmit.Add(new EventDelegate(owner, onSubmit));
+			return input;
+		}
+
+		/// <summary>Six friend rows in the list's scroll view, their buttons wired as the row prefab wires them.</summary>
+		static void FriendRows(MonoBehaviour panel, FriendButt[] rows, GameObject scrollView)
+		{
+			for (int i = 0; i < rows.Length; i++)
+			{
+				FriendButt row = rows[i] = Child(scrollView, "buttons[" + i + "]").AddComponent<FriendButt>();
+				row.m_ManagerPanel = panel.gameObject;
+				row.m_deleteButton = Button(row, "m_deleteButton", "OnDelButtonClick");
+				row.m_inviteButton = Button(row, "m_inviteButton", "OnInviteButtonClick");
+				row.m_acceptButton = Button(row, "m_acceptButton", "OnAcceptButtonClick");
+				row.m_refuseButton = Button(row, "m_refuseButton", "OnRefuseButtonClick");
+				row.m_cancelButton = Button(row, "m_cancelButton", "OnCancelButtonClick");
+				row.mailButton = Button(row, "mailButton", "OnMailButtonClick");
+			}
+		}
+
+		static GameObject Button(MonoBehaviour target, string name, string method)
+		{
+			GameObject go = Child(target.gameObject, name);
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+			return go;
 		}
 
 		static GameObject Child(GameObject parent, string name)

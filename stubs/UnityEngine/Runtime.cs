@@ -283,13 +283,14 @@ namespace UnityEngine.StandIn
 		}
 
 		// ---- messages ----
+		// a static one too: the start's send may call a static method that nothing in the scripts calls (NewMail.CheckMail)
 		static MethodInfo Method(Type type, string name)
 		{
 			string key = type.FullName + "." + name;
 			MethodInfo m;
 			if (methods.TryGetValue(key, out m)) return m;
 			for (Type t = type; t != null && m == null; t = t.BaseType)
-				m = t.GetMethods(All).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethod);
+				m = t.GetMethods(All | BindingFlags.Static).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethod);
 			return methods[key] = m;
 		}
 

@@ -30,6 +30,8 @@ namespace ZallaDexLogin
 		static DailyMission[] dailies;
 		static Mission mission;
 		static Building[] buildings;
+		/// <summary>The whole state while a request runs (every account, the guilds).</summary>
+		static JSONClass all;
 
 		public static DateTime loginTime { get { Online(); return login; } }
 		public static PlayerInfo playerInfo { get { Online(); return info; } }
@@ -395,7 +397,7 @@ namespace ZallaDexLogin
 		/// <summary>One request: this player's account (made on first sight), a new day's dailies, the action, the save, the client's copies.</summary>
 		static string Request(Func<JSONClass, string> act, bool achievements)
 		{
-			JSONClass state = Load();
+			JSONClass state = all = Load();
 			string key = "GameServer.account", id = PlayerPrefs.GetInt(key, 0).ToString();
 			if (state["accounts"][id] == null)
 			{
@@ -425,6 +427,7 @@ namespace ZallaDexLogin
 				a["daily"] = new JSONClass();
 				foreach (Rule r in ServerData.Dailies.Where(r => r.growth)) a["base"][r.name].AsDouble = a["stats"][r.stat].AsDouble;
 			}
+			a["seen"] = Stamp(ServerTime);
 			string message = act(a);
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(File)));
 			System.IO.File.WriteAllText(File, state.ToString());
@@ -461,6 +464,7 @@ namespace ZallaDexLogin
 				shown[i].progress = Math.Min(reached, rules[i].goal).ToString("N0") + "/" + rules[i].goal.ToString("N0");
 			}
 			mission = MissionOf(a);
+			RefreshSocial(a);
 			buildings = new[] { new Building { id = 1, type = "coinProd", rank = a["build"]["rank"].AsInt, upgrade = a["build"]["upgrade"].AsInt, cooldown = When(a["build"]["cooldown"]) } };
 		}
 	}
