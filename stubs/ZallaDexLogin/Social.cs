@@ -46,10 +46,8 @@ namespace ZallaDexLogin
 	/// <summary>No script opens a mail, so every mail stays unread.</summary>
 	public class Mail
 	{
-		public int mailID, senderID;
 		public string sender, subject, body;
 		public long coin;
-		public DateTime time;
 		public bool isRead;
 	}
 
@@ -86,7 +84,7 @@ namespace ZallaDexLogin
 				int my = me["id"].AsInt, role = me["role"].AsInt, theirs = them == null || them["guild"]["id"].AsInt != gid ? -1 : them["guild"]["role"].AsInt;
 				// free to join or found: in no guild, or left more than a day ago
 				bool free = my == 0 || role == 99 && (ServerTime - When(me["time"])).TotalHours > 24;
-				Func<int[], bool> mine = roles => gid == my && GuildNode(gid) != null && roles.Contains(role);
+				bool master = gid == my && GuildNode(gid) != null && role == 5, officer = gid == my && GuildNode(gid) != null && role == 2;
 				switch (action)
 				{
 				case GuildAction.list:
@@ -116,30 +114,30 @@ namespace ZallaDexLogin
 					Check(GuildNode(gid) != null, "no such guild");
 					return "";
 				case GuildAction.motto:
-					Check(mine(new[] { 5 }), "only the master");
+					Check(master, "only the master");
 					GuildNode(gid)["motto"] = text ?? "";
 					return "";
 				case GuildAction.approve:
 				case GuildAction.reject:
-					Check(mine(new[] { 5, 2 }) && theirs == 0, "no such applicant");
+					Check((master || officer) && theirs == 0, "no such applicant");
 					Check(action == GuildAction.reject || Describe<Guild>(gid).memberCount < 36, "the guild is full");
 					Member(them, action == GuildAction.approve ? gid : 0, action == GuildAction.approve ? 1 : 0);
 					return "";
 				case GuildAction.promote:
-					Check(mine(new[] { 5 }) && theirs == 1, "only the master promotes a member");
+					Check(master && theirs == 1, "only the master promotes a member");
 					them["guild"]["role"].AsInt = 2;
 					return "";
 				case GuildAction.demote:
-					Check((mine(new[] { 5 }) || mine(new[] { 2 }) && them == a) && theirs == 2, "only the master or the officer himself");
+					Check((master || officer && them == a) && theirs == 2, "only the master or the officer himself");
 					them["guild"]["role"].AsInt = 1;
 					return "";
 				case GuildAction.transfer:
-					Check(mine(new[] { 5 }) && (theirs == 1 || theirs == 2), "only the master to a member");
+					Check(master && (theirs == 1 || theirs == 2), "only the master to a member");
 					them["guild"]["role"].AsInt = 5;
 					me["role"].AsInt = 2;
 					return "";
 				case GuildAction.kick:
-					Check(mine(new[] { 5, 2 }) && theirs >= 1 && theirs < role, "cannot kick");
+					Check((master || officer) && theirs >= 1 && theirs < role, "cannot kick");
 					Member(them, gid, 99);
 					return "";
 				case GuildAction.leave:
@@ -147,7 +145,7 @@ namespace ZallaDexLogin
 					Member(a, my, 99);
 					return "";
 				default: // disband: the members have left, the applicants are free
-					Check(mine(new[] { 5 }), "only the master");
+					Check(master, "only the master");
 					foreach (JSONNode x in Accounts().Where(x => x["guild"]["id"].AsInt == gid && x["guild"]["role"].AsInt < 99).ToArray())
 						Member(x, x["guild"]["role"].AsInt == 0 ? 0 : gid, x["guild"]["role"].AsInt == 0 ? 0 : 99);
 					all["guilds"][gid.ToString()] = null;
@@ -279,8 +277,8 @@ namespace ZallaDexLogin
 			Reply(cb, a =>
 			{
 				JSONNode box = a["mail"];
-				Mail = Enumerable.Range(0, box.Count).Select(i => box[i]).Select(m => new ZallaDexLogin.Mail { mailID = m["mailID"].AsInt, senderID = m["from"].AsInt,
-					sender = m["sender"], subject = m["subject"], body = m["body"], coin = m["coin"].AsLong, time = When(m["time"]) }).ToArray();
+				Mail = Enumerable.Range(0, box.Count).Select(i => box[i])
+					.Select(m => new ZallaDexLogin.Mail { sender = m["sender"], subject = m["subject"], body = m["body"], coin = m["coin"].AsLong }).ToArray();
 				return "";
 			});
 		}
@@ -294,13 +292,10 @@ namespace ZallaDexLogin
 				Check(to != null, "no such player");
 				Check(coins >= 0 && !string.IsNullOrEmpty(subject) && !string.IsNullOrEmpty(body), "an empty mail");
 				JSONClass m = new JSONClass();
-				m["mailID"].AsInt = all["nextMail"].AsInt = all["nextMail"].AsInt + 1;
-				m["from"].AsInt = a["id"].AsInt;
 				m["sender"] = a["nick"];
 				m["subject"] = subject;
 				m["body"] = body;
 				m["coin"].AsLong = coins;
-				m["time"] = Stamp(ServerTime);
 				to["mail"][to["mail"].Count] = m;
 				return to["nick"];
 			});
