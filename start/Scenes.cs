@@ -50,6 +50,7 @@ namespace Start
 			new GameObject("PXHUD").AddComponent<PXHUD>();
 			new GameObject("TextEffect").AddComponent<TextEffect>();
 			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
+			BattleScene.Build();
 			Social();
 		}
 
