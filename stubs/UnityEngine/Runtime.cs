@@ -283,7 +283,6 @@ namespace UnityEngine.StandIn
 		}
 
 		// ---- messages ----
-		// a static one too: the start's send may call a static method that nothing in the scripts calls (NewMail.CheckMail)
 		static MethodInfo Method(Type type, string name)
 		{
 			string key = type.FullName + "." + name;
