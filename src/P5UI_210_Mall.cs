@@ -67,6 +67,9 @@ public class P5UI_210_Mall : MonoBehaviour {
         RefreshList();
         SystemSettings.SettingData.instance.onLanguageUpdate += RefreshList;
     }
+    void Start() {
+        IxnoVex.IapController.instance.Init(skus, ZallaDexLogin.GameServer.EmptyCallback, OnTransactionCompleted);
+    }
     void OnDestroy() {
         SystemSettings.SettingData.instance.onLanguageUpdate -= RefreshList;
     }

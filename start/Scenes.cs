@@ -38,9 +38,56 @@ namespace Start
 			terms.Chinese = "十六張麻將";
 			terms.English = "16-Tile Mahjong";
 
-			new GameObject("PXHUD").AddComponent<PXHUD>();
+			GameObject hud = new GameObject("PXHUD");
+			hud.AddComponent<PXHUD>();
 			new GameObject("TextEffect").AddComponent<TextEffect>();
 			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
+			new GameObject("UITooltip").AddComponent<UITooltip>();
+			Mall();
+
+			// the titles: the player's titles to choose from (the choice shows on the HUD), the title tab, the collection
+			P5UI_125 titles = Carousel<P5UI_125, TitleItem>("P5UI_125");
+			titles.hudTitle = new[] { Child(hud, "titleBack").AddComponent<UISprite>(), Child(hud, "title").AddComponent<UISprite>() };
+			titles.taitlePanel = titles.gameObject;
+			Carousel<P5UI_125_TitleTab, TitleItem>("P5UI_125_TitleTab");
+			new GameObject("TitlePanel").AddComponent<TitlePanel>();
+
+			// the wallpapers and the face images the player owns, to choose from
+			Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
+			new GameObject("MjGameControl").AddComponent<MjGameControl>(); // DEV shim
+			new GameObject("FaceButton").AddComponent<FaceButton>();
+			P5UI_FaceImageItem face = Carousel<P5UI_FaceImageItem, FaceImageItem>("P5UI_FaceImageItem");
+			face.facepanel = face.gameObject;
+
+			new GameObject("MjBank").AddComponent<MjBank>();
+		}
+
+		/// <summary>The mall: the category list runs OnOptionSelect; the tiles sit in the scroll view; the "buy gems" popup starts hidden; a MyCard button.</summary>
+		static void Mall()
+		{
+			P5UI_210_Mall mall = new GameObject("P5UI_210_Mall").AddComponent<P5UI_210_Mall>();
+			mall.m_ScrollView = Child(mall.gameObject, "m_ScrollView").AddComponent<UIScrollView>();
+			mall.m_ScrollPanel = mall.m_ScrollView.gameObject.AddComponent<UIPanel>();
+			mall.buttonTemplate = Child(mall.m_ScrollView.gameObject, "buttonTemplate").AddComponent<MallItem>();
+			mall.m_OptionUI = Child(mall.gameObject, "m_OptionUI").AddComponent<UIPopupList>();
+			mall.m_OptionUI.onChange.Add(new EventDelegate(mall, "OnOptionSelect"));
+			mall.m_GoGemBuy = Child(mall.gameObject, "m_GoGemBuy");
+			Child(mall.m_GoGemBuy, "Label").AddComponent<TextLocalization.LocalizedLabel>().key = "cannotAffordGem";
+			Child(mall.m_GoGemBuy, "P5UI_210gobuygem").AddComponent<P5UI_210gobuygem>();
+			mall.m_GoGemBuy.SetActive(false);
+			Child(mall.gameObject, "MyCardTrade").AddComponent<MyCardTrade>(); // the MyCard button of the smallest pack
+		}
+
+		/// <summary>A carousel panel: a scroll view that centres on a child, holding the first cell.</summary>
+		static T Carousel<T, TItem>(string name) where T : Component where TItem : Component
+		{
+			T panel = new GameObject(name).AddComponent<T>();
+			GameObject scroll = Child(panel.gameObject, "m_ScrollView");
+			scroll.AddComponent<UIPanel>();
+			typeof(T).GetField("m_ScrollView").SetValue(panel, scroll.AddComponent<UIScrollView>());
+			typeof(T).GetField("m_ScrollCenter").SetValue(panel, scroll.AddComponent<UICenterOnChild>());
+			typeof(T).GetField("m_ItemList").SetValue(panel, new[] { Child(scroll, "m_ItemList[0]").AddComponent<TItem>() });
+			return panel;
 		}
 
 		static GameObject Child(GameObject parent, string name)
