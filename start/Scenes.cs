@@ -51,6 +51,7 @@ namespace Start
 			hud.AddComponent<PXHUD>();
 			new GameObject("TextEffect").AddComponent<TextEffect>();
 			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
+			BattleScene.Build();
 			new GameObject("UITooltip").AddComponent<UITooltip>();
 			Mall();
 
