@@ -62,12 +62,8 @@ namespace Start
 			Carousel<P5UI_125_TitleTab, TitleItem>("P5UI_125_TitleTab");
 			new GameObject("TitlePanel").AddComponent<TitlePanel>();
 
-			// the wallpapers and the face images the player owns, to choose from
+			// the wallpapers the player owns, to choose from
 			Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
-			new GameObject("MjGameControl").AddComponent<MjGameControl>(); // DEV shim
-			new GameObject("FaceButton").AddComponent<FaceButton>();
-			P5UI_FaceImageItem face = Carousel<P5UI_FaceImageItem, FaceImageItem>("P5UI_FaceImageItem");
-			face.facepanel = face.gameObject;
 
 			new GameObject("MjBank").AddComponent<MjBank>();
 		}
