@@ -98,6 +98,13 @@ namespace Start
 			mail.receiverID = TextInput(mail, "receiverID", "FixID", null);
 			mail.coin = TextInput(mail, "coin", "FixCoin", null);
 			GameObject friends = new GameObject("Friends");
+			ExistFriendPanel exist = Child(friends, "ExistFriend").AddComponent<ExistFriendPanel>();
+			exist.m_SendMail = mail;
+			FriendRows(exist, exist.buttons, exist.m_DataScrollView = Child(exist.gameObject, "m_DataScrollView"));
+			InviteFriendPanel invite = Child(friends, "InviteFriend").AddComponent<InviteFriendPanel>();
+			FriendRows(invite, invite.buttons, invite.m_DataScrollView = Child(invite.gameObject, "m_DataScrollView"));
+			SearchFriendPanel search = Child(friends, "SearchFriend").AddComponent<SearchFriendPanel>();
+			FriendRows(search, search.buttons, search.m_DataScrollView = Child(search.gameObject, "m_DataScrollView"));
 			Child(friends, "MjFriend").AddComponent<MjFriend>();
 			GameObject profile = new GameObject("MjProfile");
 			profile.AddComponent<MjProfile>();
@@ -152,6 +159,29 @@ namespace Start
 			typeof(T).GetField("m_ScrollCenter").SetValue(panel, scroll.AddComponent<UICenterOnChild>());
 			typeof(T).GetField("m_ItemList").SetValue(panel, new[] { Child(scroll, "m_ItemList[0]").AddComponent<TItem>() });
 			return panel;
+		}
+
+		/// <summary>Six friend rows in the list's scroll view, their buttons wired as the row prefab wires them.</summary>
+		static void FriendRows(MonoBehaviour panel, FriendButt[] rows, GameObject scrollView)
+		{
+			for (int i = 0; i < rows.Length; i++)
+			{
+				FriendButt row = rows[i] = Child(scrollView, "buttons[" + i + "]").AddComponent<FriendButt>();
+				row.m_ManagerPanel = panel.gameObject;
+				row.m_deleteButton = Button(row, "m_deleteButton", "OnDelButtonClick");
+				row.m_inviteButton = Button(row, "m_inviteButton", "OnInviteButtonClick");
+				row.m_acceptButton = Button(row, "m_acceptButton", "OnAcceptButtonClick");
+				row.m_refuseButton = Button(row, "m_refuseButton", "OnRefuseButtonClick");
+				row.m_cancelButton = Button(row, "m_cancelButton", "OnCancelButtonClick");
+				row.mailButton = Button(row, "mailButton", "OnMailButtonClick");
+			}
+		}
+
+		static GameObject Button(MonoBehaviour target, string name, string method)
+		{
+			GameObject go = Child(target.gameObject, name);
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+			return go;
 		}
 
 		static GameObject Child(GameObject parent, string name)

@@ -164,6 +164,40 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FriendsAreSearchedInvitedCancelledAcceptedRefusedAndDeleted()
+		{
+			Play bob = Player("Bob");
+			string bobId = GameServer.playerInfo.id.ToString();
+			NewPlayer("Cara", () => GameServer.friendQuery(FriendAction.add, bobId, null));
+			Play ann = Player("Ann");
+			ann.Do("click Menu/Friends");
+			Assert.Contains("buttons[1]/m_nickName: Cara\n", ann.Do("show Friends/SearchFriend"));
+			ann.Do("input Friends/SearchFriend/m_SearchInput bo");
+			ann.Do("send Friends/SearchFriend OnSearchButtonClick");
+			Assert.Equal(new[] { "Bob|TLE00000" }, GameServer.FriendSearched.Select(f => f.nick));
+			ann.Do("click Friends/SearchFriend/m_DataScrollView/buttons[0]/m_inviteButton");
+			ann.Do("send Friends/InviteFriend OnDataModify");
+			Assert.Contains("Friends/InviteFriend/m_DataScrollView/buttons[0]/m_nickName: Bob\n", ann.Do("show Friends/InviteFriend"));
+			ann.Do("click Friends/InviteFriend/m_DataScrollView/buttons[0]/m_cancelButton");
+			Assert.False(Shown("Friends/InviteFriend/m_DataScrollView"));
+			ann.Do("send Friends/SearchFriend OnSearchButtonClick");
+			ann.Do("click Friends/SearchFriend/m_DataScrollView/buttons[0]/m_inviteButton");
+
+			bob.Restart();
+			bob.Loaded().Do("click Menu/Friends");
+			Assert.True(Shown("Friends/ExistFriend/m_DataScrollView/buttons[1]/m_acceptButton") && Shown("Friends/ExistFriend/m_DataScrollView/buttons[0]/m_refuseButton"));
+			bob.Do("click Friends/ExistFriend/m_DataScrollView/buttons[1]/m_acceptButton");
+			bob.Do("click Friends/ExistFriend/m_DataScrollView/buttons[0]/m_refuseButton");
+			bob.Do("click ConfirmationWindow/m_YesButton");
+			Assert.Equal(new[] { "Ann|TLE00000 2" }, GameServer.FriendList.Select(f => f.nick + " " + f.friendship));
+			Assert.True(Shown("Friends/ExistFriend/m_DataScrollView/buttons[0]/m_deleteButton") && Shown("Friends/ExistFriend/m_DataScrollView/buttons[0]/mailButton"));
+			bob.Do("click Friends/ExistFriend/m_DataScrollView/buttons[0]/m_deleteButton");
+			bob.Do("click ConfirmationWindow/m_YesButton");
+			Assert.Empty(GameServer.FriendList);
+			Assert.True(Shown("Friends/ExistFriend/m_emptyDataMessage"));
+		}
+
+		[Fact]
 		public void AMailWithCoinsCostsTheSenderAFeeAndLightsTheReceiversBadge()
 		{
 			Play bob = Player("Bob");
