@@ -34,8 +34,8 @@ public class HeroItem : MonoBehaviour
         double emAllAtk = (1f + ArtifactForm.instance.GetAllAFDPS() / 100f) * (1f + ArtifactForm.instance.m_TouchDamage / 100f)
             * OtherSkillForm.GetSkillUtility(1);
 
-        double allSkillAndEmAllAtk = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100)
-            * (1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100);
+        double allSkillAndEmAllAtk = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100f)
+            * (1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100f);
 
         double dpscache = (((double)i_lv * Math.Pow(1.05f, (double)i_lv)) * petSkillAllAtk * emAllAtk * allSkillAndEmAllAtk) + (PetForm.instance.GetAllDPS() * ((float)PetForm.instance.GetPetSkillDMGPasu() / (float)100));
 
@@ -246,8 +246,8 @@ public class HeroItem : MonoBehaviour
         double emAllAtk = (1f + ArtifactForm.instance.GetAllAFDPS() / 100f) * (1f + ArtifactForm.instance.m_TouchDamage / 100f)
             * OtherSkillForm.GetSkillUtility(1);
 
-        double allSkillAndEmAllAtk = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100)
-            * (1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100);
+        double allSkillAndEmAllAtk = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100f)
+            * (1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100f);
 
         HeroForm.instance.m_AttackDamage = (((double)Lv * Math.Pow(1.05f, (double)Lv)) * petSkillAllAtk * emAllAtk * allSkillAndEmAllAtk) + (PetForm.instance.GetAllDPS() * ((float)PetForm.instance.GetPetSkillDMGPasu() / (float)100));
 

@@ -19,6 +19,7 @@ public class NewAttackTouchEffect : MonoBehaviour {
 		}
 		if(PxTapGameControl.instance.m_NewAttackTouchCount >= 20){
 			if(HeroForm.instance.m_TouchAttackState == 1){
+				PxTapGameControl.instance.m_NewAttackTouchCount = 0;
 				Damage();
 				return;
 			}else{

@@ -86,6 +86,16 @@ public class PXSave
 	public safeDouble MaxPetDps;
 	public safeInt MaxPetLv;
 
+	// the hero: its level and next price, its skills, the new attacks' modes (the battle holds them; see Hero)
+	public safeInt CharacterLV = 1;
+	public double SpendCoin = 5;
+	public int[] SkillLv = new int[6];
+	public int[] SkillState = new int[6];
+	public string[] UsageTime = { "", "", "", "", "", "" };
+	public int TouchAttackState;
+	public int SlideAttackState;
+	private bool m_HeroLoaded;
+
 	private static JsonSerializerOptions Options = new JsonSerializerOptions { NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
 
 	private static FieldInfo[] Fields { get { return typeof(PXSave).GetFields(BindingFlags.Public | BindingFlags.Instance); } }
@@ -122,6 +132,7 @@ public class PXSave
 	public static void save(bool flush = false)
 	{
 		instance.OfflineTime = ZallaDexLogin.GameServer.ServerTime;
+		if (instance.m_HeroLoaded) Hero(false);
 		JsonObject json = new JsonObject();
 		foreach (FieldInfo f in Fields)
 		{
@@ -132,6 +143,34 @@ public class PXSave
 		}
 		PlayerPrefs.SetString(Key, json.ToJsonString());
 		if (flush) PlayerPrefs.Save();
+	}
+
+	/// <summary>The hero's state between the save and the battle: load puts it into the battle (at its start), else it is taken from the battle.</summary>
+	public static void Hero(bool load)
+	{
+		PXSave s = instance;
+		PxTapGameControl game = PxTapGameControl.instance;
+		HeroForm hero = HeroForm.instance;
+		HeroSkillForm skill = HeroSkillForm.instance;
+		s.m_HeroLoaded = true;
+		if (load)
+		{
+			game.m_CharacterLV = s.CharacterLV;
+			hero.m_SpendCoin = s.SpendCoin;
+			hero.m_TouchAttackState = s.TouchAttackState;
+			hero.m_SlideAttackState = s.SlideAttackState;
+			skill.m_SkillLv = (int[])s.SkillLv.Clone();
+			skill.m_SkillState = (int[])s.SkillState.Clone();
+			skill.m_UsageTime = (string[])s.UsageTime.Clone();
+			return;
+		}
+		s.CharacterLV = game.m_CharacterLV;
+		s.SpendCoin = hero.m_SpendCoin;
+		s.TouchAttackState = hero.m_TouchAttackState;
+		s.SlideAttackState = hero.m_SlideAttackState;
+		s.SkillLv = (int[])skill.m_SkillLv.Clone();
+		s.SkillState = (int[])skill.m_SkillState.Clone();
+		s.UsageTime = (string[])skill.m_UsageTime.Clone();
 	}
 
 	private static double Balance(InGameCurrency currency)

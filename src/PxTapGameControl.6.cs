@@ -14,6 +14,7 @@ public partial class PxTapGameControl : MonoBehaviour
 	// 進入戰鬥: 主角, 目前關卡的地圖與魔物
 	void Start()
 	{
+		PXSave.Hero(true);
 		BakemonoInit();
 		GetHero();
 		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
@@ -301,6 +302,7 @@ public partial class PxTapGameControl : MonoBehaviour
 		m_Clontrol.m_CoinTxt.text = ACValue.instance.SetString(PXSave.instance.coin);
 		m_Clontrol.m_GemTxt.text = ACValue.instance.SetString(PXSave.instance.gem);
 		m_Clontrol.m_TCTxt.text = ACValue.instance.SetString(PXSave.instance.TransCrystal);
+		m_Clontrol.m_CharacterSkillField.SetItem();
 	}
 
 	// 夥伴隨機升級: 出戰中的一隻夥伴升 i_amount 級

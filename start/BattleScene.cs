@@ -102,6 +102,77 @@ namespace Start
 				ui.m_HeroSkill[i].m_SkillNumber = i;
 				ui.m_HeroSkill[i].gameObject.AddComponent<BoxCollider>();
 			}
+			Hero(ui, equipment);
+			game.m_ChangeCharacter1 = game.m_ChangeCharacter2 = game.m_ChangeCharacter3 = game.m_ChangeCharacter4 = true;
+			ui.m_SummonPetField.m_Item = new PetItem[33];
+		}
+
+		/// <summary>The hero field (level-up and its ×N button, the six skills, reincarnation, the two new attacks, their
+		/// pop-ups), the hero cut-in and the new attacks' effects.</summary>
+		static void Hero(UI_Control ui, EquipmentField equipment)
+		{
+			CharacterSkillField field = ui.m_CharacterSkillField;
+			GameObject f = field.gameObject;
+			field.m_HeroItem = Child<HeroItem>(f, "m_HeroItem");
+			field.m_HeroItem.m_LvBtn = Button(field.m_HeroItem.gameObject, "m_LvBtn");
+			field.m_HeroItem.m_EmStockUI = equipment.m_EmStockUI;
+			field.m_LvUpxNBtn = Button(f, "m_LvUpxNBtn");
+			HeroSkillInOf info = Closed<HeroSkillInOf>(f, "m_SkillInOf");
+			field.m_SkillItem = new HeroSkillItem[6];
+			for (int i = 0; i < 6; i++)
+			{
+				HeroSkillItem item = field.m_SkillItem[i] = Child<HeroSkillItem>(f, "m_SkillItem[" + i + "]");
+				item.m_SkillNumber = i;
+				item.m_Btn = Button(item.gameObject, "m_Btn");
+				item.m_SkillInOf = info;
+				item.m_SkillBtn = ui.m_HeroSkill;
+			}
+			HeroReincarnItem re = field.m_ReincarnItem = Child<HeroReincarnItem>(f, "m_ReincarnItem");
+			re.m_ReBtn = Button(re.gameObject, "m_ReBtn");
+			re.m_ReInOf = Closed<HeroAllSkill>(re.gameObject, "m_ReInOf");
+			re.m_ReInOf.m_HeroIcon = new UISprite[5];
+			re.m_ReInOf.m_SkillIcon = new UISprite[6];
+			re.m_ReInOf.m_SkillName = new UILabel[6];
+			re.m_ReInOf.m_SkillText = new UILabel[6];
+			re.m_ReInOf.m_SkillUD = new UILabel[6];
+			re.m_ReInOf.m_SkillCD = new UILabel[6];
+			re.m_Re = Closed<HeroReincarn>(re.gameObject, "m_Re");
+			re.m_Re.m_HeroIcon = new UISprite[5];
+			NewAttack(f, "m_TouchAttack", NewAttackItem.ItemType.Touch);
+			NewAttack(f, "m_SlideAttack", NewAttackItem.ItemType.Slide);
+
+			HeroCharacter cutIn = Root<HeroCharacter>("HeroCharacter");
+			cutIn.m_HeroPic = new UISprite[5];
+			cutIn.m_HeroShadowPic = new GameObject[5];
+			cutIn.m_BlackBG = Child(cutIn.gameObject, "m_BlackBG");
+			cutIn.m_CloseBtn = new[] { Child(cutIn.m_BlackBG, "m_CloseBtn") };
+
+			// the pools' prefabs: a touch mark takes a tap; the slash's mark is its aim, 0.4 (256 pixels) from where it starts
+			Resources.Load<NewAttackTouchEffect>("TouchAttack1").gameObject.AddComponent<BoxCollider>();
+			Resources.Load<NewAttackTouchEffect>("TouchAttack2").gameObject.AddComponent<BoxCollider>();
+			Resources.Load<NewAttackSlideEffect>("SlideAttack1").m_Aims.transform.localPosition = new Vector3(0.4f, 0, 0);
+		}
+
+		static void NewAttack(GameObject parent, string name, NewAttackItem.ItemType type)
+		{
+			NewAttackItem item = Child<NewAttackItem>(parent, name);
+			item.m_ItemType = type;
+			item.m_ItemList = Child(item.gameObject, "m_ItemList");
+			item.m_ItemBtns = new GameObject[3];
+			item.m_ItemBtnLock = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				item.m_ItemBtns[i] = Button(item.m_ItemList, "m_ItemBtns[" + i + "]");
+				item.m_ItemBtnLock[i] = Child(item.m_ItemBtns[i], "m_ItemBtnLock");
+			}
+		}
+
+		static GameObject Button(GameObject parent, string name)
+		{
+			GameObject go = Child(parent, name);
+			go.AddComponent<UISprite>();
+			go.AddComponent<BoxCollider>();
+			return go;
 		}
 
 		static Bakemono Monster(LevelBakemono parent, string name, bool boss)

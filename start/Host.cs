@@ -49,9 +49,13 @@ namespace Start
 				{
 					case "click":
 						GameObject go = Active(Arg(words, 1));
-						UICamera.Notify(go, "OnPress", true);
-						UICamera.Notify(go, "OnPress", false);
-						UICamera.Notify(go, "OnClick", null);
+						Collider box = go.GetComponent<Collider>();
+						if (box == null || box.enabled) // NGUI's touch misses a switched-off collider
+						{
+							UICamera.Notify(go, "OnPress", true);
+							UICamera.Notify(go, "OnPress", false);
+							UICamera.Notify(go, "OnClick", null);
+						}
 						Runtime.Frame();
 						break;
 					case "send":
@@ -74,6 +78,19 @@ namespace Start
 						GameObject hit = Runtime.SceneObjects.FirstOrDefault(g => g.name == Arg(words, 1) && g.activeInHierarchy);
 						if (hit == null) throw new ArgumentException("nothing named " + words[1]);
 						Input.Tap(hit);
+						Runtime.Frame();
+						break;
+					case "swipe":
+						// a press on the first object, a drag to the second's place on the screen and the release there
+						GameObject from = Active(Arg(words, 1));
+						Vector3 start = Camera.main.WorldToScreenPoint(from.transform.position);
+						Vector3 end = Camera.main.WorldToScreenPoint(Active(Arg(words, 2)).transform.position);
+						Input.Point(start);
+						UICamera.Notify(from, "OnPress", true);
+						Input.Point(end);
+						UICamera.Notify(from, "OnDrag", (Vector2)(end - start));
+						UICamera.Notify(from, "OnPress", false);
+						Input.Point(null);
 						Runtime.Frame();
 						break;
 					case "wait":

@@ -55,12 +55,12 @@ namespace Tests
 			Play play = Battle();
 			Game.m_Crit = 0;
 			play.Do("tap m_TouchPanel");
-			Assert.Equal(18.5 * 1.57 - 1, Game.m_NowBakemono.HP, 6);
+			Assert.Equal(18.5 * 1.57 - 1.05f, Game.m_NowBakemono.HP, 6); // the hero's level 1: 1 × 1.05^1
 			Assert.Equal((float)(Game.m_NowBakemono.HP / (18.5 * 1.57)), Hud.m_BakemonoHPBar.fillAmount, 4);
 
 			Game.m_Crit = 1;
 			play.Do("tap m_TouchPanel");
-			Assert.Equal(18.5 * 1.57 - 11, Game.m_NowBakemono.HP, 6);
+			Assert.Equal(18.5 * 1.57 - 11 * 1.05f, Game.m_NowBakemono.HP, 6);
 			Assert.Equal(1, (double)PXSave.instance.CritCount);
 
 			Kill(play);

@@ -1,7 +1,7 @@
 // Stand-in for the rest of the Unity engine that the scripts call: Time (driven by the frame loop),
 // Debug (to standard error), Screen, Application, PlayerPrefs (a file in the data folder), Resources
 // (text assets from the Resources folder, placeholder prefabs), Input and Physics (fed by the start's
-// tap), Camera, scenes, WWW (no network) and the renderers, which draw nothing and keep their values.
+// tap and swipe), Camera, scenes, WWW (no network) and the renderers, which draw nothing and keep their values.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -156,10 +156,14 @@ namespace UnityEngine
 		public static Touch[] touches { get { return Time.frameCount == tapFrame ? current : new Touch[0]; } }
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static Vector3 mousePosition { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0); } }
+		static Vector3? pointer;
+		public static Vector3 mousePosition { get { return pointer ?? new Vector3(Screen.width / 2f, Screen.height / 2f, 0); } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == tapFrame; }
 		public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
-		internal static void Reset() { current = new Touch[0]; target = null; tapFrame = -1; }
+		internal static void Reset() { current = new Touch[0]; target = null; tapFrame = -1; pointer = null; }
+
+		/// <summary>Puts the pointer on a screen point (the start's swipe); null puts it back in the screen's middle.</summary>
+		public static void Point(Vector3? screenPoint) { pointer = screenPoint; }
 
 		/// <summary>A touch on the next frame that hits target's collider (the start's tap).</summary>
 		public static void Tap(GameObject go)
@@ -223,6 +227,11 @@ namespace UnityEngine
 		{
 			float half = Screen.height / 2f;
 			return new Vector3((p.x - Screen.width / 2f) / half, (p.y - half) / half, p.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			float half = Screen.height / 2f;
+			return new Vector3(p.x * half + Screen.width / 2f, p.y * half + half, p.z);
 		}
 	}
 

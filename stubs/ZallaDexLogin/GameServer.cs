@@ -5,7 +5,8 @@
 // stat, a bought item is in ItemList, a claimed trophy is collected) or refused with an error string, is saved,
 // and refreshes the client's copies (playerStats, ItemList, Trophy, Daily, LastMission, BuildList); callbacks are
 // called at once. Sign-in and Facebook bind nothing and invite nobody; a share is only recorded in the account;
-// a purchase receipt is always refused. ServerTime is the machine's clock plus Shift, which a test may set.
+// a purchase receipt is always refused. ServerTime is the machine's clock plus Shift, which a test may set; a test
+// may also set Down, and every request fails.
 using System;
 using System.Globalization;
 using System.IO;
@@ -21,6 +22,8 @@ namespace ZallaDexLogin
 		/// <summary>What a test adds to the machine's clock.</summary>
 		public static TimeSpan Shift;
 		public static DateTime ServerTime { get { return DateTime.Now + Shift; } }
+		/// <summary>A test's switch: the server is out of reach, every request fails.</summary>
+		public static bool Down;
 
 		// the client's copies of its account: made by the first use (the login), refreshed by each request
 		static PlayerInfo info;
@@ -384,7 +387,8 @@ namespace ZallaDexLogin
 		static void Reply(ZallaDexProfileCallback cb, Func<JSONClass, string> act, bool achievements = false)
 		{
 			string error = null, message = null;
-			try { message = Request(act, achievements); }
+			if (Down) error = "no connection";
+			else try { message = Request(act, achievements); }
 			catch (Refused r) { error = r.Message; }
 			if (cb != null) cb(error, message);
 		}
