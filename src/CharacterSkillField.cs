@@ -1,21 +1,11 @@
 using UnityEngine;
 
-// 主角頁: 主角升級 (與升級倍數 ×1 / ×10 / ×100 / 最大 的按鈕), 六個主角技能, 轉生; 介面更新時 (UIUpdateNOW) 重設各列
+// 主角頁: 主角升級, 六個主角技能, 轉生; 介面更新時 (UIUpdateNOW) 重設各列
 public class CharacterSkillField : MonoBehaviour
 {
 	public HeroItem m_HeroItem;
 	public HeroSkillItem[] m_SkillItem;
 	public HeroReincarnItem m_ReincarnItem;
-	public GameObject m_LvUpxNBtn;
-	public UILabel m_LvUpxNTxt;
-
-	private int[] m_LvUpxN = { 1, 10, 100, 0 };
-
-	void Start()
-	{
-		UIEventListener.Get(m_LvUpxNBtn).onClick = OnLvUpxNClick;
-		SetLvUpxN(HeroForm.instance.m_LvUpxN);
-	}
 
 	public void OpenUI()
 	{
@@ -39,17 +29,10 @@ public class CharacterSkillField : MonoBehaviour
 		m_ReincarnItem.SetItem(_lv);
 	}
 
-	// 升級倍數: 依序換下一個 (其他值即最大)
-	void OnLvUpxNClick(GameObject i_go)
+	// 升級按鈕: 每次升 1, 10, 100 級, 其他數字為買得起的最多級
+	public void OnLvUpxN(int i_count)
 	{
-		DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("Click");
-		SetLvUpxN(m_LvUpxN[(System.Array.IndexOf(m_LvUpxN, HeroForm.instance.m_LvUpxN) + 1) % m_LvUpxN.Length]);
-		PxTapGameControl.instance.UIUpdateNOW();
-	}
-
-	void SetLvUpxN(int i_xN)
-	{
-		HeroForm.instance.m_LvUpxN = i_xN;
-		m_LvUpxNTxt.text = i_xN > 0 ? "×" + i_xN : "MAX";
+		HeroForm.instance.m_LvUpxN = i_count;
+		SetItem();
 	}
 }

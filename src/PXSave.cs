@@ -86,6 +86,14 @@ public class PXSave
 	public safeDouble MaxPetDps;
 	public safeInt MaxPetLv;
 
+	// pets: PetForm's saved state, one entry a pet
+	public int[] PetLv = new int[33];
+	public int[] PetState = new int[33];
+	public int[] PetEvolution = new int[33];
+	public int[] PetSkillCount = new int[33];
+	public int[] PetStrengthenCount = new int[33];
+	public string[] PetRebornTime = new string[33];
+
 	// the hero: its level and next price, its skills, the new attacks' modes (the battle holds them; see Hero)
 	public safeInt CharacterLV = 1;
 	public double SpendCoin = 5;

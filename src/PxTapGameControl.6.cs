@@ -17,6 +17,14 @@ public partial class PxTapGameControl : MonoBehaviour
 		PXSave.Hero(true);
 		BakemonoInit();
 		GetHero();
+		AFItem.LoadHave(m_Clontrol.m_ArtifactField.m_AFItem);
+		// 存檔中的夥伴出戰, 死亡的等復活
+		for (int i = 0; i < m_Pet.Length; i++)
+		{
+			if (PetForm.instance.GetPetState(i) != 0) m_PetCount++;
+			if (PetForm.instance.GetPetState(i) == 1 || PetForm.instance.GetPetState(i) == 2) m_Pet[i].OpenPet(1);
+		}
+		StartCoroutine(RebornPet());
 		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
 		m_LevelSceneBG.LoadLevel(_scenes);
 		m_BakemonoType = Random.Range(0, 6);
@@ -210,7 +218,22 @@ public partial class PxTapGameControl : MonoBehaviour
 			TextEffect.Notice(Language.text("reportFail"));
 			return;
 		}
-		GameServer.Internetconnection(LoadActivityBossScene);
+		GameServer.Internetconnection(m_WeekOrActivity == 0 ? (System.Action)LoadWeekBossScene : LoadActivityBossScene);
+	}
+
+	// 週魔王: SSR/UR/LG 的 3 天挑戰期由第一次挑戰開始, 其餘同活動魔王 (LoadActivityBossScene 依活動魔王的選擇開始它的挑戰期: 此時不開始)
+	void LoadWeekBossScene()
+	{
+		System.DateTime _now = GameServer.ServerTime;
+		PXSave _save = PXSave.instance;
+		int _select = m_WeekBossUI.m_SelectBoss;
+		if (_select == 3 && _now > _save.WeekBoss_SSRTime) _save.WeekBoss_SSRTime = _now.AddDays(3);
+		if (_select == 4 && _now > _save.WeekBoss_URTime) _save.WeekBoss_URTime = _now.AddDays(3);
+		if (_select == 5 && _now > _save.WeekBoss_LGTime) _save.WeekBoss_LGTime = _now.AddDays(3);
+		_select = m_ActivityBossUI.m_SelectBoss;
+		m_ActivityBossUI.m_SelectBoss = 0;
+		LoadActivityBossScene();
+		m_ActivityBossUI.m_SelectBoss = _select;
 	}
 
 	// 取得新主角: 換成擁有的主角中最後一位
@@ -302,6 +325,7 @@ public partial class PxTapGameControl : MonoBehaviour
 		m_Clontrol.m_CoinTxt.text = ACValue.instance.SetString(PXSave.instance.coin);
 		m_Clontrol.m_GemTxt.text = ACValue.instance.SetString(PXSave.instance.gem);
 		m_Clontrol.m_TCTxt.text = ACValue.instance.SetString(PXSave.instance.TransCrystal);
+		m_Clontrol.m_SummonPetField.UpdateUI();
 		m_Clontrol.m_CharacterSkillField.SetItem();
 	}
 

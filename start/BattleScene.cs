@@ -9,10 +9,25 @@ namespace Start
 	{
 		// the maps of LevelSceneBG.Init: the prefab Map/<name> holds its number
 		static readonly string[] Maps = { "plain_1", "forest_2", "river_3", "harbor_4", "snow_5", "ocean_6", "siege_7", "mountains_8", "swamp_9", "desert_10" };
+		// the pets' prefabs Parfeb/Pet/<code>, in the order of PxTapGameControl.m_PetParfebName
+		static readonly string[] Pets = { "PT001", "PT004", "PT005", "PT006", "PT007", "PT008", "PT009", "PT010", "PT016", "PT019", "PT022", "PT023", "PT024", "PT025", "PT026", "PT027",
+			"PT034", "PT035", "PT036", "PT038", "PT039", "PT028", "PT041", "PT042", "PT043", "PT044", "PT045", "PT046", "PT047", "PT053", "PT054", "PT055", "PT059" };
 
 		public static void Build()
 		{
 			for (int i = 0; i < Maps.Length; i++) Resources.Load<BattleMapItem>("Map/" + Maps[i]).m_MapNumber = i;
+			// a pet prefab holds its number, colour and two bullets; a bullet flies m_BulletsSpeed x attack-interval frames
+			for (int i = 0; i < Pets.Length; i++)
+			{
+				PetAbility pet = Resources.Load<PetAbility>("Parfeb/Pet/" + Pets[i]);
+				pet.m_Number = i;
+				pet.m_BulletsSpeed = 20;
+				pet.m_Type = (PetAbility.PetType)(i < 15 ? 0 : i < 20 ? 1 : i < 26 ? 2 : 3); // as many of a colour as its laser pool holds
+				pet.m_Bullets = new[] { Child<PetBullets>(pet.gameObject, "m_Bullets[0]"), Child<PetBullets>(pet.gameObject, "m_Bullets[1]") };
+			}
+			// the hero's 4xx equipment effect is placed at the first child of its mark
+			foreach (string mark in new[] { "GKLatkmahon", "GKRatkmahon" })
+				if (Resources.Load<GFX>(mark).transform.childCount == 0) new GameObject("fx").transform.SetParent(Resources.Load<GFX>(mark).transform, false);
 
 			Root<HeroForm>("HeroForm");
 			Root<HeroSkillForm>("HeroSkillForm");
@@ -81,21 +96,69 @@ namespace Start
 			GameObject features = ui.m_FeaturesPanelUI = Child(u, "m_FeaturesPanelUI");
 			ui.m_CharacterSkillField = Child<CharacterSkillField>(features, "m_CharacterSkillField");
 			ui.m_SummonPetField = Child<SummonPetField>(features, "m_SummonPetField");
+			PetInfo petInfo = Closed<PetInfo>(u, "m_PetInfoUI");
+			ui.m_SummonPetField.m_Item = Enumerable.Range(0, Pets.Length).Select(i => PetRow(ui.m_SummonPetField, petInfo, i)).ToArray();
+			// the pet enhancement overview, opened by its button; its pet sprites are named by number
+			PetWeapon weapon = Closed<PetWeapon>(u, "m_PetWeaponUI");
+			weapon.m_PetSprite = Enumerable.Range(0, Pets.Length).Select(i => Child<UISprite>(weapon.gameObject, i.ToString())).ToArray();
+			weapon.m_Quantity = new UILabel[Pets.Length];
+			UIEventListener.Get(ui.m_PetWeaponBtn = Child(u, "m_PetWeaponBtn")).onClick = go => weapon.gameObject.SetActive(true);
+			UIEventListener.Get(Child(weapon.gameObject, "Close")).onClick = go => weapon.gameObject.SetActive(false);
+			PetEary eary = Root<PetEary>("PetEary");
+			eary.m_BG = Child<UISprite>(eary.gameObject, "m_BG");
+			eary.m_BG.color = new Color(1, 1, 1, 0);
 			ui.m_ArtifactField = Child<ArtifactField>(features, "m_ArtifactField");
+			// the artifacts: the buy button with its reveal, 30 rows (closed) and the detail that a row opens
+			ArtifactField artifacts = ui.m_ArtifactField;
+			AFInfo afInfo = Closed<AFInfo>(artifacts.gameObject, "m_AFInfo");
+			artifacts.m_AFItem = Enumerable.Range(0, 30).Select(i => Closed<AFItem>(artifacts.gameObject, "m_AFItem[" + i + "]")).ToArray();
+			foreach (AFItem row in artifacts.m_AFItem) row.m_AFInfo = afInfo;
+			AFBuyItem buy = artifacts.m_AFBuyItem = Child<AFBuyItem>(artifacts.gameObject, "m_AFBuyItem");
+			buy.gameObject.AddComponent<BoxCollider>();
+			buy.m_AFItem = artifacts.m_AFItem;
+			buy.m_SetColor = new UISprite[1];
+			buy.m_ShowPanel = Closed<ArtifactShow>(buy.gameObject, "m_ShowPanel");
+			buy.m_ShowPanel.m_Btn = buy;
 			ui.m_OtherItemField = Child<OtherItemField>(features, "m_OtherItemField");
 			ui.m_OtherItemField.m_ProgressBar = new GameObject[4];
 			ui.m_OtherItemField.m_Progress = new UISprite[4];
 			ui.m_OtherItemField.m_ProgressTxt = new UILabel[4];
+			// the cash skills: the item each uses and the timer it starts
+			ui.m_OtherItemField.m_CashItem = Enumerable.Range(0, 4).Select(i => Child<CashItem>(ui.m_OtherItemField.gameObject, "m_CashItem[" + i + "]")).ToArray();
+			for (int i = 0; i < 4; i++)
+			{
+				ui.m_OtherItemField.m_CashItem[i].m_ItemID = "1" + i + "1s";
+				ui.m_OtherItemField.m_CashItem[i].m_Skill = i;
+			}
 			EquipmentField equipment = ui.m_EquipmentField = Child<EquipmentField>(features, "m_EquipmentField");
 			EquipmentShop shop = Closed<EquipmentShop>(equipment.gameObject, "m_EmShopUI");
 			shop.m_Item = new EquipmentItem[6];
+			shop.m_NowHeros = new GameObject[5];
+			shop.m_Btn = Child(shop.gameObject, "m_Btn");
+			shop.m_Btn.AddComponent<UISprite>();
+			shop.m_Btn.AddComponent<BoxCollider>();
+			shop.m_BoxEM = Closed<EarnEquipment>(shop.gameObject, "m_BoxEM");
+			shop.m_BoxEM.m_Item = new EquipmentItem[12];
 			equipment.m_EmShopUI = shop.gameObject;
 			equipment.m_EmListUI = Closed<Transform>(equipment.gameObject, "m_EmListUI").gameObject;
 			equipment.m_EmStockUI = Closed<HeroEquipmentStock>(equipment.gameObject, "m_EmStockUI");
+			HeroEquipmentStock stock = equipment.m_EmStockUI;
+			stock.m_EqBtn = new GameObject[6];
+			stock.m_EqNewItemMask = new GameObject[6];
+			stock.m_EqForm = new UISprite[6];
+			stock.m_EqBtnIcon = new UISprite[6];
+			stock.m_EqItem = new EquipmentItem[30];
+			stock.m_AllHeros = new GameObject[5];
+			stock.m_ShopUI = shop.gameObject;
 			equipment.m_EmStateUI = Closed<HeroEquipmentState>(equipment.gameObject, "m_EmStateUI");
 			equipment.m_SolEmStockUI = Closed<HeroSoulEquipmentStock>(equipment.gameObject, "m_SolEmStockUI");
 			equipment.m_EMlevelUpUI = Closed<EquipmentLevelUP>(equipment.gameObject, "m_EMlevelUpUI");
+			equipment.m_EMlevelUpUI.m_Item = new UILabel[30];
 			ui.m_PetDeathPanel = Closed<PetDeath>(u, "m_PetDeathPanel");
+			ui.m_PetDeathPanel.m_Btn = Button(ui.m_PetDeathPanel.gameObject, "m_Btn");
+			ui.m_PetDeathPanel.m_AdsBtn = Button(ui.m_PetDeathPanel.gameObject, "m_AdsBtn");
+			ui.m_PetDeathPanel.m_rowHeight = 100;
+			UIEventListener.Get(Child(ui.m_PetDeathPanel.gameObject, "Close")).onClick = go => ui.m_PetDeathPanel.gameObject.SetActive(false);
 			ui.m_HeroSkill = Enumerable.Range(0, 6).Select(i => Child<HeroSkill>(u, "m_HeroSkill[" + i + "]")).ToArray();
 			for (int i = 0; i < ui.m_HeroSkill.Length; i++)
 			{
@@ -104,10 +167,10 @@ namespace Start
 			}
 			Hero(ui, equipment);
 			game.m_ChangeCharacter1 = game.m_ChangeCharacter2 = game.m_ChangeCharacter3 = game.m_ChangeCharacter4 = true;
-			ui.m_SummonPetField.m_Item = new PetItem[33];
+			Bosses(game, ui);
 		}
 
-		/// <summary>The hero field (level-up and its ×N button, the six skills, reincarnation, the two new attacks, their
+		/// <summary>The hero field (level-up, the six skills, reincarnation, the two new attacks, their
 		/// pop-ups), the hero cut-in and the new attacks' effects.</summary>
 		static void Hero(UI_Control ui, EquipmentField equipment)
 		{
@@ -116,7 +179,6 @@ namespace Start
 			field.m_HeroItem = Child<HeroItem>(f, "m_HeroItem");
 			field.m_HeroItem.m_LvBtn = Button(field.m_HeroItem.gameObject, "m_LvBtn");
 			field.m_HeroItem.m_EmStockUI = equipment.m_EmStockUI;
-			field.m_LvUpxNBtn = Button(f, "m_LvUpxNBtn");
 			HeroSkillInOf info = Closed<HeroSkillInOf>(f, "m_SkillInOf");
 			field.m_SkillItem = new HeroSkillItem[6];
 			for (int i = 0; i < 6; i++)
@@ -165,6 +227,74 @@ namespace Start
 				item.m_ItemBtns[i] = Button(item.m_ItemList, "m_ItemBtns[" + i + "]");
 				item.m_ItemBtnLock[i] = Child(item.m_ItemBtns[i], "m_ItemBtnLock");
 			}
+		}
+
+		/// <summary>The boss windows: the HUD's m_DailyBossBtn opens the daily boss's, each has tabs to the others and a close
+		/// button. The daily window's BossBtn is m_EnterDailyBut; the week and activity panels hold their six bosses, the CP
+		/// buttons, the scroll view that picks a boss and the enter button. The week bosses are prefabs, index 6 × NN + rarity.</summary>
+		static void Bosses(PxTapGameControl game, UI_Control ui)
+		{
+			DailyBossTask daily = game.m_DailyBossUI;
+			daily.buttons = Enumerable.Range(0, 7).Select(i => Child<TrophyBossButt>(daily.gameObject, "buttons[" + i + "]")).ToArray();
+			ui.m_EnterDailyBut = daily.BossBtn = Child(daily.gameObject, "BossBtn");
+			ui.m_EnterWeekBut = Child(BossPanel(game.m_WeekBossUI, "m_WBBossDate"), "m_EnterWeekBut");
+			ui.m_EnterActivityBut = Child(BossPanel(game.m_ActivityBossUI, "m_ABBossDate"), "m_EnterActivityBut");
+			game.m_LevelBakemono.m_WeekBoss = Enumerable.Range(1, 6).Select(k =>
+			{
+				Bakemono b = Resources.Load<Bakemono>("WeekBoss/WB00" + k);
+				b.m_FixedPos = new Vector3(0, 100, 0);
+				b.m_isBoss = true;
+				return b;
+			}).ToArray();
+
+			GameObject[] windows = { daily.transform.parent.gameObject, game.m_WeekBossUI.transform.parent.gameObject, game.m_ActivityBossUI.transform.parent.gameObject };
+			string[] tabs = { "DailyTab", "WeekTab", "ActivityTab" };
+			foreach (GameObject w in windows)
+			{
+				for (int i = 0; i < tabs.Length; i++)
+				{
+					GameObject open = windows[i];
+					UIEventListener.Get(Child(w, tabs[i])).onClick = go => OpenPanelButton.Open(open);
+				}
+				UIEventListener.Get(Child(w, "Close")).onClick = go => OpenPanelButton.Open(null);
+			}
+			UIEventListener.Get(ui.m_DailyBossBtn = Child(ui.gameObject, "m_DailyBossBtn")).onClick = go => OpenPanelButton.Open(windows[0]);
+		}
+
+		/// <summary>A week or activity boss panel's content m_Panel: the CP buttons (sprites), the scroll view and the six boss rows.</summary>
+		static GameObject BossPanel(MonoBehaviour panel, string rows)
+		{
+			System.Type t = panel.GetType();
+			GameObject content = Child(panel.gameObject, "m_Panel");
+			t.GetField("m_Panel").SetValue(panel, content);
+			foreach (string b in new[] { "m_UseCP1Btn", "m_UseCP3Btn", "m_UseCP5Btn" }) t.GetField(b).SetValue(panel, Child<UISprite>(content, b).gameObject);
+			UIPanel scroll = Child<UIPanel>(content, "m_BossScrollView");
+			scroll.gameObject.AddComponent<UIScrollView>();
+			t.GetField("m_BossScrollView").SetValue(panel, scroll);
+			System.Reflection.FieldInfo f = t.GetField(rows);
+			System.Array all = System.Array.CreateInstance(f.FieldType.GetElementType(), 6);
+			for (int i = 0; i < all.Length; i++)
+			{
+				object row = all.GetValue(i);
+				GameObject go = Child(scroll.gameObject, rows + "[" + i + "]");
+				foreach (System.Reflection.FieldInfo e in row.GetType().GetFields())
+					if (typeof(Component).IsAssignableFrom(e.FieldType)) e.SetValue(row, Child(go, e.Name).AddComponent(e.FieldType));
+				all.SetValue(row, i);
+			}
+			f.SetValue(panel, all);
+			return content;
+		}
+
+		// a pet's row: closed until the pet can be hired; its head sprites are the pet's icon, normal and evolved
+		static PetItem PetRow(SummonPetField field, PetInfo info, int i)
+		{
+			PetItem row = Closed<PetItem>(field.gameObject, "m_Item[" + i + "]");
+			row.m_Number = i;
+			row.m_PetInfoUI = info;
+			row.m_Btn = Button(row.gameObject, "m_Btn");
+			row.m_EvolutionAvatarName = new[] { "PT0" + Pets[i].Substring(3) + "1h", "PT0" + Pets[i].Substring(3) + "3h" };
+			row.m_SkillSprite = new UISprite[7];
+			return row;
 		}
 
 		static GameObject Button(GameObject parent, string name)

@@ -49,13 +49,11 @@ namespace Start
 				{
 					case "click":
 						GameObject go = Active(Arg(words, 1));
-						Collider box = go.GetComponent<Collider>();
-						if (box == null || box.enabled) // NGUI's touch misses a switched-off collider
-						{
-							UICamera.Notify(go, "OnPress", true);
-							UICamera.Notify(go, "OnPress", false);
-							UICamera.Notify(go, "OnClick", null);
-						}
+						Collider collider = go.GetComponent<Collider>();
+						if (collider != null && !collider.enabled) throw new ArgumentException(words[1] + " can't be clicked: its collider is off");
+						UICamera.Notify(go, "OnPress", true);
+						UICamera.Notify(go, "OnPress", false);
+						UICamera.Notify(go, "OnClick", null);
 						Runtime.Frame();
 						break;
 					case "send":

@@ -64,18 +64,15 @@ namespace Tests
 			Play play = Hero(s => s.coin = 2e6);
 			foreach (int n in new[] { 1, 10, 100, 0 })
 			{
-				Assert.Equal(n > 0 ? "×" + n : "MAX", Text("m_LvUpxNTxt"));
+				play.Do("send " + F.TrimEnd('/') + " OnLvUpxN " + n);
 				int lv = Game.m_CharacterLV;
 				double damage = HeroForm.instance.GetAllTouchDamage();
 				Buy(play, "m_HeroItem/m_LvBtn", "m_HeroItem/m_SpendCoinTxt");
 				Assert.Equal(n > 0 ? n : 8, Game.m_CharacterLV - lv);
 				Assert.True(HeroForm.instance.GetAllTouchDamage() > damage);
-				play.Do("click " + F + "m_LvUpxNBtn");
 			}
 			Assert.Equal("Not enough coins", Text("m_HeroItem/m_BtnText"));
 			Assert.False(On("m_HeroItem/m_LvBtn"));
-			play.Do("click " + F + "m_HeroItem/m_LvBtn");
-			Assert.Equal(120, (int)Game.m_CharacterLV);
 		}
 
 		[Fact]
@@ -212,8 +209,7 @@ namespace Tests
 			ArtifactForm.instance.m_TouchDamage = 10;
 			EquipmentForm.instance.m_AllDamage = 50;
 			EquipmentForm.instance.m_TouchDamage = 30;
-			play.Do("click " + F + "m_LvUpxNBtn");
-			play.Do("wait 0.2");
+			play.Do("send " + F.TrimEnd('/') + " OnLvUpxN 10");
 			Assert.Equal(10 * Math.Pow(1.05, 10) * 1.5 * 1.2 * 2 * 1.1 * 1.5 * 1.3 + 50, HeroForm.instance.GetAllTouchDamage(), 2);
 			// ×10 from level 10 at 5 coins: each next level costs 0.8 × its level more
 			double price = 5, all = 0;
