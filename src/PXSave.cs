@@ -153,7 +153,8 @@ public class PXSave
 		if (flush) PlayerPrefs.Save();
 	}
 
-	/// <summary>The hero's state between the save and the battle: load puts it into the battle (at its start), else it is taken from the battle.</summary>
+	/// <summary>The hero between the save and the battle: load (at the battle's start) puts the level, price and modes into
+	/// the battle and lends it the skills' arrays; else the level, price and modes are taken back.</summary>
 	public static void Hero(bool load)
 	{
 		PXSave s = instance;
@@ -167,18 +168,15 @@ public class PXSave
 			hero.m_SpendCoin = s.SpendCoin;
 			hero.m_TouchAttackState = s.TouchAttackState;
 			hero.m_SlideAttackState = s.SlideAttackState;
-			skill.m_SkillLv = (int[])s.SkillLv.Clone();
-			skill.m_SkillState = (int[])s.SkillState.Clone();
-			skill.m_UsageTime = (string[])s.UsageTime.Clone();
+			skill.m_SkillLv = s.SkillLv;
+			skill.m_SkillState = s.SkillState;
+			skill.m_UsageTime = s.UsageTime;
 			return;
 		}
 		s.CharacterLV = game.m_CharacterLV;
 		s.SpendCoin = hero.m_SpendCoin;
 		s.TouchAttackState = hero.m_TouchAttackState;
 		s.SlideAttackState = hero.m_SlideAttackState;
-		s.SkillLv = (int[])skill.m_SkillLv.Clone();
-		s.SkillState = (int[])skill.m_SkillState.Clone();
-		s.UsageTime = (string[])skill.m_UsageTime.Clone();
 	}
 
 	private static double Balance(InGameCurrency currency)
