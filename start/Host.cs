@@ -78,6 +78,19 @@ namespace Start
 						Input.Tap(hit);
 						Runtime.Frame();
 						break;
+					case "swipe":
+						// a press on the first object, a drag to the second's place on the screen and the release there
+						GameObject from = Active(Arg(words, 1));
+						Vector3 start = Camera.main.WorldToScreenPoint(from.transform.position);
+						Vector3 end = Camera.main.WorldToScreenPoint(Active(Arg(words, 2)).transform.position);
+						Input.Point(start);
+						UICamera.Notify(from, "OnPress", true);
+						Input.Point(end);
+						UICamera.Notify(from, "OnDrag", (Vector2)(end - start));
+						UICamera.Notify(from, "OnPress", false);
+						Input.Point(null);
+						Runtime.Frame();
+						break;
 					case "wait":
 						Runtime.Run(float.Parse(Arg(words, 1), CultureInfo.InvariantCulture));
 						break;
