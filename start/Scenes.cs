@@ -22,9 +22,25 @@ namespace Start
 		static void Loading()
 		{
 			GameObject loading = new GameObject("Loading");
+			loading.AddComponent<Loading>();
 			GameObject label = Child(loading, "Label");
 			label.AddComponent<UILabel>();
 			label.AddComponent<LoadingLabel>();
+			EventPanel eventPanel = new GameObject("EventPanel").AddComponent<EventPanel>();
+			eventPanel.m_ToggleBtn = Child(eventPanel.gameObject, "m_ToggleBtn").AddComponent<UIToggle>();
+			eventPanel.m_ToggleBtn.onChange.Add(new EventDelegate(eventPanel, "CheckShowState")); // as the scene wires it
+			new GameObject("P5UI_Act").AddComponent<P5UI_Act>();
+
+			// the game's title, in the player's language
+			GameObject title = new GameObject("Title");
+			title.AddComponent<UILabel>();
+			AlternativeTerms terms = title.AddComponent<AlternativeTerms>();
+			terms.Chinese = "十六張麻將";
+			terms.English = "16-Tile Mahjong";
+
+			new GameObject("PXHUD").AddComponent<PXHUD>();
+			new GameObject("TextEffect").AddComponent<TextEffect>();
+			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
 		}
 
 		static GameObject Child(GameObject parent, string name)

@@ -29,6 +29,12 @@ namespace UnityEngine
 			t.position = position; t.rotation = rotation;
 			return o;
 		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+		{
+			T o = Instantiate(original, position, rotation);
+			(o is GameObject g ? g.transform : (o as Component).transform).SetParent(parent, true);
+			return o;
+		}
 		public static Object Instantiate(Object original) { return StandIn.Runtime.Clone(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate<Object>(original, position, rotation); }
 		public static void Destroy(Object obj) { StandIn.Runtime.Destroy(obj, 0f); }
@@ -71,6 +77,8 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(r.type) == null) AddComponent(r.type);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.Attach(this);
 			components.Add(c);
@@ -145,6 +153,8 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
 		public bool CompareTag(string t) { return m_GameObject.tag == t; }
+		/// <summary>The old shortcut to the object's collider. The scene's clickable widgets hold one; it is added when missing.</summary>
+		public Collider collider { get { return GetComponent<Collider>() ?? m_GameObject.AddComponent<BoxCollider>(); } }
 	}
 
 	public class Behaviour : Component
@@ -269,7 +279,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public readonly Type type; public RequireComponent(Type type) { this.type = type; } }
 	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 }
