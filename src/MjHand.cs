@@ -130,6 +130,7 @@ public class MjHand : MonoBehaviour {
 			}
 		}
 		concealed.RemoveAll(t => t <= 0);
+		concealed.Sort();
 		while(drawn.isFlower) {
 			flowers.Add(drawn);
 			flowerCount++;

@@ -41,6 +41,39 @@ namespace Start
 			new GameObject("PXHUD").AddComponent<PXHUD>();
 			new GameObject("TextEffect").AddComponent<TextEffect>();
 			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
+
+			// the mahjong hall: three stage buttons, each with its stage's words in the Chinese and the English layout
+			MainHall hall = new GameObject("MainHall").AddComponent<MainHall>();
+			hall.m_ItemList = new MainHallButton[3];
+			for (int i = 0; i < 3; i++)
+			{
+				MainHallButton button = hall.m_ItemList[i] = Child(hall.gameObject, "m_ItemList[" + i + "]").AddComponent<MainHallButton>();
+				GameObject tw = Child(button.gameObject, "tw"), en = Child(button.gameObject, "en");
+				for (int j = 0; j < 4; j++) button.tw_word[j] = Child(tw, "tw_word[" + j + "]").AddComponent<UISprite>();
+				for (int j = 0; j < 3; j++) button.en_word[j] = Child(en, "en_word[" + j + "]").AddComponent<UISprite>();
+			}
+			new GameObject("P5UI_301_InTime").AddComponent<P5UI_301_InTime>().m_ItemList = new InTimeItem[9];
+
+			// the mahjong table (MjGameControl hides it until a game starts); its buttons, HUD and score board start hidden
+			new GameObject("TileSprite").AddComponent<TileSprite>();
+			new GameObject("MjDiscard").AddComponent<MjDiscard>();
+			MjGameControl table = new GameObject("MjGameControl").AddComponent<MjGameControl>();
+			for (int i = 0; i < 4; i++) table.Kong[i] = Hidden<MeldButton>(table.gameObject, "Kong[" + i + "]");
+			for (int i = 0; i < 3; i++) table.Chow[i] = Hidden<MeldButton>(table.gameObject, "Chow[" + i + "]");
+			table.Pong = Hidden<MeldButton>(table.gameObject, "Pong");
+			table.CancelMeld = Hidden<MeldButton>(table.gameObject, "CancelMeld");
+			table.ReachButton = Hidden<MeldButton>(table.gameObject, "ReachButton");
+			table.WinButton = Hidden<MeldButton>(table.gameObject, "WinButton");
+			table.SelfWinButton = Hidden<MeldButton>(table.gameObject, "SelfWinButton");
+			table.gameHUD = Hidden<P5UI_MA2_PlayerInfo>(table.gameObject, "gameHUD");
+			table.scoring = Hidden<MjScoring>(table.gameObject, "scoring");
+		}
+
+		static T Hidden<T>(GameObject parent, string name) where T : Component
+		{
+			GameObject go = Child(parent, name);
+			go.SetActive(false);
+			return go.AddComponent<T>();
 		}
 
 		static GameObject Child(GameObject parent, string name)
