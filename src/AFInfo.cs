@@ -47,15 +47,17 @@ public class AFInfo : MonoBehaviour {
 			ArtifactForm.instance.m_AFHaveCount--;
 			SetAbility(m_AFNumber);
 
-			EquipmentForm.instance.m_AFPoints[m_AFNumber] = 0;
+			EquipmentForm.instance.m_AFPoints[m_AFItemNumber] = 0;
 
 			for(int i = m_AFItemNumber; i < ArtifactForm.instance.GetAFHaveCount(); i++)
 			{
+				EquipmentForm.instance.m_AFPoints[i] = EquipmentForm.instance.m_AFPoints[i+1];
 				for(int j = 0; j < 3; j++)
 				{
 					ArtifactForm.instance.m_AFHave[i,j] = ArtifactForm.instance.m_AFHave[i+1,j];
 				}
 			}
+			EquipmentForm.instance.m_AFPoints[ArtifactForm.instance.GetAFHaveCount()] = 0;
 
 			for(int i = 0; i < 30; i++)
 			{
@@ -73,6 +75,7 @@ public class AFInfo : MonoBehaviour {
 			ZallaDexLogin.GameServer.statsQuery(new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.earn, "TransCrystal", m_af), PxTapGameControl.instance.NowUpdateUI);
 			PXSave.pay(InGameCurrency.gem, m_gem);
 			ZallaDexLogin.GameServer.statsQuery(new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.spend, "gem", m_gem), PxTapGameControl.instance.NowUpdateUI);
+			PXSave.save(true);
 			gameObject.SetActive(false);
 		} 
 		else {
@@ -937,7 +940,7 @@ public class AFInfo : MonoBehaviour {
 	{
 		if(i_AFNumber == 0)
 		{
-			ArtifactForm.instance.m_Skill2_CD = 0;
+			ArtifactForm.instance.m_Skill1_CD = 0;
 		}
 		if(i_AFNumber == 1)
 		{

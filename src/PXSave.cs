@@ -28,7 +28,7 @@ public class PXSave
 	public safeInt level;
 	public safeInt xp;
 	public safeInt isVIP;
-	public int TeachProgress;
+	public int TeachProgress = 8; // the tutorial is not in the scripts: a new player has done it
 
 	// currencies
 	public safeDouble coin;
@@ -85,6 +85,14 @@ public class PXSave
 	public safeDouble TcCount;
 	public safeDouble MaxPetDps;
 	public safeInt MaxPetLv;
+
+	// pets: PetForm's saved state, one entry a pet
+	public int[] PetLv = new int[33];
+	public int[] PetState = new int[33];
+	public int[] PetEvolution = new int[33];
+	public int[] PetSkillCount = new int[33];
+	public int[] PetStrengthenCount = new int[33];
+	public string[] PetRebornTime = new string[33];
 
 	private static JsonSerializerOptions Options = new JsonSerializerOptions { NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
 

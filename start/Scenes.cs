@@ -50,8 +50,65 @@ namespace Start
 			new GameObject("PXHUD").AddComponent<PXHUD>();
 			new GameObject("TextEffect").AddComponent<TextEffect>();
 			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
+			BattleScene.Build();
+			Social();
+			Mahjong();
+		}
 
-			// the mahjong hall: three stage buttons, each with its stage's words in the Chinese and the English layout
+		/// <summary>The guild window (my guild with its chat, or the guild list), the friend lists, the mail panel, the profile: closed
+		/// until a button of the menu opens one (one at a time); the new-mail badge.</summary>
+		static void Social()
+		{
+			GuildControl guild = new GameObject("Guild").AddComponent<GuildControl>();
+			GuildPanel mine = Child(guild.gameObject, "MyGuild").AddComponent<GuildPanel>();
+			guild.MyGuild = mine.gameObject;
+			mine.myPanel = Child(mine.memberTab = Child(mine.gameObject, "memberTab"), "myPanel").AddComponent<UIPanel>();
+			mine.button = Child(mine.myPanel.gameObject, "button").AddComponent<GuildMemberItem>();
+			mine.applicantTab = Child(mine.gameObject, "applicantTab");
+			mine.applicantTab.SetActive(false);
+			mine.myPanel2 = Child(mine.applicantTab, "myPanel2").AddComponent<UIPanel>();
+			mine.button2 = Child(mine.myPanel2.gameObject, "button2").AddComponent<GuildMemberItem>();
+			mine.button2.selected = Child(mine.button2.gameObject, "selected").AddComponent<UISprite>();
+			mine.button2.selected.gameObject.SetActive(false); // applicants are not selected: they have accept and reject
+			mine.mottoEdit = Child(mine.mottoPanel = Child(mine.gameObject, "mottoPanel"), "mottoEdit").AddComponent<UIInput>();
+			GuildChat chat = Child(mine.gameObject, "GuildChat").AddComponent<GuildChat>();
+			chat.myInput = TextInput(chat, "myInput", "OnInputChange", "OnInputSubmit");
+			GuildListPanel list = Child(guild.gameObject, "GuildList").AddComponent<GuildListPanel>();
+			guild.GuildList = list.gameObject;
+			list.myPanel = Child(list.gameObject, "myPanel").AddComponent<UIPanel>();
+			list.button = Child(list.myPanel.gameObject, "button").AddComponent<GuildListItem>();
+			list.search = TextInput(list, "search", "OnSearchChange", "OnSearchSubmit");
+			list.createName = TextInput(list, "createName", "OnCreateChange", "OnCreateSubmit");
+
+			SendMail mail = new GameObject("SendMail").AddComponent<SendMail>();
+			mail.receiverID = TextInput(mail, "receiverID", "FixID", null);
+			mail.coin = TextInput(mail, "coin", "FixCoin", null);
+			GameObject friends = new GameObject("Friends");
+			Child(friends, "MjFriend").AddComponent<MjFriend>();
+			GameObject profile = new GameObject("MjProfile");
+			profile.AddComponent<MjProfile>();
+
+			GameObject menu = new GameObject("Menu");
+			GameObject[] panels = { guild.gameObject, friends, mail.gameObject, profile };
+			string[] buttons = { "Guild", "Friends", "Mail", "Profile" };
+			for (int i = 0; i < panels.Length; i++)
+			{
+				GameObject panel = panels[i];
+				panel.SetActive(false);
+				UIEventListener.Get(Child(menu, buttons[i])).onClick = go => OpenPanelButton.Open(panel);
+			}
+
+			// the new-mail badge on the mail box's button; the mail box (not in the scripts) is closed
+			NewMail badge = new GameObject("NewMail").AddComponent<NewMail>();
+			(badge.m_NewMailMask = Child(badge.gameObject, "m_NewMailMask").AddComponent<UISprite>()).gameObject.SetActive(false);
+			(badge.m_MailPanel = Child(badge.gameObject, "m_MailPanel")).SetActive(false);
+		}
+
+		/// <summary>The mahjong hall, closed until the menu's MainHall button opens it; the table, which MjGameControl hides until a
+		/// game starts, with its buttons, HUD and score board hidden.</summary>
+		static void Mahjong()
+		{
+			// three stage buttons, each with its stage's words in the Chinese and the English layout
 			MainHall hall = new GameObject("MainHall").AddComponent<MainHall>();
 			hall.m_ItemList = new MainHallButton[3];
 			for (int i = 0; i < 3; i++)
@@ -61,9 +118,11 @@ namespace Start
 				for (int j = 0; j < 4; j++) button.tw_word[j] = Child(tw, "tw_word[" + j + "]").AddComponent<UISprite>();
 				for (int j = 0; j < 3; j++) button.en_word[j] = Child(en, "en_word[" + j + "]").AddComponent<UISprite>();
 			}
+			hall.gameObject.SetActive(false);
+			UIEventListener.Get(Child(GameObject.Find("Menu"), "MainHall")).onClick = go => OpenPanelButton.Open(hall.gameObject);
+			// the score board reads its stake from here
 			new GameObject("P5UI_301_InTime").AddComponent<P5UI_301_InTime>().m_ItemList = new InTimeItem[9];
 
-			// the mahjong table (MjGameControl hides it until a game starts); its buttons, HUD and score board start hidden
 			new GameObject("TileSprite").AddComponent<TileSprite>();
 			new GameObject("MjDiscard").AddComponent<MjDiscard>();
 			MjGameControl table = new GameObject("MjGameControl").AddComponent<MjGameControl>();
@@ -83,6 +142,14 @@ namespace Start
 			GameObject go = Child(parent, name);
 			go.SetActive(false);
 			return go.AddComponent<T>();
+		}
+
+		static UIInput TextInput(MonoBehaviour owner, string name, string onChange, string onSubmit)
+		{
+			UIInput input = Child(owner.gameObject, name).AddComponent<UIInput>();
+			input.onChange.Add(new EventDelegate(owner, onChange));
+			if (onSubmit != null) input.onSubmit.Add(new EventDelegate(owner, onSubmit));
+			return input;
 		}
 
 		static GameObject Child(GameObject parent, string name)

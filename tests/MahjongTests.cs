@@ -59,6 +59,7 @@ namespace Tests
 			PXSave.instance.playerName = "Me";
 			play.Loaded();
 			UnityEngine.Random.InitState(7);
+			play.Do("click Menu/MainHall");
 			play.Do("click MainHall/m_ItemList[0]");
 			Wall(mine.Concat(seat1).Concat(seat2).Concat(seat3).ToArray());
 			Until(play, () => Me.discardTurn || Table.melding);
@@ -72,6 +73,7 @@ namespace Tests
 			PXSave.instance.coin = 1000;
 			PXSave.instance.win = 5;
 			play.Loaded();
+			play.Do("click Menu/MainHall");
 			Assert.Equal("MainHall/m_ItemList[0]/m_TaiValue: 5\nMainHall/m_ItemList[0]/m_DeValue: 15\n"
 				+ "MainHall/m_ItemList[1]/m_TaiValue: 8\nMainHall/m_ItemList[1]/m_DeValue: 24\n"
 				+ "MainHall/m_ItemList[1]/m_Condition: 5/8\nMainHall/m_ItemList[1]/m_needCoin: 400\n"
@@ -91,8 +93,10 @@ namespace Tests
 			PXSave.instance.coin = 1000;
 			play.Loaded();
 			UnityEngine.Random.InitState(3);
+			play.Do("click Menu/MainHall");
 			play.Do("click MainHall/m_ItemList[0]");
 			Assert.Equal(997, (double)PXSave.instance.coin);
+			Assert.False(Shown("MainHall/m_ItemList[0]"));
 			Wall(new[] { Flower, s(1), s(2), s(3), s(4), s(5), s(6), s(7), s(8), s(9), Flower + 1, E, E, E, S, W }, m(9), m(8));
 			Until(play, () => Table.players.All(h => h.started));
 

@@ -4,8 +4,9 @@
 // folder (PlayerPrefs). Each request loads the file, is answered from the account's state (a spend lowers the
 // stat, a bought item is in ItemList, a claimed trophy is collected) or refused with an error string, is saved,
 // and refreshes the client's copies (playerStats, ItemList, Trophy, Daily, LastMission, BuildList); callbacks are
-// called at once. Sign-in and Facebook bind nothing and invite nobody; a share is only recorded in the account;
-// a purchase receipt is always refused. ServerTime is the machine's clock plus Shift, which a test may set.
+// called at once, but a request sent by a callback is answered after that callback returns, as over a network.
+// Sign-in and Facebook bind nothing and invite nobody; a share is only recorded in the account; a purchase receipt
+// is always refused. ServerTime is the machine's clock plus Shift, which a test may set.
 using System;
 using System.Globalization;
 using System.IO;
@@ -30,6 +31,8 @@ namespace ZallaDexLogin
 		static DailyMission[] dailies;
 		static Mission mission;
 		static Building[] buildings;
+		/// <summary>The whole state while a request runs (every account, the guilds).</summary>
+		static JSONClass all;
 
 		public static DateTime loginTime { get { Online(); return login; } }
 		public static PlayerInfo playerInfo { get { Online(); return info; } }
@@ -381,12 +384,23 @@ namespace ZallaDexLogin
 
 		static void Online() { if (info == null) Request(a => "", true); }
 
+		// as over a network, a request sent while a reply is handled is answered after that handler returns
+		static bool replying;
+		static System.Collections.Generic.List<Action> waiting = new System.Collections.Generic.List<Action>();
+
 		static void Reply(ZallaDexProfileCallback cb, Func<JSONClass, string> act, bool achievements = false)
 		{
-			string error = null, message = null;
-			try { message = Request(act, achievements); }
-			catch (Refused r) { error = r.Message; }
-			if (cb != null) cb(error, message);
+			waiting.Add(() =>
+			{
+				string error = null, message = null;
+				try { message = Request(act, achievements); }
+				catch (Refused r) { error = r.Message; }
+				if (cb != null) cb(error, message);
+			});
+			if (replying) return;
+			replying = true;
+			try { while (waiting.Count > 0) { Action next = waiting[0]; waiting.RemoveAt(0); next(); } }
+			finally { replying = false; waiting.Clear(); }
 		}
 
 		static void ReplyJson(ZallaDexJsonCallback cb, Func<JSONClass, string> act)
@@ -397,7 +411,7 @@ namespace ZallaDexLogin
 		/// <summary>One request: this player's account (made on first sight), a new day's dailies, the action, the save, the client's copies.</summary>
 		static string Request(Func<JSONClass, string> act, bool achievements)
 		{
-			JSONClass state = Load();
+			JSONClass state = all = Load();
 			string key = "GameServer.account", id = PlayerPrefs.GetInt(key, 0).ToString();
 			if (state["accounts"][id] == null)
 			{
@@ -427,6 +441,7 @@ namespace ZallaDexLogin
 				a["daily"] = new JSONClass();
 				foreach (Rule r in ServerData.Dailies.Where(r => r.growth)) a["base"][r.name].AsDouble = a["stats"][r.stat].AsDouble;
 			}
+			a["seen"] = Stamp(ServerTime);
 			string message = act(a);
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(File)));
 			System.IO.File.WriteAllText(File, state.ToString());
@@ -463,6 +478,7 @@ namespace ZallaDexLogin
 				shown[i].progress = Math.Min(reached, rules[i].goal).ToString("N0") + "/" + rules[i].goal.ToString("N0");
 			}
 			mission = MissionOf(a);
+			RefreshSocial(a);
 			buildings = new[] { new Building { id = 1, type = "coinProd", rank = a["build"]["rank"].AsInt, upgrade = a["build"]["upgrade"].AsInt, cooldown = When(a["build"]["cooldown"]) } };
 		}
 	}
