@@ -1,15 +1,18 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The mahjong table's settings: the stake per 台 of each stage.
-/// </summary>
+/// <summary>The mahjong table's settings.</summary>
 public class MjConfig {
 
 	public static MjConfig Instance = new MjConfig();
 
-	/// <summary>Trophy name to the sprite of its title's background.</summary>
-	public Dictionary<string, string> titleBack = new Dictionary<string, string>();
+	/// <summary>Each title (a trophy name, also its sprite) to the sprite of its background; TLE00000 is the title every player has.</summary>
+	public Dictionary<string, string> titleBack = new Dictionary<string, string>() {
+		{ "TLE00000", "TLEBG00" },
+		{ "TLE00001", "TLEBG01" },
+		{ "TLE00002", "TLEBG02" },
+		{ "TLE00003", "TLEBG03" }
+	};
 
 	private static int[] pointValue = new int[] {1, 2, 3, 5, 8, 10, 15, 20, 30, 50,
 		80, 100, 150, 200, 300, 500, 800, 1000, 1500, 2000,

@@ -47,10 +47,25 @@ namespace Start
 			terms.Chinese = "十六張麻將";
 			terms.English = "16-Tile Mahjong";
 
-			new GameObject("PXHUD").AddComponent<PXHUD>();
+			GameObject hud = new GameObject("PXHUD");
+			hud.AddComponent<PXHUD>();
 			new GameObject("TextEffect").AddComponent<TextEffect>();
 			new GameObject("SprayCGValue").AddComponent<SprayCGValue>();
 			BattleScene.Build();
+			new GameObject("UITooltip").AddComponent<UITooltip>();
+			Mall();
+
+			// the titles: the player's titles to choose from (the choice shows on the HUD), the title tab, the collection
+			P5UI_125 titles = Carousel<P5UI_125, TitleItem>("P5UI_125");
+			titles.hudTitle = new[] { Child(hud, "titleBack").AddComponent<UISprite>(), Child(hud, "title").AddComponent<UISprite>() };
+			titles.taitlePanel = titles.gameObject;
+			Carousel<P5UI_125_TitleTab, TitleItem>("P5UI_125_TitleTab");
+			new GameObject("TitlePanel").AddComponent<TitlePanel>();
+
+			// the wallpapers the player owns, to choose from
+			Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
+
+			new GameObject("MjBank").AddComponent<MjBank>();
 			Social();
 			Mahjong();
 		}
@@ -84,6 +99,13 @@ namespace Start
 			mail.receiverID = TextInput(mail, "receiverID", "FixID", null);
 			mail.coin = TextInput(mail, "coin", "FixCoin", null);
 			GameObject friends = new GameObject("Friends");
+			ExistFriendPanel exist = Child(friends, "ExistFriend").AddComponent<ExistFriendPanel>();
+			exist.m_SendMail = mail;
+			FriendRows(exist, exist.buttons, exist.m_DataScrollView = Child(exist.gameObject, "m_DataScrollView"));
+			InviteFriendPanel invite = Child(friends, "InviteFriend").AddComponent<InviteFriendPanel>();
+			FriendRows(invite, invite.buttons, invite.m_DataScrollView = Child(invite.gameObject, "m_DataScrollView"));
+			SearchFriendPanel search = Child(friends, "SearchFriend").AddComponent<SearchFriendPanel>();
+			FriendRows(search, search.buttons, search.m_DataScrollView = Child(search.gameObject, "m_DataScrollView"));
 			Child(friends, "MjFriend").AddComponent<MjFriend>();
 			GameObject profile = new GameObject("MjProfile");
 			profile.AddComponent<MjProfile>();
@@ -150,6 +172,57 @@ namespace Start
 			input.onChange.Add(new EventDelegate(owner, onChange));
 			if (onSubmit != null) input.onSubmit.Add(new EventDelegate(owner, onSubmit));
 			return input;
+		}
+
+		/// <summary>The mall: the category list runs OnOptionSelect; the tiles sit in the scroll view; the "buy gems" popup starts hidden; a MyCard button.</summary>
+		static void Mall()
+		{
+			P5UI_210_Mall mall = new GameObject("P5UI_210_Mall").AddComponent<P5UI_210_Mall>();
+			mall.m_ScrollView = Child(mall.gameObject, "m_ScrollView").AddComponent<UIScrollView>();
+			mall.m_ScrollPanel = mall.m_ScrollView.gameObject.AddComponent<UIPanel>();
+			mall.buttonTemplate = Child(mall.m_ScrollView.gameObject, "buttonTemplate").AddComponent<MallItem>();
+			mall.m_OptionUI = Child(mall.gameObject, "m_OptionUI").AddComponent<UIPopupList>();
+			mall.m_OptionUI.onChange.Add(new EventDelegate(mall, "OnOptionSelect"));
+			mall.m_GoGemBuy = Child(mall.gameObject, "m_GoGemBuy");
+			Child(mall.m_GoGemBuy, "Label").AddComponent<TextLocalization.LocalizedLabel>().key = "cannotAffordGem";
+			Child(mall.m_GoGemBuy, "P5UI_210gobuygem").AddComponent<P5UI_210gobuygem>();
+			mall.m_GoGemBuy.SetActive(false);
+			Child(mall.gameObject, "MyCardTrade").AddComponent<MyCardTrade>(); // the MyCard button of the smallest pack
+		}
+
+		/// <summary>A carousel panel: a scroll view that centres on a child, holding the first cell.</summary>
+		static T Carousel<T, TItem>(string name) where T : Component where TItem : Component
+		{
+			T panel = new GameObject(name).AddComponent<T>();
+			GameObject scroll = Child(panel.gameObject, "m_ScrollView");
+			scroll.AddComponent<UIPanel>();
+			typeof(T).GetField("m_ScrollView").SetValue(panel, scroll.AddComponent<UIScrollView>());
+			typeof(T).GetField("m_ScrollCenter").SetValue(panel, scroll.AddComponent<UICenterOnChild>());
+			typeof(T).GetField("m_ItemList").SetValue(panel, new[] { Child(scroll, "m_ItemList[0]").AddComponent<TItem>() });
+			return panel;
+		}
+
+		/// <summary>Six friend rows in the list's scroll view, their buttons wired as the row prefab wires them.</summary>
+		static void FriendRows(MonoBehaviour panel, FriendButt[] rows, GameObject scrollView)
+		{
+			for (int i = 0; i < rows.Length; i++)
+			{
+				FriendButt row = rows[i] = Child(scrollView, "buttons[" + i + "]").AddComponent<FriendButt>();
+				row.m_ManagerPanel = panel.gameObject;
+				row.m_deleteButton = Button(row, "m_deleteButton", "OnDelButtonClick");
+				row.m_inviteButton = Button(row, "m_inviteButton", "OnInviteButtonClick");
+				row.m_acceptButton = Button(row, "m_acceptButton", "OnAcceptButtonClick");
+				row.m_refuseButton = Button(row, "m_refuseButton", "OnRefuseButtonClick");
+				row.m_cancelButton = Button(row, "m_cancelButton", "OnCancelButtonClick");
+				row.mailButton = Button(row, "mailButton", "OnMailButtonClick");
+			}
+		}
+
+		static GameObject Button(MonoBehaviour target, string name, string method)
+		{
+			GameObject go = Child(target.gameObject, name);
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+			return go;
 		}
 
 		static GameObject Child(GameObject parent, string name)
