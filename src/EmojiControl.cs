@@ -2,14 +2,20 @@ using SimpleJSON;
 using UnityEngine;
 
 /// <summary>
-/// The chat emoji of an online table. Minimal (issue 14): shown or hidden; issue 16 writes the messages.
+/// The chat emoji of an online table: shown while a hand is played; a seat's message shows on its bubble for three seconds.
 /// </summary>
 public class EmojiControl : MonoBehaviour {
+
+	public UILabel[] bubbles = new UILabel[4];
 
 	public void Toggle (bool on) {
 		gameObject.SetActive(on);
 	}
 
 	public void ShowMsg (int seat, JSONNode msg) {
+		UILabel bubble = bubbles[seat];
+		bubble.text = msg;
+		bubble.gameObject.SetActive(true);
+		GoUtil.Delay(() => bubble.gameObject.SetActive(false), 3, false);
 	}
 }

@@ -2628,7 +2628,7 @@ public class MjGameControl : MBehaviour
                     suitLeft++;
                 }
             }
-            else if (drawPool[i] < 73)
+            else if (drawPool[i] >= 73 && drawPool[i] < 109) // 條 (ids 73-108) in slot 2, 筒 in slot 1, as CheatTile and the room server number the suits
             {
                 if (tmpAvail[2] == false)
                 {

@@ -43,6 +43,9 @@ public class MjHand : MonoBehaviour {
 	private bool reached = false;
 	private bool justReached = false;
 	private bool selfDraw = false;
+	private int thrown = 0; // discards this hand
+	private bool kongDraw = false; // the tile in hand is a kong's replacement
+	private bool firstReady = false; // declared ready with the first discard, before any claim
 	private bool reveal = false;
 	private List<SpriteSet> shown = new List<SpriteSet>();
 	private SpriteSet[] standing = new SpriteSet[17];
@@ -63,7 +66,8 @@ public class MjHand : MonoBehaviour {
 		chosen.Clear();
 		reachFace.Clear();
 		drawn = 0;
-		flowerCount = 0;
+		flowerCount = thrown = 0;
+		kongDraw = firstReady = false;
 		started = discardTurn = busyCheating = drew = reached = justReached = selfDraw = reveal = false;
 		realWinner = -1;
 		Layout();
@@ -157,8 +161,9 @@ public class MjHand : MonoBehaviour {
 	}
 
 	// the wall is empty when the tile is 0: the hand is drawn
-	private void DrawTile (MjTile tile) {
+	private void DrawTile (MjTile tile, bool kong = false) {
 		drawn = tile;
+		kongDraw = kong;
 		drew = true;
 		ReplaceFlowers();
 		if(drawn <= 0) MjGameControl.instance.OutOfTile();
@@ -176,6 +181,7 @@ public class MjHand : MonoBehaviour {
 		concealed.RemoveAt(i >= 0 ? i : concealed.Count - 1);
 		concealed.Sort();
 		drew = justReached = false;
+		thrown++;
 		reachFace = Waits(Counts());
 		MjDiscard.instance.Add(tile, seat);
 		Debug.Log(name + " discards " + tile);
@@ -188,7 +194,7 @@ public class MjHand : MonoBehaviour {
 		MeldSilent(tile, option);
 		PlayGFX(option == 0 ? "kong" : option == 1 ? "pong" : "chow");
 		yield return new WaitForSeconds(0.3f);
-		if(option == 0 && MjGameControl.GameMode == GameMode.SinglePlayer) DrawTile(MjGameControl.BottomTile);
+		if(option == 0 && MjGameControl.GameMode == GameMode.SinglePlayer) DrawTile(MjGameControl.BottomTile, true);
 	}
 
 	public void MeldSilent (MjTile tile, int option) {
@@ -210,7 +216,7 @@ public class MjHand : MonoBehaviour {
 		Kong(tile.face);
 		PlayGFX("kong");
 		yield return new WaitForSeconds(0.3f);
-		DrawTile(MjGameControl.BottomTile);
+		DrawTile(MjGameControl.BottomTile, true);
 	}
 
 	/// <summary>Online: the kong; the server sends the replacement.</summary>
@@ -299,6 +305,7 @@ public class MjHand : MonoBehaviour {
 
 	public void Reach () {
 		reached = justReached = true;
+		firstReady = thrown == 0 && MjGameControl.instance.players.All(p => p.melds.Count == 0);
 		PlayGFX("reach");
 		Debug.Log(name + " is ready");
 	}
@@ -310,10 +317,16 @@ public class MjHand : MonoBehaviour {
 		if(reached && !justReached && drawn > 0) TapTile(16);
 	}
 
-	/// <summary>The player discards the tile at Hand[index] (16: the one just drawn).</summary>
+	/// <summary>The player discards the tile at Hand[index] (16: the one just drawn); while cheating, picks it for the swap or puts it back.</summary>
 	public void TapTile (int index) {
-		if(!discardTurn || index < melds.Count * 3 || index > 16 || Hand[index] <= 0) return;
+		if(!discardTurn && !busyCheating || index < melds.Count * 3 || index > 16 || Hand[index] <= 0) return;
 		MjTile tile = Hand[index];
+		if(busyCheating) {
+			bool back = chosen.Remove(tile);
+			if(!back) chosen.Add(tile);
+			MjGameControl.instance.AddChangeTile(back ? -1 : 1);
+			return;
+		}
 		int[] c = Counts();
 		c[tile.face]--;
 		if(reached && Waits(c).Count == 0) return;
@@ -323,7 +336,7 @@ public class MjHand : MonoBehaviour {
 	}
 
 	void Update () {
-		if(!discardTurn || Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Began) return;
+		if(!discardTurn && !busyCheating || Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Began) return;
 		RaycastHit hit;
 		if(Physics.Raycast(Camera.main.ScreenPointToRay(Input.GetTouch(0).position), out hit)) {
 			int i = Array.IndexOf(standing, hit.collider.GetComponent<SpriteSet>());
@@ -402,11 +415,35 @@ public class MjHand : MonoBehaviour {
 		Show();
 	}
 
-	/// <summary>The patterns of the won hand as MjScoring reads them (issue 15 writes the patterns); here the self-drawn bit.</summary>
+	/// <summary>
+	/// The patterns of the won hand as MjScoring reads them: the standard table (bits of win[0]-win[5], worth 1, 2, 4, 5, 8 and 16 台)
+	/// or, under the plus rule, the bits of win[0] (1-29) and win[1] (1-14) and the counts in win[2]-win[7]. A hand that reads
+	/// several ways (sets, and which set the winning tile completed) scores its best reading.
+	/// </summary>
 	public int[] GetPoints () {
-		int[] win = new int[MainHall.MjPlus ? 8 : 6];
-		if(selfDraw) win[0] |= 1 << (MainHall.MjPlus ? 20 : 19);
-		return win;
+		bool plus = MainHall.MjPlus;
+		if(selfDraw && (flowerCount == 8 || flowerCount == 7 && MjGameControl.singleFlower)) return Points(plus, null, -1, -1, 0);
+		int[] c = Counts();
+		int w = drawn.face;
+		c[w]--;
+		int waits = Waits(c).Count;
+		c[w]++;
+		List<Set> claimed = melds.Select((m, i) => new Set(meldType[i] == 0 ? 0 : m.Length == 4 ? 2 : 1, m[0].face, meldType[i] < 3)).ToList();
+		int[] best = null;
+		for(int pair = 0; pair < 34; pair++) {
+			if(c[pair] < 2) continue;
+			c[pair] -= 2;
+			foreach(List<Set> split in Split(c)) {
+				List<Set> sets = claimed.Concat(split).ToList();
+				for(int done = -1; done < sets.Count; done++) {
+					if(done < 0 ? pair != w : done < claimed.Count || sets[done].face > w || sets[done].face + (sets[done].kind == 0 ? 2 : 0) < w) continue;
+					int[] win = Points(plus, sets, pair, done, waits);
+					if(best == null || Tai(win, plus) > Tai(best, plus)) best = win;
+				}
+			}
+			c[pair] += 2;
+		}
+		return best ?? new int[plus ? 8 : 6];
 	}
 
 	/// <summary>Sets realWinner to this seat if its hand wins with the last discard and no seat before it did.</summary>
@@ -442,6 +479,114 @@ public class MjHand : MonoBehaviour {
 	public void finishMultiSwapTile () {
 		chosen.Clear();
 		busyCheating = false;
+	}
+
+	// ---- the patterns ----
+
+	// a set of a won hand: kind 0 chow (face: its lowest), 1 pong, 2 kong; open: claimed
+	private struct Set {
+		public int kind, face;
+		public bool open;
+		public Set (int _kind, int _face, bool _open) { kind = _kind; face = _face; open = _open; }
+	}
+
+	// the 台 of the plus table's bits: win[0] 1-29, then win[1] 1-14 (as MjScoring counts them)
+	private static int[] plusTai = {0, 36, 24, 24, 16, 12, 16, 12, 12, 12, 8, 7, 6, 6, 6, 2, 3, 3, 3, 2, 2, 2, 2, 4, 2, 2, 2, 16, 1, 16,
+		2, 2, 4, 4, 4, 4, 4, 6, 6, 8, 8, 16, 2, 6};
+
+	private static int Tai (int[] win, bool plus) {
+		if(!plus) return new int[] {1, 2, 4, 5, 8, 16}.Select((t, k) => GoUtil.BitCount(win[k]) * t).Sum();
+		return Enumerable.Range(1, 29).Sum(i => GoUtil.HasBit(win[0], i) ? plusTai[i] : 0) + Enumerable.Range(1, 14).Sum(i => GoUtil.HasBit(win[1], i) ? plusTai[29 + i] : 0);
+	}
+
+	// every way to read these concealed tiles as sets
+	private static List<List<Set>> Split (int[] c) {
+		List<List<Set>> ways = new List<List<Set>>();
+		int f = Array.FindIndex(c, n => n > 0);
+		if(f < 0) ways.Add(new List<Set>());
+		if(f >= 0 && c[f] >= 3) {
+			c[f] -= 3;
+			foreach(List<Set> way in Split(c)) ways.Add(way.Concat(new Set[] {new Set(1, f, false)}).ToList());
+			c[f] += 3;
+		}
+		if(f >= 0 && f < 27 && f % 9 <= 6 && c[f + 1] > 0 && c[f + 2] > 0) {
+			c[f]--; c[f + 1]--; c[f + 2]--;
+			foreach(List<Set> way in Split(c)) ways.Add(way.Concat(new Set[] {new Set(0, f, false)}).ToList());
+			c[f]++; c[f + 1]++; c[f + 2]++;
+		}
+		return ways;
+	}
+
+	/// <summary>One reading of the won hand: its sets (null for a win by the flowers), the pair, the set the winning tile completed
+	/// (-1 the pair) and how many faces the hand waited on.</summary>
+	private int[] Points (bool plus, List<Set> sets, int pair, int done, int waits) {
+		MjHand[] seats = MjGameControl.instance.players;
+		bool hand = sets != null;
+		if(!hand) sets = new List<Set>();
+		int w = drawn.face, round = MjGameControl.round;
+		bool self = selfDraw && (hand || flowerCount == 8); // seven robbing one is paid by the holder of the eighth
+		bool quiet = seats.All(p => p.melds.Count == 0), last = MjGameControl.isPoolEmpty, first = hand && thrown == 0;
+		bool closed = hand && meldType.All(t => t == 3), open = hand && meldType.Count == 5 && meldType.All(t => t < 3);
+		List<int> chows = sets.Where(s => s.kind == 0).Select(s => s.face).ToList(), triples = sets.Where(s => s.kind > 0).Select(s => s.face).ToList();
+		List<int> faces = chows.SelectMany(f => new int[] {f, f + 1, f + 2}).Concat(triples).Concat(hand ? new int[] {pair} : new int[0]).ToList();
+		Func<int, bool> outer = f => f >= 27 || f % 9 == 0 || f % 9 == 8;
+		Func<int, bool> own = f => flowers.Any(t => t.face == f);
+		int hidden = sets.Where((s, i) => s.kind > 0 && !s.open && (i != done || self)).Count(), kongs = sets.Count(s => s.kind == 2);
+		int suits = faces.Where(f => f < 27).Select(f => f / 9).Distinct().Count(), dragons = triples.Count(f => f >= 31), winds = triples.Count(f => f >= 27 && f < 31);
+		int twins = chows.Distinct().Sum(f => chows.Count(x => x == f) / 2);
+		bool honours = faces.Any(f => f >= 27), flowerKong = Enumerable.Range(34, 4).All(own) || Enumerable.Range(38, 4).All(own);
+		bool ends = hand && outer(pair) && sets.All(s => outer(s.face) || s.kind == 0 && s.face % 9 == 6); // each set and the pair hold a terminal or an honour
+		// the wait the winning tile filled: 0 on both sides, 1 the edge, 2 the middle, 3 the pair, 4 one of two pairs; only: a one-face wait
+		Set d = done >= 0 ? sets[done] : new Set(-1, pair, false);
+		int wait = done < 0 ? 3 : d.kind > 0 ? 4 : w == d.face + 1 ? 2 : w == d.face + 2 && d.face % 9 == 0 || w == d.face && d.face % 9 == 6 ? 1 : 0;
+		bool only = hand && waits == 1 && wait > 0 && wait < 4;
+		bool heavenly = first && wind == 0 && self, earthly = first && wind != 0 && self && quiet;
+		bool human = first && wind != 0 && !self && quiet && seats.Sum(p => p.thrown) == 1;
+		bool allChows = hand && chows.Count == 5 && !honours && flowerCount == 0 && !self && wait == 0;
+		bool[][] table;
+		if(plus) table = new bool[][] {
+			// 天胡 地胡 大四喜 八仙過海 小四喜 七搶一 大三元 五暗刻 清一色 天聽 四暗刻 小三元 混一色 碰碰胡 不求人 平胡 三暗刻 全求人 花槓 自摸 門清 獨聽 地聽 槓上開花 海底撈月 河底撈魚 四槓牌 半求人 字一色
+			new bool[] {heavenly, earthly || human, winds == 4, !hand && flowerCount == 8, winds == 3 && pair >= 27 && pair < 31, !hand && flowerCount == 7,
+				dragons == 3, hidden == 5, hand && suits == 1 && !honours, firstReady && wind == 0, hidden == 4, dragons == 2 && pair >= 31, hand && suits == 1 && honours,
+				hand && chows.Count == 0, closed && self, allChows, hidden == 3, open && !self, flowerKong, self, closed && !self, only, firstReady && wind != 0,
+				self && kongDraw, self && last, !self && last, kongs == 4, open && self, hand && suits == 0},
+			// 聽牌 無字無花 斷么九 混全帶么 三色同刻 三色同順 一氣通貫 三連刻 一色三順 混老頭 純全帶么 清老頭 一盃口 二盃口
+			new bool[] {reached, hand && !honours && flowerCount == 0, hand && !faces.Any(outer), ends && honours && suits > 0 && chows.Count > 0,
+				triples.Any(f => f < 9 && triples.Contains(f + 9) && triples.Contains(f + 18)), chows.Any(f => f < 9 && chows.Contains(f + 9) && chows.Contains(f + 18)),
+				chows.Any(f => f % 9 == 0 && chows.Contains(f + 3) && chows.Contains(f + 6)), triples.Any(f => f < 27 && f % 9 <= 6 && triples.Contains(f + 1) && triples.Contains(f + 2)),
+				chows.Any(f => chows.Count(x => x == f) >= 3), hand && faces.All(outer) && honours && suits > 0, ends && !honours && chows.Count > 0,
+				hand && faces.All(outer) && !honours, twins == 1, twins >= 2}
+		};
+		else table = new bool[][] {
+			// 1台: the white, green and red dragons, round wind, seat wind, own season and plant flowers, flower kong, last discard, no flowers,
+			// no honours, a kong, edge, middle, single and pair waits, kong replacement, last tile, self-drawn, dealer self-drawn, concealed, robbing a kong
+			new bool[] {triples.Contains(33), triples.Contains(32), triples.Contains(31), triples.Contains(27 + round), triples.Contains(27 + wind), own(34 + wind),
+				own(38 + wind), flowerKong, hand && !self && last, flowerCount == 0, hand && !honours, kongs > 0, only && wait == 1, only && wait == 2, only && wait == 3,
+				wait == 4 && hand, self && kongDraw, self && last, self, self && wind == 0, closed && !self, false},
+			// 2台: concealed self-drawn, all melded, three concealed pongs, all chows
+			new bool[] {closed && self, open && !self, hidden == 3, allChows},
+			// 4台: all pongs, half flush, little three dragons, ready in the first turn (not the dealer)
+			new bool[] {hand && chows.Count == 0, hand && suits == 1 && honours, dragons == 2 && pair >= 31, firstReady && wind != 0},
+			// 5台: four concealed pongs
+			new bool[] {hidden == 4},
+			// 8台: ready from the deal (the dealer), earthly hand, seven robs one, eight flowers, all honours, little four winds, big three dragons,
+			// five concealed pongs, full flush
+			new bool[] {firstReady && wind == 0, earthly, !hand && flowerCount == 7, !hand && flowerCount == 8, hand && suits == 0,
+				winds == 3 && pair >= 27 && pair < 31, dragons == 3, hidden == 5, hand && suits == 1 && !honours},
+			// 16台: human hand, big four winds, heavenly hand
+			new bool[] {human, winds == 4, heavenly}
+		};
+		int[] win = new int[plus ? 8 : 6];
+		for(int k = 0; k < table.Length; k++) for(int i = 0; i < table[k].Length; i++) if(table[k][i]) win[k] |= 1 << (i + 1);
+		if(plus) {
+			win[2] = MjGameControl.instance.bountyTab.activeSelf ? melds.SelectMany(m => m).Concat(concealed).Concat(new MjTile[] {drawn}).Count(t => MjGameControl.instance.bountyFace.Contains(t.face)) : 0;
+			win[3] = flowers.Count(t => (t.face - 34) % 4 == wind);
+			win[4] = (triples.Contains(27 + wind) ? 1 : 0) + (triples.Contains(27 + round) ? 1 : 0);
+			win[5] = dragons;
+			win[6] = meldType.Count(t => t == 2);
+			win[7] = meldType.Count(t => t == 3);
+		}
+		return win;
 	}
 
 	// ---- the rules: counts of faces, waits and the win check ----

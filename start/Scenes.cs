@@ -68,6 +68,7 @@ namespace Start
 			new GameObject("MjBank").AddComponent<MjBank>();
 			Social();
 			Mahjong();
+			MahjongCheats();
 		}
 
 		/// <summary>The guild window (my guild with its chat, or the guild list), the friend lists, the mail panel, the profile: closed
@@ -126,6 +127,27 @@ namespace Start
 			(badge.m_MailPanel = Child(badge.gameObject, "m_MailPanel")).SetActive(false);
 		}
 
+		/// <summary>The table's cheat parts, hidden until a cheat mode shows them: the cheat button, which opens the cheat panel (its
+		/// panels 0-2), the start-hand presets, the tile swap's panel (its gem cost, swap and done buttons); the score board's next and quit.</summary>
+		static void MahjongCheats()
+		{
+			MjGameControl table = GameObject.Find("MjGameControl").GetComponent<MjGameControl>();
+			table.cheatControl = Hidden<CheatControl>(table.gameObject, "cheatControl");
+			for (int i = 0; i < 3; i++) table.cheatControl.panels[i] = Child(table.cheatControl.gameObject, "panels[" + i + "]");
+			table.cheatControl.sureWinButton = Button(table.cheatControl, "sureWinButton", "SureWin");
+			(table.cheatButton = Child(table.gameObject, "cheatButton")).SetActive(false);
+			UIEventListener.Get(table.cheatButton).onClick = go => table.cheatControl.SetActive(true);
+			table.startHandCheat = Hidden<StartHandControl>(table.gameObject, "startHandCheat");
+			(table.godModePanel = Child(table.gameObject, "godModePanel")).SetActive(false);
+			table.gemCostLabel = Child(table.godModePanel, "gemCostLabel").AddComponent<UILabel>();
+			Button(table, "swapButton", "ChangeTiles").transform.SetParent(table.godModePanel.transform, false);
+			(table.godModeStartButton = Button(table, "godModeStartButton", "FinishCheat")).transform.SetParent(table.godModePanel.transform, false);
+			(table.bountyTab = Child(table.gameObject, "bountyTab")).SetActive(false); // the bounty tiles of an online plus game
+			table.scoring.nextButton = Button(table, "nextButton", "NextMatch");
+			table.scoring.quitButton = Button(table, "quitButton", "ReturnToMenu");
+			foreach (GameObject go in new[] { table.scoring.nextButton, table.scoring.quitButton }) go.transform.SetParent(table.scoring.transform, false);
+		}
+
 		/// <summary>The mahjong hall, closed until the menu's MainHall button opens it; the table, which MjGameControl hides until a
 		/// game starts, with its buttons, HUD and score board hidden.</summary>
 		static void Mahjong()
@@ -142,8 +164,21 @@ namespace Start
 			}
 			hall.gameObject.SetActive(false);
 			UIEventListener.Get(Child(GameObject.Find("Menu"), "MainHall")).onClick = go => OpenPanelButton.Open(hall.gameObject);
-			// the score board reads its stake from here
-			new GameObject("P5UI_301_InTime").AddComponent<P5UI_301_InTime>().m_ItemList = new InTimeItem[9];
+			// the special rooms (the special stage, practice, the online games, the four-game stakes): the panel open at the start (so it
+			// wakes: the score board reads its stake from it) until another panel opens; the menu's InTime button opens it again
+			P5UI_301_InTime inTime = new GameObject("P5UI_301_InTime").AddComponent<P5UI_301_InTime>();
+			inTime.m_ItemList = new InTimeItem[9];
+			inTime.gogotoshop = Child(inTime.gameObject, "gogotoshop");
+			foreach (int need in new[] { 0, 1000, 5000, 10000, 20000 })
+			{
+				UILabel label = Child(inTime.gogotoshop, "lalabel" + need).AddComponent<UILabel>();
+				label.text = need == 0 ? "Not enough coins" : "Needs " + need.ToString("N0") + " coins";
+				typeof(P5UI_301_InTime).GetField("lalabel" + need).SetValue(inTime, label);
+			}
+			inTime.gogotoshop.SetActive(false);
+			(inTime.bgshow = Child(inTime.gameObject, "bgshow")).SetActive(false);
+			OpenPanelButton.Open(inTime);
+			UIEventListener.Get(Child(GameObject.Find("Menu"), "InTime")).onClick = go => OpenPanelButton.Open(inTime);
 
 			new GameObject("TileSprite").AddComponent<TileSprite>();
 			new GameObject("MjDiscard").AddComponent<MjDiscard>();

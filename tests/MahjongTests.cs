@@ -12,20 +12,20 @@ namespace Tests
 	/// <summary>The single-player mahjong table. Faces: m(n) 萬, p(n) 筒, s(n) 條, then 東南西北中發白, then the flowers.</summary>
 	public class MahjongTests
 	{
-		static int m(int n) { return n - 1; }
-		static int p(int n) { return n + 8; }
-		static int s(int n) { return n + 17; }
-		const int E = 27, S = 28, W = 29, N = 30, C = 31, F = 32, P = 33, Flower = 34;
+		internal static int m(int n) { return n - 1; }
+		internal static int p(int n) { return n + 8; }
+		internal static int s(int n) { return n + 17; }
+		internal const int E = 27, S = 28, W = 29, N = 30, C = 31, F = 32, P = 33, Flower = 34;
 		// hands that claim nothing and throw what they draw: pairs of 1-8 in one suit
-		static int[] PairsM = Enumerable.Range(0, 16).Select(i => m(i / 2 + 1)).ToArray();
-		static int[] PairsP = Enumerable.Range(0, 16).Select(i => p(i / 2 + 1)).ToArray();
+		internal static int[] PairsM = Enumerable.Range(0, 16).Select(i => m(i / 2 + 1)).ToArray();
+		internal static int[] PairsP = Enumerable.Range(0, 16).Select(i => p(i / 2 + 1)).ToArray();
 
-		static MjGameControl Table { get { return MjGameControl.instance; } }
-		static MjHand Me { get { return Table.players[0]; } }
-		static FieldInfo wall = typeof(MjGameControl).GetField("drawPool", BindingFlags.NonPublic | BindingFlags.Static);
+		internal static MjGameControl Table { get { return MjGameControl.instance; } }
+		internal static MjHand Me { get { return Table.players[0]; } }
+		internal static FieldInfo wall = typeof(MjGameControl).GetField("drawPool", BindingFlags.NonPublic | BindingFlags.Static);
 
 		/// <summary>The test's own wall: these faces first, then the rest in a fixed order, then the back (replacement tiles).</summary>
-		static void Wall(int[] front, params int[] back)
+		internal static void Wall(int[] front, params int[] back)
 		{
 			List<int> pool = (List<int>)wall.GetValue(null);
 			Func<int, int> take = face => { int id = pool.First(i => MjTile.faceDict[i] == face); pool.Remove(id); return id; };
@@ -34,25 +34,25 @@ namespace Tests
 			wall.SetValue(null, f.Concat(pool.OrderBy(i => rnd.Next())).Concat(b).ToList());
 		}
 
-		static void Until(Play play, Func<bool> done)
+		internal static void Until(Play play, Func<bool> done)
 		{
 			for (int i = 0; i < 2000 && !done(); i++) play.Do("wait 0.05");
 			Assert.True(done());
 		}
 
-		static bool Shown(string path) { return Runtime.Find(path) != null; }
+		internal static bool Shown(string path) { return Runtime.Find(path) != null; }
 
-		static string Board(Play play) { return Shown("MjGameControl/scoring") ? play.Do("show MjGameControl/scoring") : ""; }
+		internal static string Board(Play play) { return Shown("MjGameControl/scoring") ? play.Do("show MjGameControl/scoring") : ""; }
 
 		static int[] Faces(int from, int to) { return Me.Hand.Skip(from).Take(to - from).Select(t => t.face).ToArray(); }
 
-		static void Discard(Play play, int face)
+		internal static void Discard(Play play, int face)
 		{
 			play.Do("tap tile" + Array.FindLastIndex(Me.Hand, t => t.face == face));
 		}
 
 		/// <summary>A stage-0 game where the player deals (the seed's dice) and the seats get these faces (the player's 17th last); it runs to the player's first choice.</summary>
-		static Play Game(int[] mine, int[] seat1, int[] seat2, int[] seat3)
+		internal static Play Game(int[] mine, int[] seat1, int[] seat2, int[] seat3)
 		{
 			Play play = new Play();
 			PXSave.instance.coin = 1000;
@@ -183,7 +183,7 @@ namespace Tests
 			Until(play, () => Shown("MjGameControl/SelfWinButton"));
 			Assert.False(Shown("MjGameControl/ReachButton"));
 			play.Do("click MjGameControl/SelfWinButton");
-			Until(play, () => Board(play).Contains("Dealer\nSelf-drawn win\n"));
+			Until(play, () => Board(play).Contains("Dealer\nConcealed self-draw\n") && Board(play).Contains("Self-drawn win\n"));
 			Assert.Equal(W, MjHand.playerTiles[16].face);
 			Assert.True(Shown("MjGameControl/scoring/hand"));
 		}
@@ -222,7 +222,7 @@ namespace Tests
 			Assert.False(Shown("MjGameControl/scoring/hand"));
 		}
 
-		static MjHand Hand(params int[] faces)
+		internal static MjHand Hand(params int[] faces)
 		{
 			HashSet<int> used = new HashSet<int>();
 			MjHand hand = Table.players[1];
