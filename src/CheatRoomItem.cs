@@ -109,6 +109,7 @@ public class CheatRoomItem : MBehaviour {
 	}
 	
 	void OnInviteSent (string error, string message) {
+		Loading.Hide();
 	}
 	
 	public void ShowPlayers () {

@@ -620,6 +620,7 @@ public class MjGameControl : MBehaviour
 			}
 			else if (GameMode == GameMode.SingleMatch) {
 				MultiplayerNetwork.instance.JoinCreateRoom(RoomJoined, 6);
+				MainHall.MjPlus = true;
 			}
 			else if (GameMode == GameMode.FourMatch_20_50) {
 				MultiplayerNetwork.instance.JoinCreateRoom (RoomJoined, 8);

@@ -96,6 +96,7 @@ public class MjHand : MonoBehaviour {
 	public void StartingHand (JSONNode hand) {
 		Clear();
 		for(int i = 0; i < hand.Count; i++) concealed.Add((MjTile)hand[i].AsInt);
+		MjGameControl.instance.DrawMultiTile(hand.Count);
 		if(concealed.Count(t => !t.isFlower) == 17) {
 			drawn = concealed[concealed.Count - 1];
 			concealed.RemoveAt(concealed.Count - 1);
@@ -153,6 +154,7 @@ public class MjHand : MonoBehaviour {
 	public void DrawSilent (JSONNode tile) {
 		drawn = tile.AsInt;
 		drew = true;
+		MjGameControl.instance.DrawMultiTile(1);
 		ReplaceFlowers();
 	}
 

@@ -1,4 +1,5 @@
 using ZalladexConnection;
+using ZallaDexLogin;
 using SimpleJSON;
 using UnityEngine;
 using System.Linq;
@@ -165,6 +166,7 @@ public class MjRoomItem : MBehaviour
 
     private void OnInviteSent(string error, string message)
     {
+        Loading.Hide();
     }
 
     public void ShowPlayers()

@@ -157,6 +157,24 @@ namespace Start
 			table.SelfWinButton = Hidden<MeldButton>(table.gameObject, "SelfWinButton");
 			table.gameHUD = Hidden<P5UI_MA2_PlayerInfo>(table.gameObject, "gameHUD");
 			table.scoring = Hidden<MjScoring>(table.gameObject, "scoring");
+
+			// the room lists (a row a room, cloned from the hidden template; its players popup) and the custom room form, whose
+			// button "create" in each list opens it: closed until the menu's MjRoomList or CheatRoomList button opens one
+			CustomizeMatch custom = new GameObject("CustomizeMatch").AddComponent<CustomizeMatch>();
+			Button(custom, "confirm", "Confirm");
+			custom.gameObject.SetActive(false);
+			MjRoomList rooms = new GameObject("MjRoomList").AddComponent<MjRoomList>();
+			(rooms.template = Hidden<MjRoomItem>(rooms.gameObject, "template")).gameObject.AddComponent<UISprite>();
+			rooms.showPlayer = Hidden<MjShowPlayer>(rooms.gameObject, "showPlayer");
+			CheatRoomList cheatRooms = new GameObject("CheatRoomList").AddComponent<CheatRoomList>();
+			(cheatRooms.template = Hidden<CheatRoomItem>(cheatRooms.gameObject, "template")).gameObject.AddComponent<UISprite>();
+			cheatRooms.showPlayer = Hidden<MjShowPlayer>(cheatRooms.gameObject, "showPlayer");
+			foreach (GameObject list in new[] { rooms.gameObject, cheatRooms.gameObject })
+			{
+				list.SetActive(false);
+				UIEventListener.Get(Child(list, "create")).onClick = go => OpenPanelButton.Open(custom);
+				UIEventListener.Get(Child(GameObject.Find("Menu"), list.name)).onClick = go => OpenPanelButton.Open(list);
+			}
 		}
 
 		static T Hidden<T>(GameObject parent, string name) where T : Component

@@ -1,0 +1,179 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using SimpleJSON;
+using UnityEngine;
+using Xunit;
+using ZalladexConnection;
+
+namespace Tests
+{
+	/// <summary>Online mahjong on the room server stand-in: each test's players share one server folder (rooms.json beside server.json).</summary>
+	public class OnlineTests : IDisposable
+	{
+		readonly string rooms;
+		public OnlineTests()
+		{
+			string server = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"), "server.json");
+			rooms = Path.Combine(Path.GetDirectoryName(server), "rooms.json");
+			Environment.SetEnvironmentVariable("GAME_SERVER", server);
+		}
+		public void Dispose() { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
+
+		static MjGameControl Table { get { return MjGameControl.instance; } }
+		static MjHand Me { get { return Table.players[0]; } }
+		static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+		static Play Player(string name, int coin = 0)
+		{
+			Play play = new Play().Loaded();
+			PXSave.instance.playerName = name;
+			PXSave.instance.coin = coin;
+			return play;
+		}
+
+		/// <summary>Runs until done, clicking click whenever it shows.</summary>
+		static void Until(Play play, Func<bool> done, string click = null)
+		{
+			for (int i = 0; i < 3000 && !done(); i++) play.Do(click != null && Shown(click) ? "click " + click : "wait 0.1");
+			Assert.True(done());
+		}
+
+		// the server stand-in's state (its types are its own)
+		static object F(object o, string name) { return o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+		static object Room { get { return ((IList)F(F(MultiplayerNetwork.instance, "state"), "rooms"))[0]; } }
+		static object MySeat { get { return ((IList)F(Room, "seats")).Cast<object>().First(s => (int)F(s, "pid") == (int)F(MultiplayerNetwork.instance, "me")); } }
+		static List<int> Wall { get { return (List<int>)F(F(Room, "table"), "wall"); } }
+
+		/// <summary>Once the hand is dealt, the server and the table give the player (not the dealer) these faces, and the wall his first draw, the face win.</summary>
+		static void Rig(Play play, int[] faces, int win)
+		{
+			Until(play, () => F(Room, "table") != null);
+			play.Do("wait 0.1");
+			List<int> mine = (List<int>)F(MySeat, "tiles"), pool = mine.Concat(Wall).ToList();
+			Func<int, int> take = face => { int id = pool.First(i => (i - 1) / 4 == face); pool.Remove(id); return id; };
+			int[] hand = faces.Select(take).ToArray(), draw = { take(win) };
+			int before = (4 - MjGameControl.east) % 4 - 1;
+			Wall.Clear();
+			Wall.AddRange(pool.Take(before).Concat(draw).Concat(pool.Skip(before)));
+			mine.Clear();
+			mine.AddRange(hand);
+			Me.StartingHand(JSON.Parse("[" + string.Join(",", hand) + "]"));
+		}
+
+		static Play QuickMatch()
+		{
+			Play play = Player("Me", 1000);
+			UnityEngine.Random.InitState(1);
+			play.Do("click P5UI_301_InTime/m_ItemList[2]");
+			return play;
+		}
+
+		[Fact]
+		public void AQuickMatchSeatsStandInsDealsAndPlaysToTheWinAndItsPoints()
+		{
+			Play play = QuickMatch();
+			Assert.Equal(997, (double)PXSave.instance.coin);
+			// stand-ins take the three seats; 1-9萬 1-6筒 中, waiting on 中: the player draws it
+			Rig(play, new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 31 }, 31);
+			Assert.Matches("nameTags\\[3\\]/m_Name: MjPlayer[0-9]{4}\n", play.Do("show MjGameControl"));
+			Until(play, () => Shown("MjGameControl/SelfWinButton"), "MjGameControl/CancelMeld");
+			play.Do("click MjGameControl/SelfWinButton");
+			string board = "";
+			Until(play, () => (board = Shown("MjGameControl/scoring") ? play.Do("show MjGameControl/scoring") : "").Contains("nametags[3]/m_Score"));
+			Assert.Contains("textLabel: 寶牌\n自摸\n", board);
+			Assert.Contains("nametags[0]/m_Name: Me\nMjGameControl/scoring/nametags[0]/m_Wind: 北\nMjGameControl/scoring/nametags[0]/m_Score: +350\n", board);
+			Assert.Equal(1347, (double)PXSave.instance.coin);
+		}
+		static void Create(Play play, string list, params string[] options)
+		{
+			play.Do("click Menu/" + list);
+			play.Do("click " + list + "/create");
+			foreach (string option in options) play.Do("click CustomizeMatch/" + option);
+			play.Do("click CustomizeMatch/confirm");
+			play.Do("wait 1");
+		}
+
+		[Fact]
+		public void ACustomRoomIsPaidForListedByKindAndJoinedByAnotherPlayer()
+		{
+			Play ann = Player("Ann", 1000);
+			ann.Do("click Menu/MjRoomList");
+			ann.Do("click MjRoomList/create");
+			ann.Do("click CustomizeMatch/m_setTaiDeiButtons[2]");
+			Assert.True(Shown("CustomizeMatch/gotoshop") && Shown("CustomizeMatch/lable5000")); // 100/300 wants 5000 coins
+			Create(ann, "MjRoomList", "m_setTaiDeiButtons[1]", "numGameButtons[1]", "timeLimitButtons[2]", "ruleButtons[0]");
+			Assert.Equal(850, (double)PXSave.instance.coin);
+			Create(Player("Cy"), "CheatRoomList");
+
+			Play bob = Player("Bob");
+			bob.Do("click Menu/CheatRoomList");
+			Assert.Equal("CheatRoomList/template(Clone)/availLable: Public\nCheatRoomList/template(Clone)/roundLabel: 1 game\n"
+				+ "CheatRoomList/template(Clone)/timeLabel: 5 sec\nCheatRoomList/template(Clone)/playerCountLabel: 3 more players needed\n", bob.Do("show CheatRoomList"));
+			bob.Do("click Menu/MjRoomList");
+			Assert.Equal("MjRoomList/template(Clone)/availLable: Public\nMjRoomList/template(Clone)/roundLabel: 2 games\n"
+				+ "MjRoomList/template(Clone)/timeLabel: 3 sec\nMjRoomList/template(Clone)/playerCountLabel: 3 more players needed\n", bob.Do("show MjRoomList"));
+			bob.Do("click MjRoomList/template(Clone)");
+			bob.Do("wait 0.1");
+			Assert.Equal(new[] { "Ann", "Bob" }, ((IList)F(Room, "seats")).Cast<object>().Select(x => (string)F(x, "nick")));
+			Assert.Contains("nameTags[1]/m_Name: Ann\n", bob.Do("show MjGameControl"));
+		}
+
+		[Fact]
+		public void APrivateRoomOfANonFriendAsksToAddTheHostAndItsPlayersShow()
+		{
+			Play ann = Player("Ann");
+			Create(ann, "MjRoomList", "typeButtons[1]");
+			ann.Do("wait 1.5"); // a stand-in sits
+
+			Play bob = Player("Bob");
+			bob.Do("click Menu/MjRoomList");
+			Assert.Contains("availLable: Private\n", bob.Do("show MjRoomList"));
+			bob.Do("send MjRoomList/template(Clone) ShowPlayers");
+			Assert.Matches("^MjRoomList/showPlayer/host: Ann\nMjRoomList/showPlayer/players: MjPlayer[0-9]{4}\n$", bob.Do("show MjRoomList/showPlayer"));
+			bob.Do("click MjRoomList/template(Clone)");
+			Assert.Equal("ConfirmationWindow/m_Message: The host is not your friend. Add the host as a friend?\n", bob.Do("show ConfirmationWindow"));
+			bob.Do("click ConfirmationWindow/m_YesButton");
+			Assert.Equal(MjGameControl.host, ZallaDexLogin.GameServer.InviteList.Single().id);
+			Assert.False(Loading.isShowing);
+			Assert.False(Table.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void AMoveNotMadeInTimeIsMadeForThePlayerAndAutoPlayPlaysForHim()
+		{
+			Play play = QuickMatch();
+			Until(play, () => Me.discardTurn);
+			int tile = Me.Hand[16], wind = (4 - MjGameControl.east) % 4;
+			play.Do("wait 8.1");
+			Assert.Contains("{\"evnt\":\"throw\",\"player\":" + wind + ",\"tile\":" + tile + "}", (List<string>)F(F(Room, "table"), "log"));
+
+			play.Do("send MjGameControl AutoOn");
+			Assert.True((bool)F(MySeat, "auto"));
+			int left = Wall.Count;
+			play.Do("wait 20");
+			Assert.False(Me.discardTurn);
+			Assert.True(Wall.Count < left - 15);
+			play.Do("send MjGameControl AutoOff");
+			Assert.False((bool)F(MySeat, "auto"));
+			Until(play, () => Me.discardTurn);
+		}
+
+		[Fact]
+		public void ADroppedConnectionReturnsToTheMenuAndResumesFromTheServersTable()
+		{
+			Play play = QuickMatch();
+			Until(play, () => Me.discardTurn);
+			play.Do("send MultiplayerNetwork Drop");
+			play.Do("wait 0.1");
+			Assert.False(Table.gameObject.activeSelf);
+			play.Do("click ConfirmationWindow/m_YesButton");
+			Until(play, () => Me.discardTurn);
+			Assert.Equal(((List<int>)F(MySeat, "tiles")).OrderBy(t => t), Me.Hand.Where(t => t > 0).Select(t => (int)t).OrderBy(t => t));
+			Assert.Equal("MjGameControl/tileLeftLabel: " + Wall.Count + "\n", play.Do("show MjGameControl/tileLeftLabel"));
+		}
+	}
+}
