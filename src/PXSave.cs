@@ -53,6 +53,7 @@ public class PXSave
 	public int NowHeros = 1;
 	public bool[] NewAttack = new bool[6];
 	public DateTime OfflineTime;
+	public DateTime CashSkillAutoClearanceTime; // PxTapGameControl.m_CashSkillAutoClearanceTime, kept across starts
 	public DateTime PetAdsTime;
 	public int Daily_PetLevel;
 
@@ -122,6 +123,7 @@ public class PXSave
 	public static void save(bool flush = false)
 	{
 		instance.OfflineTime = ZallaDexLogin.GameServer.ServerTime;
+		if (PxTapGameControl.instance != null) instance.CashSkillAutoClearanceTime = PxTapGameControl.instance.m_CashSkillAutoClearanceTime;
 		JsonObject json = new JsonObject();
 		foreach (FieldInfo f in Fields)
 		{

@@ -11,9 +11,23 @@ public partial class PxTapGameControl : MonoBehaviour
 		NewMobile
 	}
 
-	// 進入戰鬥: 主角, 目前關卡的地圖與魔物
+	// 離線戰果的結算畫面
+	public OfflineAttack m_OfflineAttackUI;
+
+	// 自動通關的結束時間存於存檔 (PXSave.save), 開場時讀回
+	void OnEnable()
+	{
+		m_CashSkillAutoClearanceTime = PXSave.instance.CashSkillAutoClearanceTime;
+	}
+
+	// 進入戰鬥: 離開前買的自動通關仍在進行時先結算離線戰果, 再進入主角, 目前關卡的地圖與魔物
 	void Start()
 	{
+		if (m_CashSkillAutoClearanceTime > PXSave.instance.OfflineTime)
+		{
+			m_OfflineAttackUI.Init();
+			m_OfflineAttackUI.Open(true);
+		}
 		BakemonoInit();
 		GetHero();
 		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;

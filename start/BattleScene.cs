@@ -21,7 +21,7 @@ namespace Start
 			Root<PetForm>("PetForm");
 			Root<EquipmentForm>("EquipmentForm");
 			Root<SoulEquipmentForm>("SoulEquipmentForm");
-			Root<NewAtvice>("NewAtvice");
+			NewAtvice atvice = Root<NewAtvice>("NewAtvice");
 
 			FloatTextPanel floats = Root<FloatTextPanel>("FloatTextPanel");
 			floats.m_MaxCount = 10;
@@ -30,6 +30,10 @@ namespace Start
 			floats.m_TextObj.SetActive(false);
 
 			Child<UILabel>(Root<VideoSwitch>("VideoSwitch").gameObject, "m_txt");
+
+			// the offline coin button (m_Clontrol/m_OfflineCoinBtn) is made before the controller: its Start reads the time away
+			// before the controller's Start settles the offline auto-clear, which saves
+			OfflineCoin offlineCoin = Root<OfflineCoin>("m_OfflineCoinBtn");
 
 			PxTapGameControl game = new GameObject("PxTapGameControl").AddComponent<PxTapGameControl>();
 			GameObject g = game.gameObject;
@@ -102,6 +106,56 @@ namespace Start
 				ui.m_HeroSkill[i].m_SkillNumber = i;
 				ui.m_HeroSkill[i].gameObject.AddComponent<BoxCollider>();
 			}
+			Activity(game, atvice, offlineCoin);
+		}
+
+		/// <summary>The offline report and coin button, the VIP icon, and NewAtvice's activity buttons and panels.</summary>
+		static void Activity(PxTapGameControl game, NewAtvice atvice, OfflineCoin offlineCoin)
+		{
+			GameObject g = game.gameObject, u = game.m_Clontrol.gameObject;
+			UI_Control ui = game.m_Clontrol;
+			offlineCoin.transform.SetParent(u.transform, false);
+			ui.m_OfflineCoinBtn = offlineCoin.gameObject;
+			game.m_VipIcon = new[] { Child<UISprite>(u, "m_VipIcon[0]") };
+
+			// the offline auto-clear report, closed: the coin and crystal rows (icon, figure) and the level row's icon
+			OfflineAttack offline = game.m_OfflineAttackUI = Closed<OfflineAttack>(g, "m_OfflineAttackUI");
+			GameObject o = offline.gameObject;
+			offline.m_ItemObj = Enumerable.Range(0, 3).Select(i => Child<UISprite>(o, "m_ItemObj[" + i + "]").gameObject).ToArray();
+			offline.m_CoinObj = offline.m_ItemObj[0];
+			offline.m_TransCrystalObj = offline.m_ItemObj[1];
+			offline.m_GetCoinTxt = Child<UILabel>(o, "m_GetCoinTxt");
+			offline.m_GetTransCrystalTxt = Child<UILabel>(o, "m_GetTransCrystalTxt");
+			offline.m_ItemTxt = new[] { offline.m_GetCoinTxt.gameObject, offline.m_GetTransCrystalTxt.gameObject };
+			offline.m_LevelUpCount = Child<UILabel>(o, "m_LevelUpCount");
+			offline.m_LevelUpCount.gameObject.AddComponent<TextFx.TextFxNGUI>();
+
+			// the HUD's trophy, daily and friend buttons open NewAtvice's panels (closed, their badges off); the trophy
+			// button also sets up the 14 achievement rows at their first tier, and its panel holds the statistics tab;
+			// the daily panel holds the VIP daily
+			ui.m_TrophyBtn = atvice.m_TrophyBtn = Child(u, "m_TrophyBtn");
+			ui.m_DailyBtn = atvice.m_DailyBtn = Child(u, "m_DailyBtn");
+			ui.m_FriendBtn = atvice.m_FriendBtn = Child(u, "m_FriendBtn");
+			atvice.m_NewTrophyMask = Closed<UISprite>(ui.m_TrophyBtn, "m_NewTrophyMask");
+			atvice.m_NewDailyMask = Closed<UISprite>(ui.m_DailyBtn, "m_NewDailyMask");
+			atvice.m_NewFriendMask = Closed<UISprite>(ui.m_FriendBtn, "m_NewFriendMask");
+			atvice.m_TrophyPanel = Closed<Transform>(atvice.gameObject, "m_TrophyPanel").gameObject;
+			atvice.m_DailyPanel = Closed<Transform>(atvice.gameObject, "m_DailyPanel").gameObject;
+			atvice.m_FriendPanel = Closed<Transform>(atvice.gameObject, "m_FriendPanel").gameObject;
+			UIButton trophyBtn = ui.m_TrophyBtn.AddComponent<UIButton>();
+			for (int i = 0; i < 14; i++)
+			{
+				TrophyButt row = Child<TrophyButt>(atvice.m_TrophyPanel, "TrophyButt[" + i + "]");
+				row.TaskProgress = new UISprite[5];
+				row.collectButton = Child<UISprite>(row.gameObject, "collectButton");
+				Button(row.collectButton.gameObject, row, "Collect");
+				trophyBtn.onClick.Add(new EventDelegate(row, "Setup", (i * 5).ToString()));
+			}
+			AllStatistics stats = Child<AllStatistics>(atvice.m_TrophyPanel, "AllStatistics");
+			Button(Child(stats.gameObject, "m_ShareBtn"), stats, "OnShareClick");
+			VIPButt vip = Child<VIPButt>(atvice.m_DailyPanel, "VIPButt");
+			vip.Btn = Child<UISprite>(vip.gameObject, "Btn").gameObject;
+			Button(vip.Btn, vip, "Collect");
 		}
 
 		static Bakemono Monster(LevelBakemono parent, string name, bool boss)
@@ -110,6 +164,13 @@ namespace Start
 			b.m_FixedPos = new Vector3(0, 100, 0);
 			b.m_isBoss = boss;
 			return b;
+		}
+
+		// a button (with its collider) whose click calls method on target, as the scene wires it
+		static void Button(GameObject go, MonoBehaviour target, string method)
+		{
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
 		}
 
 		static T Window<T>(string window, string name) where T : Component

@@ -40,5 +40,47 @@ namespace Tests
 			JSONNode share = JSON.Parse(File.ReadAllText(Path.Combine(play.Data, "server.json")))["accounts"][0]["share"];
 			Assert.Equal("Top level: 120,Reincarnations: 3,Top pet level: 45", (string)share["description"]);
 		}
+
+		[Fact]
+		public void AnAchievedTrophyIsCreditedOnceAndTheNextTierShowsAnUnachievedOneIsRefused()
+		{
+			Play play = new Play().Loaded();
+			PXSave.instance.MaxLevel = 10;
+			PxTapGameControl.instance.BeforeReportBattle();
+			play.Do("click PxTapGameControl/m_Clontrol/m_TrophyBtn");
+			Assert.Contains("TrophyButt[1]/collectLabel: 0/100\n", play.Do("show NewAtvice/m_TrophyPanel/TrophyButt[1]"));
+			play.Do("click NewAtvice/m_TrophyPanel/TrophyButt[1]/collectButton");
+			Assert.Equal(0, (double)PXSave.instance.gem);
+
+			play.Do("click NewAtvice/m_TrophyPanel/TrophyButt[0]/collectButton");
+			play.Do("click NewAtvice/m_TrophyPanel/TrophyButt[0]/collectButton"); // now the next tier, not achieved
+			Assert.Equal(10, (double)PXSave.instance.gem);
+			Assert.Equal(10, GameServer.playerStats["gem"].AsInt);
+			Assert.Equal("NewAtvice/m_TrophyPanel/TrophyButt[0]/rewardSprite/qtyLabel: x20\nNewAtvice/m_TrophyPanel/TrophyButt[0]/desLabel: Reach level 50\n" +
+				"NewAtvice/m_TrophyPanel/TrophyButt[0]/collectLabel: 10/50\n", play.Do("show NewAtvice/m_TrophyPanel/TrophyButt[0]"));
+		}
+
+		[Fact]
+		public void TheVipDailyIsClaimedWhenAchievedAndNotOtherwise()
+		{
+			Play play = new Play().Loaded();
+			play.Do("click PxTapGameControl/m_Clontrol/m_DailyBtn");
+			play.Do("click NewAtvice/m_DailyPanel/VIPButt/Btn");
+			Assert.Equal(0, (double)PXSave.instance.gem);
+			Assert.Equal(0, (int)PXSave.instance.isVIP);
+
+			string file = Path.Combine(play.Data, "server.json");
+			JSONNode server = JSON.Parse(File.ReadAllText(file));
+			server["accounts"][0]["achieve"]["vip"].AsInt = 1; // a VIP day bought
+			File.WriteAllText(file, server.ToString());
+			play.Restart();
+			play.Loaded();
+			Assert.Equal(1, (int)PXSave.instance.isVIP);
+			play.Do("click PxTapGameControl/m_Clontrol/m_DailyBtn");
+			play.Do("click NewAtvice/m_DailyPanel/VIPButt/Btn");
+			play.Do("click NewAtvice/m_DailyPanel/VIPButt/Btn");
+			Assert.Equal(50, (double)PXSave.instance.gem);
+			Assert.Contains("VIPButt/Progress: Collected\n", play.Do("show NewAtvice/m_DailyPanel"));
+		}
 	}
 }

@@ -12,12 +12,14 @@ public class EventDelegate
 {
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
+	[SerializeField] string mArg;
 
 	public EventDelegate() { }
-	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
+	/// <summary>arg: the value of the method's parameter, as the inspector sets it.</summary>
+	public EventDelegate(MonoBehaviour target, string methodName, string arg = null) { mTarget = target; mMethodName = methodName; mArg = arg; }
 	public string methodName { get { return mMethodName; } set { mMethodName = value; } }
 
-	public void Execute() { if (mTarget != null && !string.IsNullOrEmpty(mMethodName)) Runtime.Call(mTarget, mMethodName, null); }
+	public void Execute() { if (mTarget != null && !string.IsNullOrEmpty(mMethodName)) Runtime.Call(mTarget, mMethodName, mArg); }
 	public static void Execute(List<EventDelegate> list) { if (list != null) foreach (EventDelegate d in list.ToArray()) d.Execute(); }
 }
 

@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using SimpleJSON;
+using Start;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using ZallaDexLogin;
+
+namespace Tests
+{
+	public class OfflineTests
+	{
+		static UI_Control Hud { get { return PxTapGameControl.instance.m_Clontrol; } }
+
+		/// <summary>The player saved and left `away` ago; the next start runs `before` once the scene is awake, before its Start
+		/// (what the save of later issues will hold: pets, the hero's level, a friend request).</summary>
+		static Play Away(TimeSpan away, Action before = null, Action left = null)
+		{
+			Play play = new Play().Loaded();
+			if (left != null) left();
+			GameServer.Shift = -away;
+			PXSave.save();
+			play.Restart();
+			while (Runtime.ActiveScene != "loading") Runtime.Frame();
+			if (before != null) before();
+			Runtime.Frame();
+			return play;
+		}
+
+		static void Pet() { PetForm.instance.m_State[0] = 1; PetForm.instance.m_Dps[0] = 1000; }
+
+		[Fact]
+		public void TheOfflineAutoClearReportIsCreditedOnceWhenCollected()
+		{
+			Play play = Away(TimeSpan.FromHours(2), () => PxTapGameControl.instance.m_CharacterLV = 100,
+				() => PxTapGameControl.instance.m_CashSkillAutoClearanceTime = GameServer.ServerTime.AddDays(1));
+			string report = play.Do("show PxTapGameControl/m_OfflineAttackUI");
+			Assert.Matches("While you were away you beat .*[1-9].* monsters.", report);
+			Assert.Contains("m_LevelUpTxt: Level 1 → level " + (PXSave.instance.NowLevel + 1), report);
+			Assert.True(PXSave.instance.NowLevel > 10);
+			Assert.False(Hud.m_OfflineCoinBtn.activeSelf); // the auto-clear ran all the time away
+			Assert.Equal(0, (double)PXSave.instance.coin);
+
+			play.Do("click PxTapGameControl/m_OfflineAttackUI/m_CollectBtn");
+			Assert.Contains("m_GetCoinTxt: " + ACValue.instance.SetString(PXSave.instance.coin) + "\n", report);
+			Assert.False(PxTapGameControl.instance.m_OfflineAttackUI.gameObject.activeSelf);
+
+			play.Restart();
+			play.Loaded();
+			Assert.Contains("beat [AA7090][b]0[/b][-] monsters", play.Do("show PxTapGameControl/m_OfflineAttackUI"));
+		}
+
+		[Fact]
+		public void OfflineCoinsPayThePetsCoinsForAtMostThreeDaysOnce()
+		{
+			Play play = Away(TimeSpan.FromDays(5), Pet);
+			play.Do("click PxTapGameControl/m_Clontrol/m_OfflineCoinBtn");
+			Assert.Equal(3 * 86400, (double)PXSave.instance.coin); // a monster of 1 coin a second for the pet
+			Assert.False(Hud.m_OfflineCoinBtn.activeSelf);
+		}
+
+		[Fact]
+		public void OfflineCoinsCountOnlyTheTimeAfterTheAutoClearRanOut()
+		{
+			Play play = Away(TimeSpan.FromHours(3), Pet, () => PxTapGameControl.instance.m_CashSkillAutoClearanceTime = GameServer.ServerTime.AddHours(-1));
+			play.Do("show PxTapGameControl/m_OfflineAttackUI"); // the auto-clear's two hours are reported
+			play.Do("click PxTapGameControl/m_Clontrol/m_OfflineCoinBtn");
+			Assert.Equal(3600, (double)PXSave.instance.coin, 0);
+		}
+
+		[Fact]
+		public void OfflineCoinsStayHiddenWithNoPetsOrNoTimeAway()
+		{
+			Away(TimeSpan.FromDays(1));
+			Assert.False(Hud.m_OfflineCoinBtn.activeSelf);
+			Away(TimeSpan.Zero, Pet);
+			Assert.False(Hud.m_OfflineCoinBtn.activeSelf);
+		}
+
+		[Fact]
+		public void TheStatisticsPageShowsTheSavesFiguresAndSharesThem()
+		{
+			Play play = new Play().Loaded();
+			PXSave.instance.KillBakemonoCount = 1234;
+			PXSave.instance.MaxLevel = 57;
+			PXSave.instance.ReincarnCount = 2;
+			PxTapGameControl.instance.m_CharacterLV = 12;
+			play.Do("click PxTapGameControl/m_Clontrol/m_TrophyBtn");
+			string page = play.Do("show NewAtvice/m_TrophyPanel/AllStatistics");
+			Assert.Contains("m_KillBakemonoCount: 1.23K\n", page);
+			Assert.Contains("m_MaxLevel: 57\n", page);
+			Assert.Contains("m_ReincarnCount: 2\n", page);
+			Assert.Contains("m_GameTimeTotal: 1 d \n", page);
+
+			play.Do("click NewAtvice/m_TrophyPanel/AllStatistics/m_ShareBtn");
+			JSONNode share = JSON.Parse(File.ReadAllText(Path.Combine(play.Data, "server.json")))["accounts"][0]["share"];
+			Assert.StartsWith(" hero level:12,Pets:0,Tap damage:", (string)share["description"]);
+		}
+
+		[Fact]
+		public void AnAchievedTrophyOrDailyOrAFriendRequestLightsItsBadgeUntilOpened()
+		{
+			Play play = Away(TimeSpan.Zero, () => GameServer.FriendList = new[] { new Friend { friendship = 0 } }, () =>
+			{
+				PXSave.instance.MaxLevel = 10; // M1001
+				PXSave.instance.TouchCount = 500; // D1003
+				PxTapGameControl.instance.BeforeReportBattle();
+			});
+			foreach (string b in new[] { "Trophy", "Daily", "Friend" })
+			{
+				string btn = "PxTapGameControl/m_Clontrol/m_" + b + "Btn";
+				play.Do("show " + btn + "/m_New" + b + "Mask"); // lit
+				play.Do("click " + btn);
+				Assert.Contains("is not active", Host.Execute("show " + btn + "/m_New" + b + "Mask"));
+				play.Do("show NewAtvice/m_" + b + "Panel");
+			}
+			Assert.Equal(0, (int)PXSave.instance.isVIP);
+		}
+
+		[Fact]
+		public void NothingAchievedLightsNoBadge()
+		{
+			new Play().Loaded();
+			Assert.False(NewAtvice.instance.m_NewTrophyMask.gameObject.activeSelf || NewAtvice.instance.m_NewDailyMask.gameObject.activeSelf
+				|| NewAtvice.instance.m_NewFriendMask.gameObject.activeSelf);
+		}
+	}
+}
