@@ -20,16 +20,18 @@ public partial class PxTapGameControl : MonoBehaviour
 		m_CashSkillAutoClearanceTime = PXSave.instance.CashSkillAutoClearanceTime;
 	}
 
-	// 進入戰鬥: 離開前買的自動通關仍在進行時先結算離線戰果, 再進入主角, 目前關卡的地圖與魔物
+	// 進入戰鬥: 主角, 目前關卡的地圖與魔物
 	void Start()
 	{
+		BakemonoInit();
+		GetHero();
+		AFItem.LoadHave(m_Clontrol.m_ArtifactField.m_AFItem);
+		// 離開前買的自動通關仍在進行: 結算離線戰果 (改變目前關卡)
 		if (m_CashSkillAutoClearanceTime > PXSave.instance.OfflineTime)
 		{
 			m_OfflineAttackUI.Init();
 			m_OfflineAttackUI.Open(true);
 		}
-		BakemonoInit();
-		GetHero();
 		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
 		m_LevelSceneBG.LoadLevel(_scenes);
 		m_BakemonoType = Random.Range(0, 6);
