@@ -26,6 +26,13 @@ public partial class PxTapGameControl : MonoBehaviour
 		BakemonoInit();
 		GetHero();
 		AFItem.LoadHave(m_Clontrol.m_ArtifactField.m_AFItem);
+		// 存檔中的夥伴出戰, 死亡的等復活
+		for (int i = 0; i < m_Pet.Length; i++)
+		{
+			if (PetForm.instance.GetPetState(i) != 0) m_PetCount++;
+			if (PetForm.instance.GetPetState(i) == 1 || PetForm.instance.GetPetState(i) == 2) m_Pet[i].OpenPet(1);
+		}
+		StartCoroutine(RebornPet());
 		// 離開前買的自動通關仍在進行: 結算離線戰果 (改變目前關卡)
 		if (m_CashSkillAutoClearanceTime > PXSave.instance.OfflineTime)
 		{
@@ -317,6 +324,7 @@ public partial class PxTapGameControl : MonoBehaviour
 		m_Clontrol.m_CoinTxt.text = ACValue.instance.SetString(PXSave.instance.coin);
 		m_Clontrol.m_GemTxt.text = ACValue.instance.SetString(PXSave.instance.gem);
 		m_Clontrol.m_TCTxt.text = ACValue.instance.SetString(PXSave.instance.TransCrystal);
+		m_Clontrol.m_SummonPetField.UpdateUI();
 	}
 
 	// 夥伴隨機升級: 出戰中的一隻夥伴升 i_amount 級
