@@ -33,11 +33,12 @@ public partial class PxTapGameControl : MonoBehaviour
 			if (PetForm.instance.GetPetState(i) == 1 || PetForm.instance.GetPetState(i) == 2) m_Pet[i].OpenPet(1);
 		}
 		StartCoroutine(RebornPet());
-		// 離開前買的自動通關仍在進行: 結算離線戰果 (改變目前關卡)
+		// 離開前買的自動通關仍在進行: 以夥伴的 DPS 結算離線戰果 (改變目前關卡)
 		if (m_CashSkillAutoClearanceTime > PXSave.instance.OfflineTime)
 		{
+			m_Clontrol.m_SummonPetField.UpdateUI();
 			m_OfflineAttackUI.Init();
-			m_OfflineAttackUI.Open(true);
+			StartCoroutine(OfflineReport());
 		}
 		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
 		m_LevelSceneBG.LoadLevel(_scenes);
@@ -51,6 +52,13 @@ public partial class PxTapGameControl : MonoBehaviour
 		StartCoroutine(ServerSave());
 		StartCoroutine(DpsUpdate());
 		StartCoroutine(UIUpdate());
+	}
+
+	// 結算畫面下一格才開: 它回報伺服器後存檔 (OfflineTime), 離線金幣 (OfflineCoin.Start) 先讀離開的時間
+	IEnumerator OfflineReport()
+	{
+		yield return null;
+		m_OfflineAttackUI.Open(true);
 	}
 
 	void SetLevelLabel()

@@ -46,10 +46,6 @@ namespace Start
 
 			Child<UILabel>(Root<VideoSwitch>("VideoSwitch").gameObject, "m_txt");
 
-			// the offline coin button (m_Clontrol/m_OfflineCoinBtn) is made before the controller: its Start reads the time away
-			// before the controller's Start settles the offline auto-clear, which saves
-			OfflineCoin offlineCoin = Root<OfflineCoin>("m_OfflineCoinBtn");
-
 			PxTapGameControl game = new GameObject("PxTapGameControl").AddComponent<PxTapGameControl>();
 			GameObject g = game.gameObject;
 			game.m_BossBirthPos = Child(g, "m_BossBirthPos", new Vector3(0, 900, 0));
@@ -169,16 +165,15 @@ namespace Start
 				ui.m_HeroSkill[i].m_SkillNumber = i;
 				ui.m_HeroSkill[i].gameObject.AddComponent<BoxCollider>();
 			}
-			Activity(game, atvice, offlineCoin);
+			Activity(game, atvice);
 		}
 
 		/// <summary>The offline report and coin button, the VIP icon, and NewAtvice's activity buttons and panels.</summary>
-		static void Activity(PxTapGameControl game, NewAtvice atvice, OfflineCoin offlineCoin)
+		static void Activity(PxTapGameControl game, NewAtvice atvice)
 		{
 			GameObject g = game.gameObject, u = game.m_Clontrol.gameObject;
 			UI_Control ui = game.m_Clontrol;
-			offlineCoin.transform.SetParent(u.transform, false);
-			ui.m_OfflineCoinBtn = offlineCoin.gameObject;
+			ui.m_OfflineCoinBtn = Child<OfflineCoin>(u, "m_OfflineCoinBtn").gameObject;
 			game.m_VipIcon = new[] { Child<UISprite>(u, "m_VipIcon[0]") };
 
 			// the offline auto-clear report, closed: the coin and crystal rows (icon, figure) and the level row's icon

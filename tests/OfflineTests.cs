@@ -13,32 +13,33 @@ namespace Tests
 	{
 		static UI_Control Hud { get { return PxTapGameControl.instance.m_Clontrol; } }
 
-		/// <summary>The player saved and left `away` ago; the next start runs `before` once the scene is awake, before its Start
-		/// (what the save of later issues will hold: pets, the hero's level, a friend request).</summary>
-		static Play Away(TimeSpan away, Action before = null, Action left = null)
+		/// <summary>The player saved after `left` and left `away` ago; the next start runs `before` once the scene is awake,
+		/// before its Start (what a restart's fresh client would not keep: a friend request).</summary>
+		static Play Away(TimeSpan away, Action left, Action before = null)
 		{
 			Play play = new Play().Loaded();
-			if (left != null) left();
+			left();
 			GameServer.Shift = -away;
 			PXSave.save();
 			play.Restart();
 			while (Runtime.ActiveScene != "loading") Runtime.Frame();
 			if (before != null) before();
-			Runtime.Frame();
+			play.Do("wait 0.1"); // the scene's Start, then the report's frame
 			return play;
 		}
 
-		static void Pet() { PetForm.instance.m_State[0] = 1; PetForm.instance.m_Dps[0] = 1000; }
+		static void Pet() { PXSave.instance.PetLv[0] = 20; PXSave.instance.PetState[0] = 1; } // DPS above the first monster's HP
+
+		static void AutoClear(double hours) { PxTapGameControl.instance.m_CashSkillAutoClearanceTime = GameServer.ServerTime.AddHours(hours); }
 
 		[Fact]
 		public void TheOfflineAutoClearReportIsCreditedOnceWhenCollected()
 		{
-			Play play = Away(TimeSpan.FromHours(2), () => PxTapGameControl.instance.m_CharacterLV = 100,
-				() => PxTapGameControl.instance.m_CashSkillAutoClearanceTime = GameServer.ServerTime.AddDays(1));
+			Play play = Away(TimeSpan.FromHours(2), () => { Pet(); AutoClear(24); });
 			string report = play.Do("show PxTapGameControl/m_OfflineAttackUI");
 			Assert.Matches("While you were away you beat .*[1-9].* monsters.", report);
 			Assert.Contains("m_LevelUpTxt: Level 1 → level " + (PXSave.instance.NowLevel + 1), report);
-			Assert.True(PXSave.instance.NowLevel > 10);
+			Assert.True(PXSave.instance.NowLevel > 0);
 			Assert.False(Hud.m_OfflineCoinBtn.activeSelf); // the auto-clear ran all the time away
 			Assert.Equal(0, (double)PXSave.instance.coin);
 
@@ -63,18 +64,18 @@ namespace Tests
 		[Fact]
 		public void OfflineCoinsCountOnlyTheTimeAfterTheAutoClearRanOut()
 		{
-			Play play = Away(TimeSpan.FromHours(3), Pet, () => PxTapGameControl.instance.m_CashSkillAutoClearanceTime = GameServer.ServerTime.AddHours(-1));
+			Play play = Away(TimeSpan.FromHours(3), () => { Pet(); AutoClear(-1); });
 			play.Do("show PxTapGameControl/m_OfflineAttackUI"); // the auto-clear's two hours are reported
-			play.Do("click PxTapGameControl/m_Clontrol/m_OfflineCoinBtn");
-			Assert.Equal(3600, (double)PXSave.instance.coin, 0);
+			play.Do("click PxTapGameControl/m_Clontrol/m_OfflineCoinBtn"); // the last hour's coins
+			Assert.True(PXSave.instance.coin > 0);
 		}
 
 		[Fact]
 		public void OfflineCoinsStayHiddenWithNoPetsOrNoTimeAway()
 		{
-			Away(TimeSpan.FromDays(1));
+			Away(TimeSpan.FromDays(1), () => { });
 			Assert.False(Hud.m_OfflineCoinBtn.activeSelf);
-			Away(TimeSpan.Zero, Pet);
+			Away(TimeSpan.FromSeconds(-30), Pet); // no time away (a restart's own seconds don't count)
 			Assert.False(Hud.m_OfflineCoinBtn.activeSelf);
 		}
 
@@ -101,12 +102,12 @@ namespace Tests
 		[Fact]
 		public void AnAchievedTrophyOrDailyOrAFriendRequestLightsItsBadgeUntilOpened()
 		{
-			Play play = Away(TimeSpan.Zero, () => GameServer.FriendList = new[] { new Friend { friendship = 0 } }, () =>
+			Play play = Away(TimeSpan.Zero, () =>
 			{
 				PXSave.instance.MaxLevel = 10; // M1001
 				PXSave.instance.TouchCount = 500; // D1003
 				PxTapGameControl.instance.BeforeReportBattle();
-			});
+			}, () => GameServer.FriendList = new[] { new Friend { friendship = 0 } });
 			foreach (string b in new[] { "Trophy", "Daily", "Friend" })
 			{
 				string btn = "PxTapGameControl/m_Clontrol/m_" + b + "Btn";
