@@ -1,5 +1,6 @@
 using System.IO;
 using SimpleJSON;
+using Start;
 using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
@@ -49,11 +50,11 @@ namespace Tests
 			PxTapGameControl.instance.BeforeReportBattle();
 			play.Do("click PxTapGameControl/m_Clontrol/m_TrophyBtn");
 			Assert.Contains("TrophyButt[1]/collectLabel: 0/100\n", play.Do("show NewAtvice/m_TrophyPanel/TrophyButt[1]"));
-			play.Do("click NewAtvice/m_TrophyPanel/TrophyButt[1]/collectButton");
+			Assert.Contains("its collider is off", Host.Execute("click NewAtvice/m_TrophyPanel/TrophyButt[1]/collectButton"));
 			Assert.Equal(0, (double)PXSave.instance.gem);
 
 			play.Do("click NewAtvice/m_TrophyPanel/TrophyButt[0]/collectButton");
-			play.Do("click NewAtvice/m_TrophyPanel/TrophyButt[0]/collectButton"); // now the next tier, not achieved
+			Assert.Contains("its collider is off", Host.Execute("click NewAtvice/m_TrophyPanel/TrophyButt[0]/collectButton")); // the next tier
 			Assert.Equal(10, (double)PXSave.instance.gem);
 			Assert.Equal(10, GameServer.playerStats["gem"].AsInt);
 			Assert.Equal("NewAtvice/m_TrophyPanel/TrophyButt[0]/rewardSprite/qtyLabel: x20\nNewAtvice/m_TrophyPanel/TrophyButt[0]/desLabel: Reach level 50\n" +
@@ -65,8 +66,7 @@ namespace Tests
 		{
 			Play play = new Play().Loaded();
 			play.Do("click PxTapGameControl/m_Clontrol/m_DailyBtn");
-			play.Do("click NewAtvice/m_DailyPanel/VIPButt/Btn");
-			Assert.Equal(0, (double)PXSave.instance.gem);
+			Assert.Contains("its collider is off", Host.Execute("click NewAtvice/m_DailyPanel/VIPButt/Btn"));
 			Assert.Equal(0, (int)PXSave.instance.isVIP);
 
 			string file = Path.Combine(play.Data, "server.json");
@@ -78,7 +78,7 @@ namespace Tests
 			Assert.Equal(1, (int)PXSave.instance.isVIP);
 			play.Do("click PxTapGameControl/m_Clontrol/m_DailyBtn");
 			play.Do("click NewAtvice/m_DailyPanel/VIPButt/Btn");
-			play.Do("click NewAtvice/m_DailyPanel/VIPButt/Btn");
+			Assert.Contains("its collider is off", Host.Execute("click NewAtvice/m_DailyPanel/VIPButt/Btn"));
 			Assert.Equal(50, (double)PXSave.instance.gem);
 			Assert.Contains("VIPButt/Progress: Collected\n", play.Do("show NewAtvice/m_DailyPanel"));
 		}
