@@ -21,7 +21,7 @@ namespace Tests
 		public string Do(string command)
 		{
 			string output = Host.Execute(command);
-			Assert.DoesNotContain("error:", output);
+			Assert.False(output.Contains("error:"), output);
 			return output;
 		}
 
