@@ -247,7 +247,7 @@ namespace Start
 
 			// the HUD's trophy, daily and friend buttons open NewAtvice's panels (closed, their badges off); the trophy
 			// button also sets up the 14 achievement rows at their first tier, and its panel holds the statistics tab;
-			// the daily panel holds the VIP daily
+			// the daily panel holds the VIP daily; the friend panel is the friends window (Scenes.Social)
 			ui.m_TrophyBtn = atvice.m_TrophyBtn = Child(u, "m_TrophyBtn");
 			ui.m_DailyBtn = atvice.m_DailyBtn = Child(u, "m_DailyBtn");
 			ui.m_FriendBtn = atvice.m_FriendBtn = Child(u, "m_FriendBtn");
@@ -256,7 +256,6 @@ namespace Start
 			atvice.m_NewFriendMask = Closed<UISprite>(ui.m_FriendBtn, "m_NewFriendMask");
 			atvice.m_TrophyPanel = Closed<Transform>(atvice.gameObject, "m_TrophyPanel").gameObject;
 			atvice.m_DailyPanel = Closed<Transform>(atvice.gameObject, "m_DailyPanel").gameObject;
-			atvice.m_FriendPanel = Closed<Transform>(atvice.gameObject, "m_FriendPanel").gameObject;
 			UIButton trophyBtn = ui.m_TrophyBtn.AddComponent<UIButton>();
 			for (int i = 0; i < 14; i++)
 			{

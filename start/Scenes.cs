@@ -83,6 +83,7 @@ namespace Start
 			mail.receiverID = TextInput(mail, "receiverID", "FixID", null);
 			mail.coin = TextInput(mail, "coin", "FixCoin", null);
 			GameObject friends = new GameObject("Friends");
+			GameObject.Find("NewAtvice").GetComponent<NewAtvice>().m_FriendPanel = friends; // the HUD's friend button opens it too
 			Child(friends, "MjFriend").AddComponent<MjFriend>();
 			GameObject profile = new GameObject("MjProfile");
 			profile.AddComponent<MjProfile>();

@@ -3,7 +3,6 @@ using System.IO;
 using SimpleJSON;
 using Start;
 using UnityEngine;
-using UnityEngine.StandIn;
 using Xunit;
 using ZallaDexLogin;
 
@@ -13,18 +12,15 @@ namespace Tests
 	{
 		static UI_Control Hud { get { return PxTapGameControl.instance.m_Clontrol; } }
 
-		/// <summary>The player saved after `left` and left `away` ago; the next start runs `before` once the scene is awake,
-		/// before its Start (what a restart's fresh client would not keep: a friend request).</summary>
-		static Play Away(TimeSpan away, Action left, Action before = null)
+		/// <summary>The player saved after `left` and left `away` ago; the next start.</summary>
+		static Play Away(TimeSpan away, Action left)
 		{
 			Play play = new Play().Loaded();
 			left();
 			GameServer.Shift = -away;
 			PXSave.save();
 			play.Restart();
-			while (Runtime.ActiveScene != "loading") Runtime.Frame();
-			if (before != null) before();
-			play.Do("wait 0.1"); // the scene's Start, then the report's frame
+			play.Loaded().Do("wait 0.1"); // the report opens a frame after the scene's Start
 			return play;
 		}
 
@@ -107,15 +103,21 @@ namespace Tests
 				PXSave.instance.MaxLevel = 10; // M1001
 				PXSave.instance.TouchCount = 500; // D1003
 				PxTapGameControl.instance.BeforeReportBattle();
-			}, () => GameServer.FriendList = new[] { new Friend { friendship = 0 } });
+				const string key = "GameServer.account"; // a new player on the server invites this one
+				int me = PlayerPrefs.GetInt(key);
+				PlayerPrefs.SetInt(key, 0);
+				GameServer.friendQuery(FriendAction.add, me.ToString(), null);
+				PlayerPrefs.SetInt(key, me);
+			});
+			NewAtvice a = NewAtvice.instance;
 			foreach (string b in new[] { "Trophy", "Daily", "Friend" })
 			{
 				string btn = "PxTapGameControl/m_Clontrol/m_" + b + "Btn";
 				play.Do("show " + btn + "/m_New" + b + "Mask"); // lit
 				play.Do("click " + btn);
 				Assert.Contains("is not active", Host.Execute("show " + btn + "/m_New" + b + "Mask"));
-				play.Do("show NewAtvice/m_" + b + "Panel");
 			}
+			Assert.True(a.m_TrophyPanel.activeSelf && a.m_DailyPanel.activeSelf && a.m_FriendPanel.activeSelf && a.m_FriendPanel.name == "Friends");
 			Assert.Equal(0, (int)PXSave.instance.isVIP);
 		}
 
