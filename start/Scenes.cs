@@ -64,6 +64,10 @@ namespace Start
 
 			// the wallpapers the player owns, to choose from
 			Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
+			// the face images the player owns, to choose from (the choice shows on the face button), and the button
+			new GameObject("FaceButton").AddComponent<FaceButton>();
+			P5UI_FaceImageItem face = Carousel<P5UI_FaceImageItem, FaceImageItem>("P5UI_FaceImageItem");
+			face.facepanel = face.gameObject;
 
 			new GameObject("MjBank").AddComponent<MjBank>();
 			Social();

@@ -144,17 +144,24 @@ namespace Tests
 		}
 
 		[Fact]
-		public void WallpapersListTheOwned()
+		public void ChosenFaceImageIsKeptAndWallpapersListTheOwned()
 		{
 			Play play = new Play().Loaded();
 			Give("coin", 5000);
+			Give("gem", 100);
 			GameServer.itemQuery(new ItemQuery(ItemAction.buy, "PICITD03", 1), GameServer.EmptyCallback);
+			GameServer.itemQuery(new ItemQuery(ItemAction.buy, "FaceImage02", 1), GameServer.EmptyCallback);
 			play.Restart();
 			play.Loaded();
 
 			Assert.Equal("P5UI_DeskTab/m_ScrollView/m_ItemList[0]/m_Name: Wallpaper 1\nP5UI_DeskTab/m_ScrollView/m_ItemList[0](Clone)/m_Name: Wallpaper 3\n", play.Do("show P5UI_DeskTab"));
 			play.Do("click P5UI_DeskTab/m_LeftButton");
 			Assert.Equal(1, GameObject.Find("P5UI_DeskTab").GetComponent<P5UI_DeskTab>().m_NowSelectIndex);
+			play.Do("click P5UI_FaceImageItem/m_LeftButton");
+			play.Do("click P5UI_FaceImageItem/m_ApplyButton");
+			Assert.Equal(1, PlayerPrefs.GetInt("faceimage"));
+			Assert.Equal("FaceButton/facelabel: 顯示FB頭像\n", play.Do("show FaceButton"));
+			Assert.Null(GameObject.Find("P5UI_FaceImageItem"));
 		}
 
 		[Fact]
