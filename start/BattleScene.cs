@@ -200,6 +200,19 @@ namespace Start
 			re.m_ReInOf.m_SkillCD = new UILabel[6];
 			re.m_Re = Closed<HeroReincarn>(re.gameObject, "m_Re");
 			re.m_Re.m_HeroIcon = new UISprite[5];
+			// the guild skill's row (its info is the skills' info), its cast button m_Icon with the timer and masks, its exp bar;
+			// closed until the hero tab's button reads the guild (SetSkill, wired as the scene wires it)
+			GuildSkill guild = Child<GuildSkill>(f, "m_GuildSkill");
+			guild.m_SkillInof = info;
+			guild.m_Icon = Closed<UISprite>(guild.gameObject, "m_Icon");
+			guild.m_TimeTxt = Child<UILabel>(guild.m_Icon.gameObject, "m_TimeTxt");
+			guild.m_CDMask = Child<UISprite>(guild.m_Icon.gameObject, "m_CDMask");
+			guild.m_StartMask = Child<UISprite>(guild.m_Icon.gameObject, "m_StartMask");
+			guild.m_Exp = Closed<Transform>(guild.gameObject, "m_Exp").gameObject;
+			guild.m_ExpBar = Child<UISprite>(guild.m_Exp, "m_ExpBar");
+			guild.m_ExpValue = Child<UILabel>(guild.m_Exp, "m_ExpValue");
+			ui.m_ChUIMenuBut = Child(ui.gameObject, "m_ChUIMenuBut");
+			ui.m_ChUIMenuBut.AddComponent<UIButton>().onClick.Add(new EventDelegate(guild, "SetSkill"));
 			NewAttack(f, "m_TouchAttack", NewAttackItem.ItemType.Touch);
 			NewAttack(f, "m_SlideAttack", NewAttackItem.ItemType.Slide);
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using SimpleJSON;
 using TextLocalization;
 using UnityEngine;
 using Xunit;
@@ -161,6 +162,35 @@ namespace Tests
 			As(bob, () => GameServer.sendChat("still here?", ChatChannel.Guild, null));
 			ann.Do("wait 4");
 			Assert.EndsWith("\nBob: hello\n: " + new string('x', 140) + "\nBob: still here?\n", ann.Do("show Guild/MyGuild/GuildChat"));
+		}
+
+		[Fact]
+		public void TheGuildSkillTakesItsLevelFromTheGuildsXpItsCastRaisesTheDamageForItsTimeThenItCoolsDown()
+		{
+			Play ann = Player("Ann");
+			GameServer.guildQuery(GuildAction.create, "Tigers", null);
+			// nothing in the scripts raises a guild's xp: the server's state is given it
+			string file = Environment.GetEnvironmentVariable("GAME_SERVER");
+			JSONNode state = JSON.Parse(File.ReadAllText(file));
+			state["guilds"][GameServer.playerInfo.guildID.ToString()]["xp"].AsInt = 13;
+			File.WriteAllText(file, state.ToString());
+			const string skill = "PxTapGameControl/m_Clontrol/m_FeaturesPanelUI/m_CharacterSkillField/m_GuildSkill";
+			ann.Do("click PxTapGameControl/m_Clontrol/m_ChUIMenuBut");
+			Assert.Contains(skill + "/m_Exp/m_ExpValue: Exp 13 / 25\n", ann.Do("show " + skill));
+			Assert.Contains(skill + "/m_SkillLv: 3\n", ann.Do("show " + skill));
+			double damage = HeroForm.instance.m_AttackDamage;
+			ann.Do("click " + skill + "/m_Icon");
+			Assert.Equal(1.3, HeroForm.instance.m_AttackDamage / damage, 5);
+			GameServer.Shift = TimeSpan.FromSeconds(61);
+			ann.Do("wait 1");
+			Assert.Equal(damage, HeroForm.instance.m_AttackDamage);
+			ann.Do("click " + skill + "/m_Icon");
+			Assert.StartsWith(skill + "/m_Icon/m_TimeTxt: 43:5", ann.Do("show " + skill + "/m_Icon"));
+			GameServer.Shift = TimeSpan.FromSeconds(2701);
+			ann.Do("wait 1");
+			Assert.Equal("", ann.Do("show " + skill + "/m_Icon"));
+			ann.Do("click " + skill + "/m_Icon");
+			Assert.Equal(1.3, HeroForm.instance.m_AttackDamage / damage, 5);
 		}
 
 		[Fact]
