@@ -95,6 +95,16 @@ public class PXSave
 	public int[] PetStrengthenCount = new int[33];
 	public string[] PetRebornTime = new string[33];
 
+	// the hero: its level and next price, its skills, the new attacks' modes (the battle holds them; see Hero)
+	public safeInt CharacterLV = 1;
+	public double SpendCoin = 5;
+	public int[] SkillLv = new int[6];
+	public int[] SkillState = new int[6];
+	public string[] UsageTime = { "", "", "", "", "", "" };
+	public int TouchAttackState;
+	public int SlideAttackState;
+	private bool m_HeroLoaded;
+
 	private static JsonSerializerOptions Options = new JsonSerializerOptions { NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
 
 	private static FieldInfo[] Fields { get { return typeof(PXSave).GetFields(BindingFlags.Public | BindingFlags.Instance); } }
@@ -131,6 +141,7 @@ public class PXSave
 	public static void save(bool flush = false)
 	{
 		instance.OfflineTime = ZallaDexLogin.GameServer.ServerTime;
+		if (instance.m_HeroLoaded) Hero(false);
 		if (PxTapGameControl.instance != null) instance.CashSkillAutoClearanceTime = PxTapGameControl.instance.m_CashSkillAutoClearanceTime;
 		JsonObject json = new JsonObject();
 		foreach (FieldInfo f in Fields)
@@ -142,6 +153,32 @@ public class PXSave
 		}
 		PlayerPrefs.SetString(Key, json.ToJsonString());
 		if (flush) PlayerPrefs.Save();
+	}
+
+	/// <summary>The hero between the save and the battle: load (at the battle's start) puts the level, price and modes into
+	/// the battle and lends it the skills' arrays; else the level, price and modes are taken back.</summary>
+	public static void Hero(bool load)
+	{
+		PXSave s = instance;
+		PxTapGameControl game = PxTapGameControl.instance;
+		HeroForm hero = HeroForm.instance;
+		HeroSkillForm skill = HeroSkillForm.instance;
+		s.m_HeroLoaded = true;
+		if (load)
+		{
+			game.m_CharacterLV = s.CharacterLV;
+			hero.m_SpendCoin = s.SpendCoin;
+			hero.m_TouchAttackState = s.TouchAttackState;
+			hero.m_SlideAttackState = s.SlideAttackState;
+			skill.m_SkillLv = s.SkillLv;
+			skill.m_SkillState = s.SkillState;
+			skill.m_UsageTime = s.UsageTime;
+			return;
+		}
+		s.CharacterLV = game.m_CharacterLV;
+		s.SpendCoin = hero.m_SpendCoin;
+		s.TouchAttackState = hero.m_TouchAttackState;
+		s.SlideAttackState = hero.m_SlideAttackState;
 	}
 
 	private static double Balance(InGameCurrency currency)

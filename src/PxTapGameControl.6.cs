@@ -23,6 +23,7 @@ public partial class PxTapGameControl : MonoBehaviour
 	// 進入戰鬥: 主角, 目前關卡的地圖與魔物
 	void Start()
 	{
+		PXSave.Hero(true);
 		BakemonoInit();
 		GetHero();
 		AFItem.LoadHave(m_Clontrol.m_ArtifactField.m_AFItem);
@@ -348,6 +349,7 @@ public partial class PxTapGameControl : MonoBehaviour
 		m_Clontrol.m_GemTxt.text = ACValue.instance.SetString(PXSave.instance.gem);
 		m_Clontrol.m_TCTxt.text = ACValue.instance.SetString(PXSave.instance.TransCrystal);
 		m_Clontrol.m_SummonPetField.UpdateUI();
+		m_Clontrol.m_CharacterSkillField.SetItem();
 	}
 
 	// 夥伴隨機升級: 出戰中的一隻夥伴升 i_amount 級

@@ -64,9 +64,14 @@ namespace Start
 
 			// the wallpapers the player owns, to choose from
 			Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
+			// the face images the player owns, to choose from (the choice shows on the face button), and the button
+			new GameObject("FaceButton").AddComponent<FaceButton>();
+			P5UI_FaceImageItem face = Carousel<P5UI_FaceImageItem, FaceImageItem>("P5UI_FaceImageItem");
+			face.facepanel = face.gameObject;
 
 			new GameObject("MjBank").AddComponent<MjBank>();
 			Social();
+			Mahjong();
 		}
 
 		/// <summary>The guild window (my guild with its chat, or the guild list), the friend lists, the mail panel, the profile: closed
@@ -124,6 +129,46 @@ namespace Start
 			NewMail badge = new GameObject("NewMail").AddComponent<NewMail>();
 			(badge.m_NewMailMask = Child(badge.gameObject, "m_NewMailMask").AddComponent<UISprite>()).gameObject.SetActive(false);
 			(badge.m_MailPanel = Child(badge.gameObject, "m_MailPanel")).SetActive(false);
+		}
+
+		/// <summary>The mahjong hall, closed until the menu's MainHall button opens it; the table, which MjGameControl hides until a
+		/// game starts, with its buttons, HUD and score board hidden.</summary>
+		static void Mahjong()
+		{
+			// three stage buttons, each with its stage's words in the Chinese and the English layout
+			MainHall hall = new GameObject("MainHall").AddComponent<MainHall>();
+			hall.m_ItemList = new MainHallButton[3];
+			for (int i = 0; i < 3; i++)
+			{
+				MainHallButton button = hall.m_ItemList[i] = Child(hall.gameObject, "m_ItemList[" + i + "]").AddComponent<MainHallButton>();
+				GameObject tw = Child(button.gameObject, "tw"), en = Child(button.gameObject, "en");
+				for (int j = 0; j < 4; j++) button.tw_word[j] = Child(tw, "tw_word[" + j + "]").AddComponent<UISprite>();
+				for (int j = 0; j < 3; j++) button.en_word[j] = Child(en, "en_word[" + j + "]").AddComponent<UISprite>();
+			}
+			hall.gameObject.SetActive(false);
+			UIEventListener.Get(Child(GameObject.Find("Menu"), "MainHall")).onClick = go => OpenPanelButton.Open(hall.gameObject);
+			// the score board reads its stake from here
+			new GameObject("P5UI_301_InTime").AddComponent<P5UI_301_InTime>().m_ItemList = new InTimeItem[9];
+
+			new GameObject("TileSprite").AddComponent<TileSprite>();
+			new GameObject("MjDiscard").AddComponent<MjDiscard>();
+			MjGameControl table = new GameObject("MjGameControl").AddComponent<MjGameControl>();
+			for (int i = 0; i < 4; i++) table.Kong[i] = Hidden<MeldButton>(table.gameObject, "Kong[" + i + "]");
+			for (int i = 0; i < 3; i++) table.Chow[i] = Hidden<MeldButton>(table.gameObject, "Chow[" + i + "]");
+			table.Pong = Hidden<MeldButton>(table.gameObject, "Pong");
+			table.CancelMeld = Hidden<MeldButton>(table.gameObject, "CancelMeld");
+			table.ReachButton = Hidden<MeldButton>(table.gameObject, "ReachButton");
+			table.WinButton = Hidden<MeldButton>(table.gameObject, "WinButton");
+			table.SelfWinButton = Hidden<MeldButton>(table.gameObject, "SelfWinButton");
+			table.gameHUD = Hidden<P5UI_MA2_PlayerInfo>(table.gameObject, "gameHUD");
+			table.scoring = Hidden<MjScoring>(table.gameObject, "scoring");
+		}
+
+		static T Hidden<T>(GameObject parent, string name) where T : Component
+		{
+			GameObject go = Child(parent, name);
+			go.SetActive(false);
+			return go.AddComponent<T>();
 		}
 
 		static UIInput TextInput(MonoBehaviour owner, string name, string onChange, string onSubmit)
