@@ -34,7 +34,7 @@ public partial class PxTapGameControl : MonoBehaviour
 			if (PetForm.instance.GetPetState(i) == 1 || PetForm.instance.GetPetState(i) == 2) m_Pet[i].OpenPet(1);
 		}
 		StartCoroutine(RebornPet());
-		// 離開前買的自動通關仍在進行: 以夥伴的 DPS 結算離線戰果 (改變目前關卡)
+		// 離開前買的自動通關仍在進行: 先算出夥伴的 DPS, 結算離線戰果 (改變目前關卡)
 		if (m_CashSkillAutoClearanceTime > PXSave.instance.OfflineTime)
 		{
 			m_Clontrol.m_SummonPetField.UpdateUI();
