@@ -53,6 +53,7 @@ public class PXSave
 	public int NowHeros = 1;
 	public bool[] NewAttack = new bool[6];
 	public DateTime OfflineTime;
+	public DateTime CashSkillAutoClearanceTime; // PxTapGameControl.m_CashSkillAutoClearanceTime, kept across starts
 	public DateTime PetAdsTime;
 	public int Daily_PetLevel;
 
@@ -141,6 +142,7 @@ public class PXSave
 	{
 		instance.OfflineTime = ZallaDexLogin.GameServer.ServerTime;
 		if (instance.m_HeroLoaded) Hero(false);
+		if (PxTapGameControl.instance != null) instance.CashSkillAutoClearanceTime = PxTapGameControl.instance.m_CashSkillAutoClearanceTime;
 		JsonObject json = new JsonObject();
 		foreach (FieldInfo f in Fields)
 		{

@@ -11,6 +11,15 @@ public partial class PxTapGameControl : MonoBehaviour
 		NewMobile
 	}
 
+	// 離線戰果的結算畫面
+	public OfflineAttack m_OfflineAttackUI;
+
+	// 自動通關的結束時間存於存檔 (PXSave.save), 開場時讀回
+	void OnEnable()
+	{
+		m_CashSkillAutoClearanceTime = PXSave.instance.CashSkillAutoClearanceTime;
+	}
+
 	// 進入戰鬥: 主角, 目前關卡的地圖與魔物
 	void Start()
 	{
@@ -25,6 +34,13 @@ public partial class PxTapGameControl : MonoBehaviour
 			if (PetForm.instance.GetPetState(i) == 1 || PetForm.instance.GetPetState(i) == 2) m_Pet[i].OpenPet(1);
 		}
 		StartCoroutine(RebornPet());
+		// 離開前買的自動通關仍在進行: 先算出夥伴的 DPS, 結算離線戰果 (改變目前關卡)
+		if (m_CashSkillAutoClearanceTime > PXSave.instance.OfflineTime)
+		{
+			m_Clontrol.m_SummonPetField.UpdateUI();
+			m_OfflineAttackUI.Init();
+			StartCoroutine(OfflineReport());
+		}
 		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
 		m_LevelSceneBG.LoadLevel(_scenes);
 		m_BakemonoType = Random.Range(0, 6);
@@ -37,6 +53,13 @@ public partial class PxTapGameControl : MonoBehaviour
 		StartCoroutine(ServerSave());
 		StartCoroutine(DpsUpdate());
 		StartCoroutine(UIUpdate());
+	}
+
+	// 結算畫面下一格才開: 它回報伺服器後存檔 (OfflineTime), 離線金幣 (OfflineCoin.Start) 先讀離開的時間
+	IEnumerator OfflineReport()
+	{
+		yield return null;
+		m_OfflineAttackUI.Open(true);
 	}
 
 	void SetLevelLabel()

@@ -103,6 +103,7 @@ namespace Start
 			mail.receiverID = TextInput(mail, "receiverID", "FixID", null);
 			mail.coin = TextInput(mail, "coin", "FixCoin", null);
 			GameObject friends = new GameObject("Friends");
+			GameObject.Find("NewAtvice").GetComponent<NewAtvice>().m_FriendPanel = friends; // the HUD's friend button opens it too
 			ExistFriendPanel exist = Child(friends, "ExistFriend").AddComponent<ExistFriendPanel>();
 			exist.m_SendMail = mail;
 			FriendRows(exist, exist.buttons, exist.m_DataScrollView = Child(exist.gameObject, "m_DataScrollView"));
