@@ -64,6 +64,10 @@ namespace Start
 
 			// the wallpapers the player owns, to choose from
 			Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
+			// the face images the player owns, to choose from (the choice shows on the face button), and the button
+			new GameObject("FaceButton").AddComponent<FaceButton>();
+			P5UI_FaceImageItem face = Carousel<P5UI_FaceImageItem, FaceImageItem>("P5UI_FaceImageItem");
+			face.facepanel = face.gameObject;
 
 			new GameObject("MjBank").AddComponent<MjBank>();
 			Social();
@@ -99,6 +103,7 @@ namespace Start
 			mail.receiverID = TextInput(mail, "receiverID", "FixID", null);
 			mail.coin = TextInput(mail, "coin", "FixCoin", null);
 			GameObject friends = new GameObject("Friends");
+			GameObject.Find("NewAtvice").GetComponent<NewAtvice>().m_FriendPanel = friends; // the HUD's friend button opens it too
 			ExistFriendPanel exist = Child(friends, "ExistFriend").AddComponent<ExistFriendPanel>();
 			exist.m_SendMail = mail;
 			FriendRows(exist, exist.buttons, exist.m_DataScrollView = Child(exist.gameObject, "m_DataScrollView"));
