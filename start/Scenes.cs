@@ -167,6 +167,8 @@ namespace Start
 			// button "create" in each list opens it: closed until the menu's MjRoomList or CheatRoomList button opens one
 			CustomizeMatch custom = new GameObject("CustomizeMatch").AddComponent<CustomizeMatch>();
 			Button(custom, "confirm", "Confirm");
+			Child(custom.gotoshop = Child(custom.gameObject, "gotoshop"), "Label").AddComponent<TextLocalization.LocalizedLabel>().key = "cannotAfford";
+			custom.gotoshop.SetActive(false); // shown when the stake is more than the coins allow
 			custom.gameObject.SetActive(false);
 			MjRoomList rooms = new GameObject("MjRoomList").AddComponent<MjRoomList>();
 			(rooms.template = Hidden<MjRoomItem>(rooms.gameObject, "template")).gameObject.AddComponent<UISprite>();

@@ -14,13 +14,7 @@ namespace Tests
 	/// <summary>Online mahjong on the room server stand-in: each test's players share one server folder (rooms.json beside server.json).</summary>
 	public class OnlineTests : IDisposable
 	{
-		readonly string rooms;
-		public OnlineTests()
-		{
-			string server = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"), "server.json");
-			rooms = Path.Combine(Path.GetDirectoryName(server), "rooms.json");
-			Environment.SetEnvironmentVariable("GAME_SERVER", server);
-		}
+		public OnlineTests() { Environment.SetEnvironmentVariable("GAME_SERVER", Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"), "server.json")); }
 		public void Dispose() { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
 
 		static MjGameControl Table { get { return MjGameControl.instance; } }
@@ -88,6 +82,7 @@ namespace Tests
 			Assert.Contains("nametags[0]/m_Name: Me\nMjGameControl/scoring/nametags[0]/m_Wind: 北\nMjGameControl/scoring/nametags[0]/m_Score: +350\n", board);
 			Assert.Equal(1347, (double)PXSave.instance.coin);
 		}
+
 		static void Create(Play play, string list, params string[] options)
 		{
 			play.Do("click Menu/" + list);
