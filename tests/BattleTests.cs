@@ -139,7 +139,7 @@ namespace Tests
 		public void TheFlyingChestComesOnItsTimerAndGivesItsReward()
 		{
 			Play play = Battle();
-			play.Do("wait 99");
+			play.Do("wait 90");
 			Assert.False(Game.m_FlyReward[0].gameObject.activeSelf);
 			Chest(play, 0);
 			double coin = PXSave.instance.coin, reward = Math.Ceiling(Game.m_BossMoney * 10);
