@@ -19,17 +19,19 @@ public class SprayCGValue : MonoBehaviour
 		m_TC.SetActive(false);
 	}
 
-	/// <summary>Credits amount coin and sprays pieces coins from the object from.</summary>
+	/// <summary>Credits amount coin to the save, keeps it, and sprays pieces coins from the object from.</summary>
 	public void SetCoin(int pieces, double amount, GameObject from)
 	{
 		PXSave.earnCurrency(InGameCurrency.coin, amount);
+		PXSave.save();
 		Spray(m_Coin, pieces, from, m_CoinTarget);
 	}
 
-	/// <summary>Credits amount TransCrystal and sprays pieces crystals from the object from.</summary>
+	/// <summary>Credits amount TransCrystal to the save, keeps it, and sprays pieces crystals from the object from.</summary>
 	public void SetTC(int pieces, double amount, GameObject from)
 	{
 		PXSave.earnCurrency(InGameCurrency.TransCrystal, amount);
+		PXSave.save();
 		Spray(m_TC, pieces, from, m_TCTarget);
 	}
 
