@@ -36,7 +36,7 @@ namespace Start
 			Root<PetForm>("PetForm");
 			Root<EquipmentForm>("EquipmentForm");
 			Root<SoulEquipmentForm>("SoulEquipmentForm");
-			Root<NewAtvice>("NewAtvice");
+			NewAtvice atvice = Root<NewAtvice>("NewAtvice");
 
 			FloatTextPanel floats = Root<FloatTextPanel>("FloatTextPanel");
 			floats.m_MaxCount = 10;
@@ -167,6 +167,7 @@ namespace Start
 			}
 			Hero(ui, equipment);
 			game.m_ChangeCharacter1 = game.m_ChangeCharacter2 = game.m_ChangeCharacter3 = game.m_ChangeCharacter4 = true;
+			Activity(game, atvice);
 			Bosses(game, ui);
 		}
 
@@ -200,6 +201,19 @@ namespace Start
 			re.m_ReInOf.m_SkillCD = new UILabel[6];
 			re.m_Re = Closed<HeroReincarn>(re.gameObject, "m_Re");
 			re.m_Re.m_HeroIcon = new UISprite[5];
+			// the guild skill's row (its info is the skills' info), its cast button m_Icon with the timer and masks, its exp bar;
+			// closed until the hero tab's button reads the guild (SetSkill, wired as the scene wires it)
+			GuildSkill guild = Child<GuildSkill>(f, "m_GuildSkill");
+			guild.m_SkillInof = info;
+			guild.m_Icon = Closed<UISprite>(guild.gameObject, "m_Icon");
+			guild.m_TimeTxt = Child<UILabel>(guild.m_Icon.gameObject, "m_TimeTxt");
+			guild.m_CDMask = Child<UISprite>(guild.m_Icon.gameObject, "m_CDMask");
+			guild.m_StartMask = Child<UISprite>(guild.m_Icon.gameObject, "m_StartMask");
+			guild.m_Exp = Closed<Transform>(guild.gameObject, "m_Exp").gameObject;
+			guild.m_ExpBar = Child<UISprite>(guild.m_Exp, "m_ExpBar");
+			guild.m_ExpValue = Child<UILabel>(guild.m_Exp, "m_ExpValue");
+			ui.m_ChUIMenuBut = Child(ui.gameObject, "m_ChUIMenuBut");
+			ui.m_ChUIMenuBut.AddComponent<UIButton>().onClick.Add(new EventDelegate(guild, "SetSkill"));
 			NewAttack(f, "m_TouchAttack", NewAttackItem.ItemType.Touch);
 			NewAttack(f, "m_SlideAttack", NewAttackItem.ItemType.Slide);
 
@@ -285,6 +299,53 @@ namespace Start
 			return content;
 		}
 
+		/// <summary>The offline report and coin button, the VIP icon, and NewAtvice's activity buttons and panels.</summary>
+		static void Activity(PxTapGameControl game, NewAtvice atvice)
+		{
+			GameObject g = game.gameObject, u = game.m_Clontrol.gameObject;
+			UI_Control ui = game.m_Clontrol;
+			ui.m_OfflineCoinBtn = Child<OfflineCoin>(u, "m_OfflineCoinBtn").gameObject;
+			game.m_VipIcon = new[] { Child<UISprite>(u, "m_VipIcon[0]") };
+
+			// the offline auto-clear report, closed: the coin and crystal rows (icon, figure) and the level row's icon
+			OfflineAttack offline = game.m_OfflineAttackUI = Closed<OfflineAttack>(g, "m_OfflineAttackUI");
+			GameObject o = offline.gameObject;
+			offline.m_ItemObj = Enumerable.Range(0, 3).Select(i => Child<UISprite>(o, "m_ItemObj[" + i + "]").gameObject).ToArray();
+			offline.m_CoinObj = offline.m_ItemObj[0];
+			offline.m_TransCrystalObj = offline.m_ItemObj[1];
+			offline.m_GetCoinTxt = Child<UILabel>(o, "m_GetCoinTxt");
+			offline.m_GetTransCrystalTxt = Child<UILabel>(o, "m_GetTransCrystalTxt");
+			offline.m_ItemTxt = new[] { offline.m_GetCoinTxt.gameObject, offline.m_GetTransCrystalTxt.gameObject };
+			offline.m_LevelUpCount = Child<UILabel>(o, "m_LevelUpCount");
+			offline.m_LevelUpCount.gameObject.AddComponent<TextFx.TextFxNGUI>();
+
+			// the HUD's trophy, daily and friend buttons open NewAtvice's panels (closed, their badges off); the trophy
+			// button also sets up the 14 achievement rows at their first tier, and its panel holds the statistics tab;
+			// the daily panel holds the VIP daily; the friend panel is the friends window (Scenes.Social)
+			ui.m_TrophyBtn = atvice.m_TrophyBtn = Child(u, "m_TrophyBtn");
+			ui.m_DailyBtn = atvice.m_DailyBtn = Child(u, "m_DailyBtn");
+			ui.m_FriendBtn = atvice.m_FriendBtn = Child(u, "m_FriendBtn");
+			atvice.m_NewTrophyMask = Closed<UISprite>(ui.m_TrophyBtn, "m_NewTrophyMask");
+			atvice.m_NewDailyMask = Closed<UISprite>(ui.m_DailyBtn, "m_NewDailyMask");
+			atvice.m_NewFriendMask = Closed<UISprite>(ui.m_FriendBtn, "m_NewFriendMask");
+			atvice.m_TrophyPanel = Closed<Transform>(atvice.gameObject, "m_TrophyPanel").gameObject;
+			atvice.m_DailyPanel = Closed<Transform>(atvice.gameObject, "m_DailyPanel").gameObject;
+			UIButton trophyBtn = ui.m_TrophyBtn.AddComponent<UIButton>();
+			for (int i = 0; i < 14; i++)
+			{
+				TrophyButt row = Child<TrophyButt>(atvice.m_TrophyPanel, "TrophyButt[" + i + "]");
+				row.TaskProgress = new UISprite[5];
+				row.collectButton = Child<UISprite>(row.gameObject, "collectButton");
+				Button(row.collectButton.gameObject, row, "Collect");
+				trophyBtn.onClick.Add(new EventDelegate(row, "Setup", (i * 5).ToString()));
+			}
+			AllStatistics stats = Child<AllStatistics>(atvice.m_TrophyPanel, "AllStatistics");
+			Button(Child(stats.gameObject, "m_ShareBtn"), stats, "OnShareClick");
+			VIPButt vip = Child<VIPButt>(atvice.m_DailyPanel, "VIPButt");
+			vip.Btn = Child<UISprite>(vip.gameObject, "Btn").gameObject;
+			Button(vip.Btn, vip, "Collect");
+		}
+
 		// a pet's row: closed until the pet can be hired; its head sprites are the pet's icon, normal and evolved
 		static PetItem PetRow(SummonPetField field, PetInfo info, int i)
 		{
@@ -311,6 +372,13 @@ namespace Start
 			b.m_FixedPos = new Vector3(0, 100, 0);
 			b.m_isBoss = boss;
 			return b;
+		}
+
+		// a button (with its collider) whose click calls method on target, as the scene wires it
+		static void Button(GameObject go, MonoBehaviour target, string method)
+		{
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
 		}
 
 		static T Window<T>(string window, string name) where T : Component

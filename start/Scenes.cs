@@ -64,6 +64,10 @@ namespace Start
 
 			// the wallpapers the player owns, to choose from
 			Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
+			// the face images the player owns, to choose from (the choice shows on the face button), and the button
+			new GameObject("FaceButton").AddComponent<FaceButton>();
+			P5UI_FaceImageItem face = Carousel<P5UI_FaceImageItem, FaceImageItem>("P5UI_FaceImageItem");
+			face.facepanel = face.gameObject;
 
 			new GameObject("MjBank").AddComponent<MjBank>();
 			Social();
@@ -100,6 +104,7 @@ namespace Start
 			mail.receiverID = TextInput(mail, "receiverID", "FixID", null);
 			mail.coin = TextInput(mail, "coin", "FixCoin", null);
 			GameObject friends = new GameObject("Friends");
+			GameObject.Find("NewAtvice").GetComponent<NewAtvice>().m_FriendPanel = friends; // the HUD's friend button opens it too
 			ExistFriendPanel exist = Child(friends, "ExistFriend").AddComponent<ExistFriendPanel>();
 			exist.m_SendMail = mail;
 			FriendRows(exist, exist.buttons, exist.m_DataScrollView = Child(exist.gameObject, "m_DataScrollView"));
@@ -192,6 +197,26 @@ namespace Start
 			table.SelfWinButton = Hidden<MeldButton>(table.gameObject, "SelfWinButton");
 			table.gameHUD = Hidden<P5UI_MA2_PlayerInfo>(table.gameObject, "gameHUD");
 			table.scoring = Hidden<MjScoring>(table.gameObject, "scoring");
+
+			// the room lists (a row a room, cloned from the hidden template; its players popup) and the custom room form, whose
+			// button "create" in each list opens it: closed until the menu's MjRoomList or CheatRoomList button opens one
+			CustomizeMatch custom = new GameObject("CustomizeMatch").AddComponent<CustomizeMatch>();
+			Button(custom, "confirm", "Confirm");
+			Child(custom.gotoshop = Child(custom.gameObject, "gotoshop"), "Label").AddComponent<TextLocalization.LocalizedLabel>().key = "cannotAfford";
+			custom.gotoshop.SetActive(false); // shown when the stake is more than the coins allow
+			custom.gameObject.SetActive(false);
+			MjRoomList rooms = new GameObject("MjRoomList").AddComponent<MjRoomList>();
+			(rooms.template = Hidden<MjRoomItem>(rooms.gameObject, "template")).gameObject.AddComponent<UISprite>();
+			rooms.showPlayer = Hidden<MjShowPlayer>(rooms.gameObject, "showPlayer");
+			CheatRoomList cheatRooms = new GameObject("CheatRoomList").AddComponent<CheatRoomList>();
+			(cheatRooms.template = Hidden<CheatRoomItem>(cheatRooms.gameObject, "template")).gameObject.AddComponent<UISprite>();
+			cheatRooms.showPlayer = Hidden<MjShowPlayer>(cheatRooms.gameObject, "showPlayer");
+			foreach (GameObject list in new[] { rooms.gameObject, cheatRooms.gameObject })
+			{
+				list.SetActive(false);
+				UIEventListener.Get(Child(list, "create")).onClick = go => OpenPanelButton.Open(custom);
+				UIEventListener.Get(Child(GameObject.Find("Menu"), list.name)).onClick = go => OpenPanelButton.Open(list);
+			}
 		}
 
 		static T Hidden<T>(GameObject parent, string name) where T : Component
