@@ -539,9 +539,9 @@ public class MjHand : MonoBehaviour {
 		bool honours = faces.Any(f => f >= 27), flowerKong = Enumerable.Range(34, 4).All(own) || Enumerable.Range(38, 4).All(own);
 		bool ends = hand && outer(pair) && sets.All(s => outer(s.face) || s.kind == 0 && s.face % 9 == 6); // each set and the pair hold a terminal or an honour
 		// the wait the winning tile filled: 0 on both sides, 1 the edge, 2 the middle, 3 the pair, 4 one of two pairs; only: a one-face wait
-		Set d = done >= 0 ? sets[done] : new Set(-1, pair, false);
+		Set d = done >= 0 ? sets[done] : default(Set);
 		int wait = done < 0 ? 3 : d.kind > 0 ? 4 : w == d.face + 1 ? 2 : w == d.face + 2 && d.face % 9 == 0 || w == d.face && d.face % 9 == 6 ? 1 : 0;
-		bool only = hand && waits == 1 && wait > 0 && wait < 4;
+		bool only = waits == 1 && wait > 0 && wait < 4;
 		bool heavenly = first && wind == 0 && self, earthly = first && wind != 0 && self && quiet;
 		bool human = first && wind != 0 && !self && quiet && seats.Sum(p => p.thrown) == 1;
 		bool allChows = hand && chows.Count == 5 && !honours && flowerCount == 0 && !self && wait == 0;
@@ -564,7 +564,7 @@ public class MjHand : MonoBehaviour {
 			// no honours, a kong, edge, middle, single and pair waits, kong replacement, last tile, self-drawn, dealer self-drawn, concealed, robbing a kong
 			new bool[] {triples.Contains(33), triples.Contains(32), triples.Contains(31), triples.Contains(27 + round), triples.Contains(27 + wind), own(34 + wind),
 				own(38 + wind), flowerKong, hand && !self && last, flowerCount == 0, hand && !honours, kongs > 0, only && wait == 1, only && wait == 2, only && wait == 3,
-				wait == 4 && hand, self && kongDraw, self && last, self, self && wind == 0, closed && !self, false},
+				wait == 4, self && kongDraw, self && last, self, self && wind == 0, closed && !self, false},
 			// 2台: concealed self-drawn, all melded, three concealed pongs, all chows
 			new bool[] {closed && self, open && !self, hidden == 3, allChows},
 			// 4台: all pongs, half flush, little three dragons, ready in the first turn (not the dealer)

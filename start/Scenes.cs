@@ -145,12 +145,11 @@ namespace Start
 			table.startHandCheat = Hidden<StartHandControl>(table.gameObject, "startHandCheat");
 			(table.godModePanel = Child(table.gameObject, "godModePanel")).SetActive(false);
 			table.gemCostLabel = Child(table.godModePanel, "gemCostLabel").AddComponent<UILabel>();
-			Button(table, "swapButton", "ChangeTiles").transform.SetParent(table.godModePanel.transform, false);
-			(table.godModeStartButton = Button(table, "godModeStartButton", "FinishCheat")).transform.SetParent(table.godModePanel.transform, false);
+			Button(table, "swapButton", "ChangeTiles", table.godModePanel);
+			table.godModeStartButton = Button(table, "godModeStartButton", "FinishCheat", table.godModePanel);
 			(table.bountyTab = Child(table.gameObject, "bountyTab")).SetActive(false); // the bounty tiles of an online plus game
-			table.scoring.nextButton = Button(table, "nextButton", "NextMatch");
-			table.scoring.quitButton = Button(table, "quitButton", "ReturnToMenu");
-			foreach (GameObject go in new[] { table.scoring.nextButton, table.scoring.quitButton }) go.transform.SetParent(table.scoring.transform, false);
+			table.scoring.nextButton = Button(table, "nextButton", "NextMatch", table.scoring.gameObject);
+			table.scoring.quitButton = Button(table, "quitButton", "ReturnToMenu", table.scoring.gameObject);
 		}
 
 		/// <summary>The mahjong hall, closed until the menu's MainHall button opens it; the table, which MjGameControl hides until a
@@ -278,9 +277,9 @@ namespace Start
 			}
 		}
 
-		static GameObject Button(MonoBehaviour target, string name, string method)
+		static GameObject Button(MonoBehaviour target, string name, string method, GameObject parent = null)
 		{
-			GameObject go = Child(target.gameObject, name);
+			GameObject go = Child(parent ?? target.gameObject, name);
 			go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
 			return go;
 		}

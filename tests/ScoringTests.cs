@@ -46,7 +46,6 @@ namespace Tests
 			Assert.False(Shown("MjGameControl/scoring/nextButton"));
 
 			// the wall runs out: nothing is paid, the hand is reported as drawn
-			int[] inert = { E, E, S, S, W, W, N, N, P, P, F, F, s(9), s(9), m(9), m(9), p(9) };
 			play = Game(inert, PairsM, PairsP, PairsM);
 			wall.SetValue(null, new System.Collections.Generic.List<int>());
 			play.Do("tap tile16");
@@ -61,20 +60,20 @@ namespace Tests
 
 		static JSONNode Id(int id) { return JSON.Parse("[" + id + "]")[0]; }
 
-		/// <summary>Seat 1 (this wind), after a first turn (unless first) and these claims (face, option: 1 pong, 2 chow from the lowest; a 北
-		/// of the hand is thrown after each), wins on the face last: drawn (self) or discarded.</summary>
-		static int[] Won(int wind, bool self, int last, (int face, int option)[] claims, params int[] faces)
+		/// <summary>Seat 1 (this wind) wins on the face last, drawn (self) or discarded: in its first turn (pongs null), or after a turn and
+		/// these pongs (each claimed, then a 北 of the hand thrown).</summary>
+		static int[] Won(int wind, bool self, int last, int[] pongs, params int[] faces)
 		{
 			MjHand hand = Hand(faces);
 			hand.SetWind(wind);
 			hand.BeginSilent();
-			if (claims != null)
+			if (pongs != null)
 			{
 				hand.DrawSilent(Id(136));
 				hand.ThrowSilent(136);
-				foreach ((int face, int option) c in claims)
+				foreach (int face in pongs)
 				{
-					hand.MeldSilent(c.face * 4 + 4, c.option);
+					hand.MeldSilent(face * 4 + 4, 1);
 					hand.ThrowSilent(hand.Hand.First(t => t.face == N));
 				}
 			}
@@ -93,7 +92,7 @@ namespace Tests
 			return win;
 		}
 
-		static (int, int)[] None = new (int, int)[0];
+		static int[] None = new int[0];
 		static int[] Chows = { m(1), m(2), m(3), m(4), m(5), m(6), p(2), p(3), p(4), s(6), s(7), s(8), p(7), p(8), s(5), s(5) };
 		static int[] Flowers = { Flower, Flower + 1, Flower + 2, Flower + 3, Flower + 6 };
 
@@ -107,8 +106,8 @@ namespace Tests
 			Assert.Equal(Bits(6, "0.10 0.11 0.19 1.1"), Won(2, true, p(9), None, Chows));
 			Assert.Equal(Bits(6, "0.10 0.11 0.21 1.4"), Won(2, false, p(9), None, Chows));
 			int[] claimed = { C, C, m(1), m(2), m(3), m(4), m(5), m(6), p(2), p(3), p(4), p(7), p(8), s(5), s(5), N };
-			Assert.Equal(Bits(6, "0.3 0.10"), Won(2, false, p(9), new[] { (C, 1) }, claimed));
-			Assert.Equal(Bits(6, "0.3 0.10 0.19"), Won(2, true, p(9), new[] { (C, 1) }, claimed));
+			Assert.Equal(Bits(6, "0.3 0.10"), Won(2, false, p(9), new[] { C }, claimed));
+			Assert.Equal(Bits(6, "0.3 0.10 0.19"), Won(2, true, p(9), new[] { C }, claimed));
 			// all pongs 2.1, half flush 2.2, four (3.1) or five (4.8) concealed pongs, 白 0.1, round wind 0.4, seat wind 0.5, the pair wait 0.16
 			int[] pongs = { m(1), m(1), m(1), m(5), m(5), m(5), E, E, E, W, W, W, P, P, m(9), m(9) };
 			Assert.Equal(Bits(6, "0.1 0.4 0.5 0.10 0.16 0.21 2.1 2.2 3.1"), Won(2, false, P, None, pongs));
@@ -132,14 +131,17 @@ namespace Tests
 			Table.players[0].StartingHand(JSON.Parse("[1]"));
 			Table.players[0].ThrowSilent(1);
 			Assert.Equal(Bits(6, "0.10 0.11 0.21 1.4 5.1"), Won(1, false, p(9), null, Chows));
-			MjHand hand = Hand(Chows.Concat(new[] { N }).ToArray());
-			hand.SetWind(0);
-			hand.BeginSilent();
-			hand.Reach();
-			hand.ThrowSilent(hand.Hand.First(t => t.face == N));
-			MjDiscard.LastTile = p(9) * 4 + 4;
-			hand.Win();
-			Assert.Equal(Bits(6, "0.10 0.11 0.21 1.4 4.1"), hand.GetPoints());
+			foreach (int wind in new[] { 0, 1 })
+			{
+				MjHand hand = Hand(Chows.Concat(new[] { N }).ToArray());
+				hand.SetWind(wind);
+				hand.BeginSilent();
+				hand.Reach();
+				hand.ThrowSilent(hand.Hand.First(t => t.face == N));
+				MjDiscard.LastTile = p(9) * 4 + 4;
+				hand.Win();
+				Assert.Equal(Bits(6, "0.10 0.11 0.21 1.4 " + (wind == 0 ? "4.1" : "2.4")), hand.GetPoints());
+			}
 		}
 
 		[Fact]
@@ -275,17 +277,17 @@ namespace Tests
 			Play play = CheatGame(4, rest.Concat(waiting).Concat(PairsP).Concat(pairsS).Concat(new[] { m(5) }).ToArray());
 			Assert.Equal(new[] { E, E, S, S, W, W, N, N }, Me.Hand.Select(t => t.face).Where(f => f >= E && f <= N).ToArray());
 
-			// cannot lose: seat 1's win on the player's 中 is blocked, once; the next draw is of the reserved suit (winds and dragons)
+			// cannot lose: seat 1's win on the player's 中 is blocked, once; the next draw is of the reserved suit (筒)
 			play.Do("click MjGameControl/cheatButton");
 			play.Do("send MjGameControl/cheatControl NoLose");
 			Wall(new[] { m(5), m(2), m(3) });
 			Discard(play, C);
 			play.Do("click MjGameControl/cheatButton");
-			play.Do("send MjGameControl/cheatControl ReserveSuit 3");
+			play.Do("send MjGameControl/cheatControl ReserveSuit 1");
 			Until(play, () => Me.discardTurn);
 			Assert.False(CheatControl.CannotLose);
 			Assert.False(Shown("MjGameControl/scoring"));
-			Assert.InRange(Me.Hand[16].face, E, P);
+			Assert.InRange(Me.Hand[16].face, p(1), p(9));
 
 			// the swap: the tapped tiles for new ones, a gem a tile, twice as much each time
 			play.Do("click MjGameControl/cheatButton");
