@@ -49,6 +49,7 @@ public class AFItem : MonoBehaviour
 				ArtifactForm.instance.m_AFHave[_slot, 0] = ArtifactForm.instance.GetAFData(n, 0);
 				ArtifactForm.instance.m_AFHave[_slot, 1] = ArtifactForm.instance.GetAFData(n, 1);
 				ArtifactForm.instance.m_AFHave[_slot, 2] = _lv.ToString();
+				EquipmentForm.instance.m_AFPoints[_slot] = PXSave.instance.AFPoints[n];
 				i_items[_slot].SetInfor(n);
 			}
 		}

@@ -5,6 +5,7 @@ using ZallaDexLogin;
 
 // 現金技能: 用掉一個道具 (伺服器上的 m_ItemID), 它的時間從現在開始 (OtherItemField 倒數).
 // m_Skill: 0 自動點擊 (2 分鐘), 1 夥伴不死, 2 BakemonoTonTon, 3 自動通關 (各 1 天).
+// 每日魔王給的同一道具 (PxTapGameControl.m_ItemCashItem0<m_Skill+1>, 存於存檔) 一起算, 先用.
 public class CashItem : MonoBehaviour
 {
 	public string m_ItemID;
@@ -18,12 +19,19 @@ public class CashItem : MonoBehaviour
 
 	void OnEnable()
 	{
-		m_Count.text = "x" + GameServer.ItemList[m_ItemID].AsInt;
+		m_Count.text = "x" + (GameServer.ItemList[m_ItemID].AsInt + PxTapGameControl.instance.CashItemCount(m_Skill));
 	}
 
 	void OnUse(GameObject i_go)
 	{
 		MasterAudio.PlaySoundAndForget("Click");
+		int _own = PxTapGameControl.instance.CashItemCount(m_Skill);
+		if (_own > 0)
+		{
+			PxTapGameControl.instance.SetCashItemCount(m_Skill, _own - 1);
+			OnUsed(null, null);
+			return;
+		}
 		Loading.WaitShow();
 		GameServer.itemQuery(new ItemQuery(ItemAction.use, m_ItemID, 1), OnUsed);
 	}
@@ -31,8 +39,9 @@ public class CashItem : MonoBehaviour
 	void OnUsed(string error, string message)
 	{
 		Loading.Hide();
-		m_Count.text = "x" + GameServer.ItemList[m_ItemID].AsInt;
+		OnEnable();
 		if (error != null) return;
+		PxTapGameControl.SaveSoon();
 		PxTapGameControl _game = PxTapGameControl.instance;
 		DateTime _end = GameServer.ServerTime.AddMilliseconds(m_Skill == 0 ? 120000 : 86400000);
 		if (m_Skill == 0) _game.m_CashSkillTouchOverTime = _end;

@@ -73,6 +73,7 @@ public class EquipmentForm : MonoBehaviour
 				_have[_n, 4] = _count.ToString();
 			}
 		}
+		PXSave.Equipment(true);
 		SetEMAby();
 	}
 

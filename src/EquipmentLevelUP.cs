@@ -112,6 +112,7 @@ public class EquipmentLevelUP : MonoBehaviour
 		{
 			string[,] _have = EquipmentForm.Page(i);
 			_have[Equipped(i), 4] = (int.Parse(_have[Equipped(i), 4]) + 1).ToString();
+			PXSave.instance.EMUp.Add(_have[Equipped(i), 1]);
 			EquipmentForm.instance.m_EMPoints += 1;
 			EquipmentForm.SetEMAby();
 		}
@@ -120,6 +121,7 @@ public class EquipmentLevelUP : MonoBehaviour
 			return;
 		}
 		MasterAudio.PlaySoundAndForget("Click");
+		PxTapGameControl.SaveSoon();
 		SetValue();
 		PxTapGameControl.instance.m_Clontrol.m_EquipmentField.SetValue();
 	}

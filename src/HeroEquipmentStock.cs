@@ -231,6 +231,7 @@ public class HeroEquipmentStock : MonoBehaviour
             EquipmentForm.instance.m_NewEMItem.Remove(EquipmentForm.GetEMHave((int)m_nowPage, (int)i_go.GetComponent<EquipmentItem>().m_EMNumber, 1));
         }
         MasterAudio.PlaySoundAndForget("Click");
+        PxTapGameControl.SaveSoon();
         m_EqForm[(int)m_nowPage].spriteName = SetFrom(int.Parse(EquipmentForm.GetEMHave((int)m_nowPage, (int)i_go.GetComponent<EquipmentItem>().m_EMNumber, 3)));
         m_EqBtnIcon[(int)m_nowPage].spriteName = EquipmentForm.GetEMHave((int)m_nowPage, (int)i_go.GetComponent<EquipmentItem>().m_EMNumber, 0);
         switch ((int)m_nowPage)

@@ -54,6 +54,8 @@ public class PXSave
 	public bool[] NewAttack = new bool[6];
 	public DateTime OfflineTime;
 	public DateTime CashSkillAutoClearanceTime; // PxTapGameControl.m_CashSkillAutoClearanceTime, kept across starts
+	public DateTime[] CashSkillTime = new DateTime[3]; // the other cash skills' end times: touch, pets not dying, BakemonoTonTon
+	public int[] ItemCashItem = new int[7]; // PxTapGameControl.m_ItemCashItem01..07: the daily boss's cash items
 	public DateTime PetAdsTime;
 	public int Daily_PetLevel;
 
@@ -105,6 +107,14 @@ public class PXSave
 	public int SlideAttackState;
 	private bool m_HeroLoaded;
 
+	// equipment: the equipped items (HeroForm.m_EM1xx..6xx), the points spent: artifact points by artifact number,
+	// skill points, one equipment point an entry (the id of the item it raised)
+	public string[][] Equipped;
+	public int[] AFPoints = new int[30];
+	public int[] SkillPoints = new int[6];
+	public System.Collections.Generic.List<string> EMUp = new System.Collections.Generic.List<string>();
+	private bool m_EquipmentLoaded;
+
 	private static JsonSerializerOptions Options = new JsonSerializerOptions { NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
 
 	private static FieldInfo[] Fields { get { return typeof(PXSave).GetFields(BindingFlags.Public | BindingFlags.Instance); } }
@@ -142,7 +152,14 @@ public class PXSave
 	{
 		instance.OfflineTime = ZallaDexLogin.GameServer.ServerTime;
 		if (instance.m_HeroLoaded) Hero(false);
-		if (PxTapGameControl.instance != null) instance.CashSkillAutoClearanceTime = PxTapGameControl.instance.m_CashSkillAutoClearanceTime;
+		if (instance.m_EquipmentLoaded) Equipment(false);
+		PxTapGameControl game = PxTapGameControl.instance;
+		if (game != null)
+		{
+			instance.CashSkillAutoClearanceTime = game.m_CashSkillAutoClearanceTime;
+			instance.CashSkillTime = new[] { game.m_CashSkillTouchOverTime, game.m_CashSkillPetNotDeathOverTime, game.m_CashSkillBakemonoTonTonOverTime };
+			for (int i = 0; i < 7; i++) instance.ItemCashItem[i] = game.CashItemCount(i);
+		}
 		JsonObject json = new JsonObject();
 		foreach (FieldInfo f in Fields)
 		{
@@ -181,6 +198,35 @@ public class PXSave
 		s.SlideAttackState = hero.m_SlideAttackState;
 	}
 
+	/// <summary>The equipment between the save and the forms: load (once EquipmentForm holds the owned items) puts back the
+	/// equipped items, the skill points and the levels that the equipment points raised; else they are taken back.</summary>
+	public static void Equipment(bool load)
+	{
+		PXSave s = instance;
+		EquipmentForm form = EquipmentForm.instance;
+		string[][] em = { HeroForm.m_EM1xx, HeroForm.m_EM2xx, HeroForm.m_EM3xx, HeroForm.m_EM4xx, HeroForm.m_EM5xx, HeroForm.m_EM6xx };
+		s.m_EquipmentLoaded = true;
+		if (load)
+		{
+			for (int i = 0; i < 6; i++)
+			{
+				if (s.Equipped != null) s.Equipped[i].CopyTo(em[i], 0);
+				form.m_SkillPoints[i] = s.SkillPoints[i];
+				for (int j = 0; j < EquipmentForm.GetEMQuantity(i); j++)
+				{
+					string[,] have = EquipmentForm.Page(i);
+					have[j, 4] = (int.Parse(have[j, 4]) + s.EMUp.FindAll(id => id == have[j, 1]).Count).ToString();
+				}
+			}
+			form.m_EMPoints = s.EMUp.Count;
+			return;
+		}
+		s.Equipped = em;
+		s.AFPoints = new int[30];
+		for (int i = 0; i < 6; i++) s.SkillPoints[i] = form.m_SkillPoints[i];
+		for (int i = 0; i < ArtifactForm.instance.GetAFHaveCount(); i++) s.AFPoints[int.Parse(ArtifactForm.instance.GetAFHave(i, 0))] = form.m_AFPoints[i];
+	}
+
 	private static double Balance(InGameCurrency currency)
 	{
 		switch (currency)
@@ -195,6 +241,7 @@ public class PXSave
 
 	private static void Change(InGameCurrency currency, double amount)
 	{
+		PxTapGameControl.SaveSoon();
 		switch (currency)
 		{
 		case InGameCurrency.gem: instance.gem = instance.gem + amount; break;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using ZallaDexLogin;
 using TextLocalization;
+using GameSecurity;
 
 public partial class PxTapGameControl : MonoBehaviour
 {
@@ -14,11 +15,29 @@ public partial class PxTapGameControl : MonoBehaviour
 	// 離線戰果的結算畫面
 	public OfflineAttack m_OfflineAttackUI;
 
-	// 自動通關的結束時間存於存檔 (PXSave.save), 開場時讀回
+	// 現金技能的結束時間與每日魔王給的現金道具存於存檔 (PXSave.save), 開場時讀回
 	void OnEnable()
 	{
-		m_CashSkillAutoClearanceTime = PXSave.instance.CashSkillAutoClearanceTime;
+		PXSave _save = PXSave.instance;
+		m_CashSkillAutoClearanceTime = _save.CashSkillAutoClearanceTime;
+		m_CashSkillTouchOverTime = _save.CashSkillTime[0];
+		m_CashSkillPetNotDeathOverTime = _save.CashSkillTime[1];
+		m_CashSkillBakemonoTonTonOverTime = _save.CashSkillTime[2];
+		for (int i = 0; i < 7; i++) SetCashItemCount(i, _save.ItemCashItem[i]);
 	}
+
+	// 付款, 收入, 用掉或穿上東西之後: 稍後存檔 (Update 倒數 saveTimer)
+	public static void SaveSoon()
+	{
+		if (instance == null) return;
+		instance.toSave = true;
+		instance.saveTimer = 1f;
+	}
+
+	// 每日魔王給的現金道具 m_ItemCashItem01..07, 依序號
+	public int CashItemCount(int i) { return (safeInt)CashItemField(i).GetValue(this); }
+	public void SetCashItemCount(int i, int i_count) { CashItemField(i).SetValue(this, (safeInt)i_count); }
+	static System.Reflection.FieldInfo CashItemField(int i) { return typeof(PxTapGameControl).GetField("m_ItemCashItem0" + (i + 1)); }
 
 	// 進入戰鬥: 主角, 目前關卡的地圖與魔物
 	void Start()

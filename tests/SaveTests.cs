@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using ZallaDexLogin;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +20,41 @@ namespace Tests
 			play.Loaded();
 			Assert.Equal(1500, (double)PXSave.instance.coin);
 			Assert.Equal(1, (int)PXSave.instance.win);
+		}
+
+		[Fact]
+		public void WhatThePlayerPaysForUsesOrEquipsIsKeptAfterARestart()
+		{
+			Play play = new Play().Loaded();
+			string server = Path.Combine(play.Data, "server.json");
+			File.WriteAllText(server, File.ReadAllText(server).Replace("\"items\":{}", "\"items\":{\"WP101\":250,\"WP127\":1,\"AF014\":1}"));
+			play.Restart();
+			play.Loaded();
+			PXSave.instance.coin = 100;
+			play.Do("click PxTapGameControl/m_Clontrol/m_ChUIMenuBut");
+			play.Do("wait 0.2");
+			play.Do("click PxTapGameControl/m_Clontrol/m_FeaturesPanelUI/m_CharacterSkillField/m_HeroItem/m_LvBtn");
+			const string em = "PxTapGameControl/m_Clontrol/m_FeaturesPanelUI/m_EquipmentField/";
+			play.Do("click PxTapGameControl/m_Clontrol/m_EmUIMenuBut");
+			play.Do("click " + em + "m_EmStockBtn");
+			play.Do("click " + em + "m_EmStockUI/m_EqItem[1]");
+			foreach (string points in new[] { "AF", "EM" })
+			{
+				play.Do("click " + em + "m_Set" + points + "PointsBtn");
+				play.Do("click " + em + "m_EMlevelUpUI/m_Item[0]");
+			}
+			PxTapGameControl.instance.m_ItemCashItem01 += 1; // as the seventh daily boss trophy gives it
+			play.Do("click PxTapGameControl/m_Clontrol/m_OtUIMenuBut");
+			play.Do("click PxTapGameControl/m_Clontrol/m_FeaturesPanelUI/m_OtherItemField/m_CashItem[0]");
+			play.Do("wait 2");
+
+			play.Restart();
+			play.Loaded();
+			Assert.Equal(new[] { 2.0, 95 }, new[] { (int)PxTapGameControl.instance.m_CharacterLV, (double)PXSave.instance.coin });
+			Assert.Equal(new[] { "127", "WP127", "2" }, HeroForm.m_EM1xx);
+			Assert.Equal(new[] { "2", "1", "1" }, new[] { EquipmentForm.GetEMHave(0, 1, 4), EquipmentForm.instance.m_EMPoints.ToString(), EquipmentForm.instance.m_AFPoints[0].ToString() });
+			Assert.Equal(0, (int)PxTapGameControl.instance.m_ItemCashItem01);
+			Assert.True(PxTapGameControl.instance.m_CashSkillTouchOverTime > GameServer.ServerTime);
 		}
 
 		[Fact]
