@@ -17,7 +17,7 @@ public class PXSave
 	{
 		get
 		{
-			if (m_Instance == null) m_Instance = Load();
+			if (m_Instance == null) (m_Instance = Load()).playerName = ZallaDexLogin.GameServer.playerInfo.nick.Split('|')[0]; // the signed-in account's name
 			return m_Instance;
 		}
 	}

@@ -26,6 +26,7 @@ namespace Start
 			GameObject label = Child(loading, "Label");
 			label.AddComponent<UILabel>();
 			label.AddComponent<LoadingLabel>();
+			label.SetActive(false); // hidden until the game shows it (Loading.WaitShow, Show)
 			EventPanel eventPanel = new GameObject("EventPanel").AddComponent<EventPanel>();
 			eventPanel.m_ToggleBtn = Child(eventPanel.gameObject, "m_ToggleBtn").AddComponent<UIToggle>();
 			eventPanel.m_ToggleBtn.onChange.Add(new EventDelegate(eventPanel, "CheckShowState")); // as the scene wires it
@@ -37,7 +38,8 @@ namespace Start
 			web.url = "http://www.studio.example/";
 			web.sound = "Click";
 			// the open tab panels: the current mission, the Facebook invite and share
-			new GameObject("P5UI_310_Mission").AddComponent<P5UI_310_Mission>();
+			P5UI_310_Mission mission = new GameObject("P5UI_310_Mission").AddComponent<P5UI_310_Mission>();
+			mission.m_ReceiveButton = Button(mission, "m_ReceiveButton", "Collect");
 			new GameObject("P5UI_200").AddComponent<P5UI_200>();
 
 			// the game's title, in the player's language
@@ -63,7 +65,7 @@ namespace Start
 			new GameObject("TitlePanel").AddComponent<TitlePanel>();
 
 			// the wallpapers the player owns, to choose from
-			Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
+			P5UI_DeskTab desk = Carousel<P5UI_DeskTab, DeskItem>("P5UI_DeskTab");
 			// the face images the player owns, to choose from (the choice shows on the face button), and the button
 			new GameObject("FaceButton").AddComponent<FaceButton>();
 			P5UI_FaceImageItem face = Carousel<P5UI_FaceImageItem, FaceImageItem>("P5UI_FaceImageItem");
@@ -71,6 +73,11 @@ namespace Start
 
 			new GameObject("MjBank").AddComponent<MjBank>();
 			Social();
+			// the titles, wallpapers and face images: open at the start; a button of the menu opens each again
+			GameObject menu = GameObject.Find("Menu");
+			UIEventListener.Get(Child(menu, "Titles")).onClick = go => OpenPanelButton.Open(titles);
+			UIEventListener.Get(Child(menu, "Wallpapers")).onClick = go => OpenPanelButton.Open(desk);
+			UIEventListener.Get(Child(menu, "FaceImages")).onClick = go => OpenPanelButton.Open(face);
 			Mahjong();
 			MahjongCheats();
 		}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using SimpleMath;
+using Start;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -29,6 +30,9 @@ namespace Tests
 		public void LoadingLabelCyclesItsDots()
 		{
 			Play play = new Play().Loaded();
+			Assert.Contains("is not active", Host.Execute("show Loading/Label")); // hidden until the game shows it
+			Loading.Show();
+			Runtime.Frame();
 			List<string> seen = new List<string>();
 			for (int i = 0; i < 5; i++)
 			{

@@ -10,17 +10,17 @@ namespace Tests
 	public class ServerJobTests
 	{
 		[Fact]
-		public void ClaimingTheCurrentMissionCreditsItAndShowsTheNext()
+		public void TheMissionsButtonClaimsAFinishedMissionAndShowsTheNext()
 		{
 			Play play = new Play().Loaded();
-			play.Do("send P5UI_310_Mission Collect");
+			Assert.Contains("is not active", Host.Execute("click P5UI_310_Mission/m_ReceiveButton"));
 			Assert.Equal(0, (double)PXSave.instance.coin);
 			for (int i = 0; i < 3; i++) GameServer.reportBattle(new JSONClass(), (e, m) => { }); // three hands, as MjScoring reports them
 
 			play.Restart();
 			play.Loaded();
 			Assert.Contains("(3/3)", play.Do("show P5UI_310_Mission/m_MissionInfo"));
-			play.Do("send P5UI_310_Mission Collect");
+			play.Do("click P5UI_310_Mission/m_ReceiveButton");
 			Assert.Equal(500, (double)PXSave.instance.coin);
 			Assert.Equal("P5UI_310_Mission/m_MissionInfo: Win mahjong games\n(0/1)\nP5UI_310_Mission/CoinValue: 800\nP5UI_310_Mission/ExpValue: 150\n",
 				play.Do("show P5UI_310_Mission"));

@@ -161,7 +161,7 @@ namespace Tests
 			ann.Do("input Guild/MyGuild/GuildChat/myInput " + new string('x', 150));
 			As(bob, () => GameServer.sendChat("still here?", ChatChannel.Guild, null));
 			ann.Do("wait 4");
-			Assert.EndsWith("\nBob: hello\n: " + new string('x', 140) + "\nBob: still here?\n", ann.Do("show Guild/MyGuild/GuildChat"));
+			Assert.EndsWith("\nBob: hello\nAnn: " + new string('x', 140) + "\nBob: still here?\n", ann.Do("show Guild/MyGuild/GuildChat"));
 		}
 
 		[Fact]
@@ -284,11 +284,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheProfileShowsNameIdAndPasswordAndTheFacebookInviteFindsNoFriends()
+		public void TheProfileShowsTheAccountsNameIdAndPasswordAndTheFacebookInviteFindsNoFriends()
 		{
 			Play ann = new Play().Loaded();
-			PXSave.instance.playerName = "Ann";
-			PXSave.save(true);
+			GameServer.changeNick("Ann|TLE00000", null); // the name is the account's
 			ann.Restart();
 			ann.Loaded();
 			PlayerInfo me = GameServer.playerInfo;

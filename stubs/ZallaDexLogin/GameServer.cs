@@ -465,6 +465,7 @@ namespace ZallaDexLogin
 			info.pid = info.id.ToString("000,000,000", CultureInfo.InvariantCulture).Replace(',', '.');
 			info.pass = a["pass"];
 			info.fbID = a["fbID"];
+			info.nick = a["nick"];
 			info.checkinTotal = a["checkinTotal"].AsInt;
 			stats = (JSONClass)JSON.Parse(a["stats"].ToString());
 			items = new JSONClass();

@@ -82,7 +82,7 @@ namespace ZallaDexLogin
 	public partial class PlayerInfo
 	{
 		public int id, checkinTotal;
-		public string pid, pass, fbID;
+		public string pid, pass, fbID, nick;
 	}
 
 	public class GetAuthCodeResult { public string ReturnCode, ReturnMsg, AuthCode, TradeSeq, FacTradeSeq; }
