@@ -170,5 +170,32 @@ namespace Tests
 			Assert.Equal(((List<int>)F(MySeat, "tiles")).OrderBy(t => t), Me.Hand.Where(t => t > 0).Select(t => (int)t).OrderBy(t => t));
 			Assert.Equal("MjGameControl/tileLeftLabel: " + Wall.Count + "\n", play.Do("show MjGameControl/tileLeftLabel"));
 		}
+
+		[Fact]
+		public void ADrawnHandOfAOneGameMatchIsFollowedByTheServersNextHand()
+		{
+			Play play = QuickMatch();
+			Until(play, () => F(Room, "table") != null);
+			play.Do("wait 0.1");
+			Wall.RemoveRange(0, Wall.Count - 3);
+			Until(play, () => Shown("MjGameControl/scoring") && play.Do("show MjGameControl/scoring/textList").Contains("流局"));
+			Until(play, () => Me.discardTurn);
+			Assert.False(Shown("MjGameControl/scoring"));
+			Assert.Equal(1, (int)MjGameControl.chain);
+		}
+
+		[Fact]
+		public void AResumeInATwoGameRoomKeepsTheDealAndTheRoomsNumberOfGames()
+		{
+			Play play = Player("Ann", 1000);
+			Create(play, "MjRoomList", "numGameButtons[1]");
+			Until(play, () => Me.discardTurn);
+			F(Room, "table").GetType().GetField("game").SetValue(F(Room, "table"), 3);
+			play.Do("send MultiplayerNetwork Drop");
+			play.Do("wait 0.1");
+			play.Do("click ConfirmationWindow/m_YesButton");
+			Until(play, () => Me.discardTurn);
+			Assert.Equal(new[] { 3, 2 }, new[] { MjGameControl.game, MjGameControl.circle });
+		}
 	}
 }

@@ -136,7 +136,7 @@ namespace ZalladexConnection
 					case "throw": if (t.phase == Discard && t.offer != null && s.tiles.Contains(f["tile"].AsInt)) Throw(r, t.turn, f["tile"].AsInt); break;
 					case "meld": if (t.phase == Claim && t.offer != null) Claimed(r, r.seats.IndexOf(s), f["meld"].AsInt); break;
 					case "reach": if (t.phase == Reach && t.offer != null) Reached(r, f["meld"].AsInt, f["face"].AsInt); break;
-					case "next": if (t.phase == Over) { Send(new { evnt = "next", chain = t.chain }); Deal(r); } break;
+					case "next": if (t.phase == Over) Next(r); break;
 					case "auto":
 						s.auto = f["status"].AsInt == 1;
 						if (s.auto && t.offer != null) r.due = Now;

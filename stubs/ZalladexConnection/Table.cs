@@ -5,7 +5,8 @@
 // (giveReach after a draw, giveMeld on a discard, giveDiscard) and has the room's time limit (plus Margin) to answer
 // before the server passes or throws for him. Events carry server seats (wind 0 is the dealer). The points of a win
 // are the self-drawn bit and, under the plus rule, the counts (bounty tiles, own flowers, wind and dragon sets,
-// kongs). A hand ends in a win or an empty wall; the next starts on "next"; the match ends after its rounds.
+// kongs). A hand ends in a win or an empty wall; the next starts on "next" (after a drawn hand of a one-game quick
+// match, whose board offers no next, the server sends it BoardPace later); the match ends after its rounds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,8 +17,8 @@ namespace ZalladexConnection
 {
 	public partial class MultiplayerNetwork
 	{
-		const float Pace = 0.4f, FirstPace = 5f, Margin = 2f;
-		const int Swap = 0, Reach = 1, Discard = 2, Claim = 3, Over = 4;
+		const float Pace = 0.4f, FirstPace = 5f, Margin = 2f, BoardPace = 10f;
+		const int Swap = 0, Reach = 1, Discard = 2, Claim = 3, Over = 4, Board = 5;
 		static int[] suitStart = { 1, 37, 73, 109, 137, 145 };
 		static int[][] chowOf = { new[] { 0, 0, 0 }, new[] { 0, 0 }, new[] { 1, 2 }, new[] { -1, 1 }, new[] { -2, -1 } };
 
@@ -96,6 +97,12 @@ namespace ZalladexConnection
 			else Turn(r, t.dealer, true, FirstPace);
 		}
 
+		void Next(Room r)
+		{
+			Send(new { evnt = "next", chain = r.table.chain });
+			Deal(r);
+		}
+
 		void EndSwap(Room r)
 		{
 			Send(new { evnt = "endSwap" });
@@ -110,6 +117,7 @@ namespace ZalladexConnection
 			if (t.phase == Swap) EndSwap(r);
 			else if (t.phase == Reach && Live(r, t.turn)) Offer(r, Discard, new { evnt = "giveDiscard" }, 0);
 			else if (t.phase == Reach || t.phase == Discard) Throw(r, t.turn, r.seats[t.turn].tiles.Last());
+			else if (t.phase == Board) Next(r);
 			else DrawTurn(r, (t.discarder + 1) % 4);
 			return true;
 		}
@@ -153,6 +161,11 @@ namespace ZalladexConnection
 				{
 					Emit(r, new { evnt = "points", player = -1, chain = t.chain, points = new int[0] }, false);
 					EndHand(r, -1);
+					if (r.type == 6)
+					{
+						t.phase = Board;
+						r.due = Now + BoardPace;
+					}
 					return false;
 				}
 				int i = back ? t.wall.Count - 1 : 0;
@@ -341,7 +354,7 @@ namespace ZalladexConnection
 			{
 				evnt = "resume",
 				nicks = r.seats.ToDictionary(s => s.pid.ToString(), s => s.nick),
-				order = new { pid = ByWind(r).Select(s => s.pid), round = t.round, east = t.game, game = t.game, circle = r.type > 10 ? Circles(r) : (int?)null, timeLimit = r.time },
+				order = new { pid = ByWind(r).Select(s => s.pid), round = t.round, east = t.game, game = Circles(r), circle = r.type > 10 ? Circles(r) : (int?)null, timeLimit = r.time },
 				queue = t.log.Select(Read)
 			});
 			if (t.offer != null) Deliver(t.offer);
