@@ -148,6 +148,7 @@ public partial class PxTapGameControl : MonoBehaviour
                 {
                     //代表BOSS沒有死掉 地圖倒退
                     m_NotKillBoss = m_NowBakemono;
+                    m_isReturnBoss = false;
                     PXSave.instance.IsKillBoss = true;
                     OverBoss();
                 }

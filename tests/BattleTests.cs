@@ -118,6 +118,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ABroughtBackBossNotBeatenInTimeGivesWayToAnOrdinaryMonster()
+		{
+			Play play = Battle();
+			ToBoss(play);
+			play.Do("wait 31");
+			Arrive(play);
+			play.Do("click PxTapGameControl/m_Clontrol/m_BossBut");
+			Arrive(play);
+			play.Do("wait 31");
+			Arrive(play);
+			Assert.False(Game.m_NowBakemono.m_isBoss);
+			Assert.Matches("m_BakemonoName: Bakemono0[1-3]\n", play.Do("show PxTapGameControl/m_Clontrol"));
+		}
+
+		[Fact]
 		public void TheFifthLevelsBossLeadsToTheNextMap()
 		{
 			Play play = new Play().Loaded();
