@@ -58,8 +58,8 @@ public class OfflineAttack : MonoBehaviour {
 		
 		double DackGrow = (1 + PetForm.instance.GetPetSkillAllAtk() / 100f) * (1 + PetForm.instance.m_DDMGpasu / 100f);
 		double ArtifactDPS = (1 + sum / 100f) * (1 + ArtifactForm.instance.m_TouchDamage / 100f);
-		double TouchDamage = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100) * 
-			(1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100);
+		double TouchDamage = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100f) * 
+			(1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100f);
 		
 		m_NowOfflineDPS = (float)PxTapGameControl.instance.m_CharacterLV * Math.Pow(1.05f, (float)PxTapGameControl.instance.m_CharacterLV) * DackGrow * ArtifactDPS * TouchDamage +
 			(PetForm.instance.GetAllDPS() * (PetForm.instance.GetPetSkillDMGPasu() / 100f) + PetForm.instance.GetAllDPS());

@@ -49,6 +49,13 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheHerosOfflineDamageCountsAnEquipmentBonusUnderAHundredPercent()
+		{
+			Play play = Away(TimeSpan.FromSeconds(135), () => { AutoClear(1); Play.Own("WP101", 1); }); // 135 × 1.05 × 1.05 = 5 × 29 HP
+			Assert.Contains("beat [AA7090][b]5[/b][-] monsters", play.Do("show PxTapGameControl/m_OfflineAttackUI"));
+		}
+
+		[Fact]
 		public void OfflineCoinsPayThePetsCoinsForAtMostThreeDaysOnce()
 		{
 			Play play = Away(TimeSpan.FromDays(5), Pet);

@@ -25,6 +25,15 @@ namespace Tests
 			return output;
 		}
 
+		/// <summary>Gives the player count of an item on the server stand-in (its file), as a reward would.</summary>
+		public static void Own(string item, int count)
+		{
+			string file = Path.Combine(UnityEngine.Application.persistentDataPath, "server.json");
+			SimpleJSON.JSONNode server = SimpleJSON.JSON.Parse(File.ReadAllText(file));
+			server["accounts"][UnityEngine.PlayerPrefs.GetInt("GameServer.account").ToString()]["items"][item].AsInt = count;
+			File.WriteAllText(file, server.ToString());
+		}
+
 		/// <summary>Lets the first scene load the scene "loading".</summary>
 		public Play Loaded()
 		{
