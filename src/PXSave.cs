@@ -210,12 +210,12 @@ public class PXSave
 		return Balance(cost.currency) >= cost.amount;
 	}
 
-	/// <summary>Takes the price from the player's currency; refuses (false) what the player cannot afford.</summary>
+	/// <summary>Takes the price from the player's currency, down to 0 at most as the server does; false if it fell short.</summary>
 	public static bool pay(ItemCost cost)
 	{
-		if (!canAfford(cost)) return false;
-		Change(cost.currency, -cost.amount);
-		return true;
+		bool afford = canAfford(cost);
+		Change(cost.currency, -Math.Min(cost.amount, Balance(cost.currency)));
+		return afford;
 	}
 
 	public static bool pay(InGameCurrency currency, double amount)

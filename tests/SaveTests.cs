@@ -21,18 +21,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PayRefusesWhatThePlayerCannotAfford()
+		public void PayTakesThePriceDownToZeroAtMost()
 		{
 			new Play().Loaded();
 			PXSave.earnCurrency(InGameCurrency.gem, 50);
 			Assert.False(PXSave.canAfford(new ItemCost(InGameCurrency.gem, 51)));
-			Assert.False(PXSave.pay(InGameCurrency.gem, 51));
-			Assert.Equal(50, (double)PXSave.instance.gem);
-			Assert.True(PXSave.pay(new ItemCost(InGameCurrency.gem, 50)));
+			Assert.True(PXSave.pay(new ItemCost(InGameCurrency.gem, 20)));
+			Assert.False(PXSave.pay(InGameCurrency.gem, 31));
 			Assert.Equal(0, (double)PXSave.instance.gem);
 
 			PXSave.earnCurrency(InGameCurrency.GameCoin, 30);
-			Assert.False(PXSave.pay(new ItemCost(InGameCurrency.credit, 31)));
+			Assert.False(PXSave.canAfford(new ItemCost(InGameCurrency.credit, 31)));
 			Assert.True(PXSave.pay(new ItemCost(InGameCurrency.GameCoin, 30)));
 		}
 

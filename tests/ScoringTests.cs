@@ -170,12 +170,12 @@ namespace Tests
 		static int[] inert = { E, E, S, S, W, W, N, N, P, P, F, F, s(9), s(9), m(9), m(9), p(9) };
 		static int[] waiting = { m(1), m(2), m(3), m(4), m(5), m(6), m(7), m(8), m(9), p(1), p(2), p(3), s(7), s(7), s(7), C };
 
-		/// <summary>A game of the cheat mode alone at the table (100 credits, 100 gems) where the player deals; the wall is set when the start-hand
+		/// <summary>A game of the cheat mode alone at the table (1000 credits, 100 gems) where the player deals; the wall is set when the start-hand
 		/// presets show, then the preset is chosen; it runs to the player's first choice.</summary>
 		static Play CheatGame(int preset, params int[] front)
 		{
 			Play play = new Play();
-			PXSave.instance.credit = 100;
+			PXSave.instance.credit = 1000;
 			PXSave.instance.gem = 100;
 			GameServer.statsQuery(new StatsQuery(StatsAction.earn, "gem", 100), GameServer.EmptyCallback);
 			play.Loaded();
@@ -186,6 +186,17 @@ namespace Tests
 			play.Do("send MjGameControl/startHandCheat Choose " + preset);
 			Until(play, () => Me.discardTurn || Table.melding);
 			return play;
+		}
+
+		[Fact]
+		public void ALoserShortOfCoinsPaysWhatHeHas()
+		{
+			Play play = Game(inert, waiting, PairsP, PairsM);
+			Wall(new[] { C }); // seat 1 draws its winning 中
+			PXSave.instance.coin = 2;
+			play.Do("tap tile16");
+			Until(play, () => Shown("MjGameControl/scoring/quitButton"));
+			Assert.Equal(0, (double)PXSave.instance.coin);
 		}
 
 		[Fact]
