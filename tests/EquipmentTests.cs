@@ -110,6 +110,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void OwnedSoulItemsAddTheirBonusesToTheStats()
+		{
+			Play play = new Play().Loaded();
+			Play.Own("SOL001", 2);
+			Play.Own("SOL006", 1);
+			play.Restart();
+			Open(play).Do("click " + Field + "/m_EmStateBtn");
+			string state = Show(play, "m_EmStateUI");
+			Assert.Contains("m_EMAllDamage: Attack :\n20%\n", state);
+			Assert.Contains("m_EMTouchDamage: Tap damage:\n10%\n", state);
+		}
+
+		[Fact]
 		public void TheArtifactSkillAndEquipmentPointsAreSpentAndTheTotalsShown()
 		{
 			Play play = Open(new Play());
