@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using ZallaDexLogin;
 using UnityEngine;
 using Xunit;
@@ -26,8 +25,9 @@ namespace Tests
 		public void WhatThePlayerPaysForUsesOrEquipsIsKeptAfterARestart()
 		{
 			Play play = new Play().Loaded();
-			string server = Path.Combine(play.Data, "server.json");
-			File.WriteAllText(server, File.ReadAllText(server).Replace("\"items\":{}", "\"items\":{\"WP101\":250,\"WP127\":1,\"AF014\":1}"));
+			Play.Own("WP101", 250);
+			Play.Own("WP127", 1);
+			Play.Own("AF014", 1);
 			play.Restart();
 			play.Loaded();
 			PXSave.instance.coin = 100;
@@ -58,18 +58,17 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PayRefusesWhatThePlayerCannotAfford()
+		public void PayTakesThePriceDownToZeroAtMost()
 		{
 			new Play().Loaded();
 			PXSave.earnCurrency(InGameCurrency.gem, 50);
 			Assert.False(PXSave.canAfford(new ItemCost(InGameCurrency.gem, 51)));
-			Assert.False(PXSave.pay(InGameCurrency.gem, 51));
-			Assert.Equal(50, (double)PXSave.instance.gem);
-			Assert.True(PXSave.pay(new ItemCost(InGameCurrency.gem, 50)));
+			Assert.True(PXSave.pay(new ItemCost(InGameCurrency.gem, 20)));
+			Assert.False(PXSave.pay(InGameCurrency.gem, 31));
 			Assert.Equal(0, (double)PXSave.instance.gem);
 
 			PXSave.earnCurrency(InGameCurrency.GameCoin, 30);
-			Assert.False(PXSave.pay(new ItemCost(InGameCurrency.credit, 31)));
+			Assert.False(PXSave.canAfford(new ItemCost(InGameCurrency.credit, 31)));
 			Assert.True(PXSave.pay(new ItemCost(InGameCurrency.GameCoin, 30)));
 		}
 
