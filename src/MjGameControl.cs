@@ -129,7 +129,7 @@ public class MjGameControl : MBehaviour
 
     // Multiplayer Handling
     private int turn;
-    private int oldTurn;
+    [System.NonSerialized] public int oldTurn;
 
     [System.NonSerialized] public bool melding = false;
     [System.NonSerialized] public int lastMeld = 0;

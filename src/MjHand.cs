@@ -31,6 +31,7 @@ public class MjHand : MonoBehaviour {
 	[System.NonSerialized] public bool started = false;
 	[System.NonSerialized] public bool discardTurn = false;
 	[System.NonSerialized] public bool busyCheating = false;
+	[System.NonSerialized] public bool robKong = false; // wins on a tile robbed from another's added kong
 
 	private int wind;
 	private List<MjTile> concealed = new List<MjTile>();
@@ -68,7 +69,7 @@ public class MjHand : MonoBehaviour {
 		drawn = 0;
 		flowerCount = thrown = 0;
 		kongDraw = firstReady = false;
-		started = discardTurn = busyCheating = drew = reached = justReached = selfDraw = reveal = false;
+		started = discardTurn = busyCheating = drew = reached = justReached = selfDraw = reveal = robKong = false;
 		realWinner = -1;
 		Layout();
 		Show();
@@ -213,8 +214,31 @@ public class MjHand : MonoBehaviour {
 		Show();
 	}
 
-	/// <summary>A concealed kong (four in hand) or an added kong (the fourth to a pong), then the replacement from the back of the wall.</summary>
+	/// <summary>A concealed kong (four in hand) or an added kong (the fourth to a pong), then the replacement from the back of the wall.
+	/// The tile of an added kong may be robbed: the first seat whose hand waits on it wins on it (the player is offered the win).</summary>
 	public IEnumerator DrawKong (MjTile tile) {
+		MjGameControl game = MjGameControl.instance;
+		int robber = melds.Any(m => m.Length == 3 && m[0].face == tile.face && m[1].face == tile.face) ? game.RobKongCheck(tile.face) : -1;
+		if(robber >= 0) {
+			MjTile last = MjDiscard.LastTile;
+			if(drawn > 0) concealed.Add(drawn);
+			drawn = 0;
+			MjTile robbed = TakeTile(tile.face);
+			MjDiscard.instance.Add(robbed, seat); // the robbed tile is won as a discard, paid by this seat
+			game.oldTurn = seat;
+			game.players[robber].robKong = true;
+			if(robber > 0) {
+				game.players[robber].Win();
+				yield break;
+			}
+			game.ShowRobKong();
+			while(game.melding) yield return null;
+			if(game.lastMeld == 6) yield break;
+			game.players[0].robKong = false;
+			MjDiscard.instance.Take();
+			MjDiscard.LastTile = last;
+			concealed.Add(robbed);
+		}
 		Kong(tile.face);
 		PlayGFX("kong");
 		yield return new WaitForSeconds(0.3f);
@@ -564,7 +588,7 @@ public class MjHand : MonoBehaviour {
 			// no honours, a kong, edge, middle, single and pair waits, kong replacement, last tile, self-drawn, dealer self-drawn, concealed, robbing a kong
 			new bool[] {triples.Contains(33), triples.Contains(32), triples.Contains(31), triples.Contains(27 + round), triples.Contains(27 + wind), own(34 + wind),
 				own(38 + wind), flowerKong, hand && !self && last, flowerCount == 0, hand && !honours, kongs > 0, only && wait == 1, only && wait == 2, only && wait == 3,
-				wait == 4, self && kongDraw, self && last, self, self && wind == 0, closed && !self, false},
+				wait == 4, self && kongDraw, self && last, self, self && wind == 0, closed && !self, robKong},
 			// 2台: concealed self-drawn, all melded, three concealed pongs, all chows
 			new bool[] {closed && self, open && !self, hidden == 3, allChows},
 			// 4台: all pongs, half flush, little three dragons, ready in the first turn (not the dealer)

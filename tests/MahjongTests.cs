@@ -222,6 +222,29 @@ namespace Tests
 			Assert.False(Shown("MjGameControl/scoring/hand"));
 		}
 
+		[Fact]
+		public void ATileAddedToAPongMayBeRobbedByTheHandWaitingOnIt()
+		{
+			// the player throws a 6萬 of his won hand; seat 1 pongs it, then draws the fourth and adds it; the player, waiting on 3萬 or 6萬, robs it
+			int[] mine = { p(1), p(2), p(3), p(4), p(5), p(6), p(7), p(8), p(9), s(1), s(2), s(3), N, N, m(4), m(5), m(6) };
+			int[] pongs = { m(6), m(6), E, E, S, S, W, W, C, C, F, F, P, P, m(9), m(9) };
+			Play play = Game(mine, pongs, PairsP, Enumerable.Range(0, 16).Select(i => s(i / 2 + 1)).ToArray());
+			Wall(new[] { m(1), m(2), m(1), m(6) });
+			play.Do("click MjGameControl/CancelMeld");
+			Until(play, () => Me.discardTurn);
+			Discard(play, m(6));
+			Until(play, () => Table.melding);
+			play.Do("click MjGameControl/CancelMeld");
+			Until(play, () => Me.discardTurn);
+			play.Do("tap tile16");
+			Until(play, () => Shown("MjGameControl/WinButton"));
+			play.Do("click MjGameControl/WinButton");
+			Until(play, () => Shown("MjGameControl/scoring/quitButton"));
+			Assert.Contains("Robbing a kong\n", Board(play));
+			Assert.Equal(m(6), MjHand.playerTiles[16].face);
+			Assert.Contains("nametags[1]/m_Score: -", Board(play));
+		}
+
 		internal static MjHand Hand(params int[] faces)
 		{
 			HashSet<int> used = new HashSet<int>();
