@@ -229,7 +229,8 @@ namespace Tests
 			play.Do("send MjGameControl/startHandCheat Choose 0");
 			Until(play, () => Table.players.All(h => h.started));
 			wall.SetValue(null, new System.Collections.Generic.List<int>());
-			Until(play, () => Shown("MjGameControl/scoring/quitButton"));
+			// the random deal may offer the player a claim of seat 1's discard: he passes
+			Until(play, () => Shown("MjGameControl/scoring/quitButton") || Shown("MjGameControl/CancelMeld") && play.Do("click MjGameControl/CancelMeld") == null);
 			play.Do("click MjGameControl/scoring/quitButton");
 			Assert.False(Table.gameObject.activeSelf);
 			Assert.Equal((0, 0, 0, 0), ((int)MjGameControl.chain, MjGameControl.east, MjGameControl.game, MjGameControl.round));
