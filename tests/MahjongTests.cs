@@ -223,6 +223,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AfterSeat3ClaimsADiscardThePlayerMayChowTheTileItThrows()
+		{
+			// seat 3 pongs seat 2's 中 and throws 5條: the player, the next seat, may chow it
+			int[] mine = { s(1), s(1), s(1), s(2), s(2), s(2), s(3), s(4), m(9), m(9), m(9), p(7), p(7), p(7), E, C, s(8) };
+			int[] seat2 = { E, E, S, S, W, W, N, N, F, F, P, P, p(9), p(9), p(8), p(8) };
+			Play play = Game(mine, PairsM, seat2, new[] { C, C }.Concat(PairsP.Take(12)).Concat(new[] { s(5), E }).ToArray());
+			Wall(new[] { s(7), C });
+			Discard(play, s(8));
+			Until(play, () => Table.melding);
+			Assert.Equal(s(5), MjDiscard.LastTile.face);
+			Assert.True(Shown("MjGameControl/Chow[2]"));
+		}
+
+		[Fact]
 		public void ATileAddedToAPongMayBeRobbedByTheHandWaitingOnIt()
 		{
 			// the player throws a 6萬 of his won hand; seat 1 pongs it, then draws the fourth and adds it; the player, waiting on 3萬 or 6萬, robs it
