@@ -218,7 +218,7 @@ public class MjHand : MonoBehaviour {
 	/// The tile of an added kong may be robbed: the first seat whose hand waits on it wins on it (the player is offered the win).</summary>
 	public IEnumerator DrawKong (MjTile tile) {
 		MjGameControl game = MjGameControl.instance;
-		int robber = melds.Any(m => m.Length == 3 && m[0].face == tile.face && m[1].face == tile.face) ? game.RobKongCheck(tile.face) : -1;
+		int robber = PongOf(tile.face) >= 0 ? game.RobKongCheck(tile.face) : -1;
 		if(robber >= 0) {
 			MjTile last = MjDiscard.LastTile;
 			if(drawn > 0) concealed.Add(drawn);
@@ -253,7 +253,7 @@ public class MjHand : MonoBehaviour {
 	private void Kong (int face) {
 		if(drawn > 0) concealed.Add(drawn);
 		drawn = 0;
-		int k = melds.FindIndex(m => m.Length == 3 && m[0].face == face && m[1].face == face);
+		int k = PongOf(face);
 		if(k >= 0) {
 			melds[k] = melds[k].Concat(new MjTile[] {TakeTile(face)}).ToArray();
 			meldType[k] = 2;
@@ -266,6 +266,11 @@ public class MjHand : MonoBehaviour {
 		Debug.Log(name + " kongs " + melds[k >= 0 ? k : melds.Count - 1][0]);
 		Layout();
 		Show();
+	}
+
+	// the claimed pong of this face that a fourth tile would make a kong, -1 when none
+	private int PongOf (int face) {
+		return melds.FindIndex(m => m.Length == 3 && m[0].face == face && m[1].face == face);
 	}
 
 	private MjTile TakeTile (int face) {
@@ -322,7 +327,7 @@ public class MjHand : MonoBehaviour {
 		if(drew && !reached && !MjGameControl.isPoolEmpty) {
 			foreach(MjTile t in concealed.Concat(new MjTile[] {drawn}).Where(t => t > 0)) {
 				if(gongFaces.Count < 4 && !gongFaces.Any(g => g.face == t.face)
-					&& (c[t.face] == 4 || melds.Any(m => m.Length == 3 && m[0].face == t.face && m[1].face == t.face))) gongFaces.Add(t);
+					&& (c[t.face] == 4 || PongOf(t.face) >= 0)) gongFaces.Add(t);
 			}
 			if(gongFaces.Count > 0) bits |= 4;
 		}
