@@ -5,7 +5,7 @@ using ZallaDexLogin;
 
 // 現金技能: 用掉一個道具 (伺服器上的 m_ItemID), 它的時間從現在開始 (OtherItemField 倒數).
 // m_Skill: 0 自動點擊 (2 分鐘), 1 夥伴不死, 2 BakemonoTonTon, 3 自動通關 (各 1 天).
-// 每日魔王給的同一道具 (PxTapGameControl.m_ItemCashItem0<m_Skill+1>, 存於存檔) 一起算, 先用.
+// 每日魔王的獎盃給的同一道具 (伺服器上以其編號 m_ItemID 去掉 s, 如 101) 一起算, 先用.
 public class CashItem : MonoBehaviour
 {
 	public string m_ItemID;
@@ -19,21 +19,16 @@ public class CashItem : MonoBehaviour
 
 	void OnEnable()
 	{
-		m_Count.text = "x" + (GameServer.ItemList[m_ItemID].AsInt + PxTapGameControl.instance.CashItemCount(m_Skill));
+		m_Count.text = "x" + (GameServer.ItemList[m_ItemID].AsInt + GameServer.ItemList[Number].AsInt);
 	}
+
+	string Number { get { return m_ItemID.TrimEnd('s'); } }
 
 	void OnUse(GameObject i_go)
 	{
 		MasterAudio.PlaySoundAndForget("Click");
-		int _own = PxTapGameControl.instance.CashItemCount(m_Skill);
-		if (_own > 0)
-		{
-			PxTapGameControl.instance.SetCashItemCount(m_Skill, _own - 1);
-			OnUsed(null, null);
-			return;
-		}
 		Loading.WaitShow();
-		GameServer.itemQuery(new ItemQuery(ItemAction.use, m_ItemID, 1), OnUsed);
+		GameServer.itemQuery(new ItemQuery(ItemAction.use, GameServer.ItemList[Number].AsInt > 0 ? Number : m_ItemID, 1), OnUsed);
 	}
 
 	void OnUsed(string error, string message)

@@ -55,7 +55,6 @@ public class PXSave
 	public DateTime OfflineTime;
 	public DateTime CashSkillAutoClearanceTime; // PxTapGameControl.m_CashSkillAutoClearanceTime, kept across starts
 	public DateTime[] CashSkillTime = new DateTime[3]; // the other cash skills' end times: touch, pets not dying, BakemonoTonTon
-	public int[] ItemCashItem = new int[7]; // PxTapGameControl.m_ItemCashItem01..07: the daily boss's cash items
 	public DateTime PetAdsTime;
 	public int Daily_PetLevel;
 
@@ -158,7 +157,6 @@ public class PXSave
 		{
 			instance.CashSkillAutoClearanceTime = game.m_CashSkillAutoClearanceTime;
 			instance.CashSkillTime = new[] { game.m_CashSkillTouchOverTime, game.m_CashSkillPetNotDeathOverTime, game.m_CashSkillBakemonoTonTonOverTime };
-			for (int i = 0; i < 7; i++) instance.ItemCashItem[i] = game.CashItemCount(i);
 		}
 		JsonObject json = new JsonObject();
 		foreach (FieldInfo f in Fields)

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using ZallaDexLogin;
 using TextLocalization;
-using GameSecurity;
 
 public partial class PxTapGameControl : MonoBehaviour
 {
@@ -15,7 +14,7 @@ public partial class PxTapGameControl : MonoBehaviour
 	// 離線戰果的結算畫面
 	public OfflineAttack m_OfflineAttackUI;
 
-	// 現金技能的結束時間與每日魔王給的現金道具存於存檔 (PXSave.save), 開場時讀回
+	// 現金技能的結束時間存於存檔 (PXSave.save), 開場時讀回
 	void OnEnable()
 	{
 		PXSave _save = PXSave.instance;
@@ -23,7 +22,6 @@ public partial class PxTapGameControl : MonoBehaviour
 		m_CashSkillTouchOverTime = _save.CashSkillTime[0];
 		m_CashSkillPetNotDeathOverTime = _save.CashSkillTime[1];
 		m_CashSkillBakemonoTonTonOverTime = _save.CashSkillTime[2];
-		for (int i = 0; i < 7; i++) SetCashItemCount(i, _save.ItemCashItem[i]);
 	}
 
 	// 付款, 收入, 用掉或穿上東西之後: 稍後存檔 (Update 倒數 saveTimer)
@@ -33,11 +31,6 @@ public partial class PxTapGameControl : MonoBehaviour
 		instance.toSave = true;
 		instance.saveTimer = 1f;
 	}
-
-	// 每日魔王給的現金道具 m_ItemCashItem01..07, 依序號
-	public int CashItemCount(int i) { return (safeInt)CashItemField(i).GetValue(this); }
-	public void SetCashItemCount(int i, int i_count) { CashItemField(i).SetValue(this, (safeInt)i_count); }
-	static System.Reflection.FieldInfo CashItemField(int i) { return typeof(PxTapGameControl).GetField("m_ItemCashItem0" + (i + 1)); }
 
 	// 進入戰鬥: 主角, 目前關卡的地圖與魔物
 	void Start()

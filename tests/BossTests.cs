@@ -70,6 +70,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheCashItemThatTheSecondDailyTrophyBuysIsOneItemShownAndUsed()
+		{
+			Play play = Window("DailyTab", a => a["stats"]["DailyBoss"].AsInt = 2);
+			PXSave.instance.DailyBoss = 2;
+			UnityEngine.Random.InitState(1); // it buys 111s, the second row's
+			play.Do("send DailyBossWindow/DailyBossTask Collect");
+			play.Do("click DailyBossWindow/Close");
+			play.Do("click PxTapGameControl/m_Clontrol/m_OtUIMenuBut");
+			const string row = "PxTapGameControl/m_Clontrol/m_FeaturesPanelUI/m_OtherItemField/m_CashItem[1]";
+			Assert.Equal(row + "/m_Count: x1\n", play.Do("show " + row + "/m_Count"));
+			play.Do("click " + row);
+			Assert.Equal(row + "/m_Count: x0\n", play.Do("show " + row + "/m_Count"));
+			Assert.Equal(0, GameServer.ItemList["111s"].AsInt);
+		}
+
+		[Fact]
 		public void TheWeeklyPanelShowsTheBossesAndPointsLocksBigAttacksAndRefusesARefillWithoutGems()
 		{
 			Play play = Window("WeekTab", a => a["cp"]["cp"].AsInt = 0);

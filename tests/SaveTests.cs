@@ -28,6 +28,7 @@ namespace Tests
 			Play.Own("WP101", 250);
 			Play.Own("WP127", 1);
 			Play.Own("AF014", 1);
+			Play.Own("101s", 1);
 			play.Restart();
 			play.Loaded();
 			PXSave.instance.coin = 100;
@@ -43,7 +44,6 @@ namespace Tests
 				play.Do("click " + em + "m_Set" + points + "PointsBtn");
 				play.Do("click " + em + "m_EMlevelUpUI/m_Item[0]");
 			}
-			PxTapGameControl.instance.m_ItemCashItem01 += 1; // as the seventh daily boss trophy gives it
 			play.Do("click PxTapGameControl/m_Clontrol/m_OtUIMenuBut");
 			play.Do("click PxTapGameControl/m_Clontrol/m_FeaturesPanelUI/m_OtherItemField/m_CashItem[0]");
 			play.Do("wait 2");
@@ -53,7 +53,6 @@ namespace Tests
 			Assert.Equal(new[] { 2.0, 95 }, new[] { (int)PxTapGameControl.instance.m_CharacterLV, (double)PXSave.instance.coin });
 			Assert.Equal(new[] { "127", "WP127", "2" }, HeroForm.m_EM1xx);
 			Assert.Equal(new[] { "2", "1", "1" }, new[] { EquipmentForm.GetEMHave(0, 1, 4), EquipmentForm.instance.m_EMPoints.ToString(), EquipmentForm.instance.m_AFPoints[0].ToString() });
-			Assert.Equal(0, (int)PxTapGameControl.instance.m_ItemCashItem01);
 			Assert.True(PxTapGameControl.instance.m_CashSkillTouchOverTime > GameServer.ServerTime);
 		}
 
