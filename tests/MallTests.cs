@@ -134,7 +134,7 @@ namespace Tests
 			Assert.Equal("TLE00001", PXSave.instance.playerTitle);
 			Assert.Equal("TLEBG01", GameObject.Find("PXHUD/titleBack").GetComponent<UISprite>().spriteName);
 			Assert.Equal("TLE00001", GameObject.Find("PXHUD/title").GetComponent<UISprite>().spriteName);
-			Assert.Contains("\"nick\":\"Player|TLE00001\"", File.ReadAllText(Path.Combine(play.Data, "server.json")));
+			Assert.Contains("\"nick\":\"Player1|TLE00001\"", File.ReadAllText(Path.Combine(play.Data, "server.json")));
 			Assert.Null(GameObject.Find("P5UI_125"));
 
 			UISprite[] sprites = GameObject.Find("TitlePanel").GetComponentsInChildren<UISprite>();

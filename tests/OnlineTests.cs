@@ -83,6 +83,37 @@ namespace Tests
 			Assert.Equal(1347, (double)PXSave.instance.coin);
 		}
 
+		[Fact]
+		public void TwoNewPlayersOnOneServerHaveTheirOwnNamesAndMeetAtTheTable()
+		{
+			new Play().Loaded();
+			string first = PXSave.instance.playerName;
+			Play play = new Play().Loaded();
+			Assert.NotEqual(first, PXSave.instance.playerName);
+			PXSave.instance.coin = 1000;
+			play.Do("click Menu/MainHall");
+			play.Do("click MainHall/m_ItemList[0]");
+			play.Do("wait 2");
+			Assert.Contains("nameTags[1]/m_Name: " + first + "\n", play.Do("show MjGameControl"));
+		}
+
+		[Fact]
+		public void AClaimTakesTheCopiesThatTheClientTakesSoEveryTileShownMayBeThrown()
+		{
+			Play play = QuickMatch();
+			// 1-9萬 1-4筒 8筒 8筒 8筒, the server's list highest first; the first seat to draw throws the fourth 8筒
+			Rig(play, new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 16, 16, 16 }, 31);
+			List<int> mine = (List<int>)F(MySeat, "tiles");
+			mine.Sort((a, b) => b - a);
+			int eight = Wall.First(i => (i - 1) / 4 == 16);
+			Wall.Remove(eight);
+			Wall.Insert(0, eight);
+			Until(play, () => Shown("MjGameControl/Pong"));
+			play.Do("click MjGameControl/Pong");
+			Until(play, () => Me.discardTurn);
+			Assert.Equal(mine.OrderBy(t => t), Me.Hand.Skip(3).Where(t => t > 0).Select(t => (int)t).OrderBy(t => t));
+		}
+
 		static void Create(Play play, string list, params string[] options)
 		{
 			play.Do("click Menu/" + list);

@@ -24,7 +24,7 @@ namespace ZallaDexLogin
 		public static string[] Currencies = { "coin", "gem", "TransCrystal", "credit" };
 
 		// the tutorial that claims the M8 trophies is not in the scripts: a new player has done it (TeachProgress 8)
-		public static string NewAccount = "{\"nick\":\"Player|TLE00000\",\"fbID\":\"\",\"checkinTotal\":0," +
+		public static string NewAccount = "{\"fbID\":\"\",\"checkinTotal\":0," +
 			"\"stats\":{\"coin\":0,\"gem\":0,\"TransCrystal\":0,\"credit\":0,\"xp\":0,\"playerLvl\":1,\"TeachProgress\":8},\"items\":{}," +
 			"\"achieve\":{\"vip\":0,\"gemBought\":0},\"collected\":{" + string.Join(",", Ids(1, 8).Select(k => "\"M800" + k + "\":1")) + "},\"daily\":{},\"base\":{},\"mission\":{\"n\":0,\"base\":0}," +
 			"\"cp\":{\"cp\":1,\"cpmax\":1,\"cpxp\":0},\"build\":{\"rank\":1,\"upgrade\":0}}";

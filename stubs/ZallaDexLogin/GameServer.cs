@@ -424,6 +424,7 @@ namespace ZallaDexLogin
 				id = n.ToString();
 				JSONClass made = (JSONClass)JSON.Parse(ServerData.NewAccount);
 				made["id"].AsInt = n;
+				made["nick"] = "Player" + (n - 100000000) + "|TLE00000"; // each account's own name
 				made["pass"] = Guid.NewGuid().ToString("N").Substring(0, 8);
 				made["build"]["cooldown"] = Stamp(ServerTime);
 				made["cp"]["t"] = Stamp(ServerTime);

@@ -255,7 +255,7 @@ namespace ZalladexConnection
 			meld.tiles.Add(tile);
 			foreach (int d in chowOf[option])
 			{
-				int x = s.tiles.First(y => Face(y) == Face(tile) + d);
+				int x = s.tiles.Where(y => Face(y) == Face(tile) + d).Min(); // the copy the client takes: the first of its sorted hand
 				s.tiles.Remove(x);
 				meld.tiles.Add(x);
 			}
