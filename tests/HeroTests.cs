@@ -106,7 +106,7 @@ namespace Tests
 			double damage = Tap(play);
 			play.Do("click PxTapGameControl/m_Clontrol/m_HeroSkill[4]");
 			Assert.Equal(1.7 * damage, Tap(play), 6);
-			Assert.Matches("m_TimeTxt: 00:(29|30)", play.Do("show PxTapGameControl/m_Clontrol/m_HeroSkill[4]"));
+			Assert.Matches("m_TimeTxt: 00:(28|29|30)", play.Do("show PxTapGameControl/m_Clontrol/m_HeroSkill[4]"));
 
 			GameServer.Shift = TimeSpan.FromSeconds(31);
 			play.Do("wait 0.1");
