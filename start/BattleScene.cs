@@ -392,7 +392,8 @@ namespace Start
 		{
 			GameObject go = Child(parent, name);
 			go.SetActive(false);
-			return go.GetComponent<T>() ?? go.AddComponent<T>();
+			T component = go.GetComponent<T>();
+			return component != null ? component : go.AddComponent<T>();
 		}
 
 		static T Root<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }

@@ -59,7 +59,7 @@ namespace Start
 					case "send":
 						GameObject target = Active(Arg(words, 1));
 						string method = Arg(words, 2);
-						Component receiver = target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod(method) != null);
+						Component receiver = target.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethods().Any(m => m.Name == method));
 						if (receiver == null) throw new ArgumentException("no method " + method + " on " + words[1]);
 						Runtime.Call(receiver, method, words.Length > 3 ? words[3] : null);
 						Runtime.Frame();
@@ -74,7 +74,7 @@ namespace Start
 						break;
 					case "tap":
 						GameObject hit = Runtime.SceneObjects.FirstOrDefault(g => g.name == Arg(words, 1) && g.activeInHierarchy);
-						if (hit == null) throw new ArgumentException("nothing named " + words[1]);
+						if (hit == null) throw new ArgumentException("nothing named " + Arg(words, 1));
 						Input.Tap(hit);
 						Runtime.Frame();
 						break;

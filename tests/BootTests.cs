@@ -42,6 +42,19 @@ namespace Tests
 			Assert.Equal(new[] { "Loading/Label: Loading", "Loading/Label: Loading.", "Loading/Label: Loading..", "Loading/Label: Loading...", "Loading/Label: Loading" }, seen);
 		}
 
+		[Fact]
+		public void SendReachesAMethodOfSeveralForms()
+		{
+			Play play = new Play();
+			PXSave.instance.coin = 1000;
+			play.Loaded();
+			play.Do("click Menu/MainHall");
+			play.Do("click MainHall/m_ItemList[0]");
+			play.Do("wait 2");
+			Assert.Equal("", play.Do("send MjGameControl ReserveTile 5")); // ReserveTile(int) beside ReserveTile(List<int>)
+			Assert.Contains("MjGameControl/nameTags[0]", play.Do("show MjGameControl"));
+		}
+
 		[Theory]
 		[InlineData(999, "999")]
 		[InlineData(1500, "1.50K")]
