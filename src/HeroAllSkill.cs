@@ -180,12 +180,12 @@ public class HeroAllSkill : MonoBehaviour
 			
 			if( (int)HeroForm.instance.m_ChangeBuffSkillLevel > 0 )
 			{
-				_Text = Language.text("cohtap010") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * 100 + 14 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) +
+				_Text = Language.text("cohtap010") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) + 100 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) +
 					"([0044FF]+" + Mathf.Floor( ( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + "[-])" + Language.text("cohtap011");
 			}
 			else if( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0 )
 			{
-				_Text = Language.text("cohtap010") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * 100 + 14 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) +
+				_Text = Language.text("cohtap010") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) + 100 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) +
 					"(+" + Mathf.Floor( ( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + ")" + Language.text("cohtap011");
 			}
 			else
@@ -198,12 +198,12 @@ public class HeroAllSkill : MonoBehaviour
 			
 			if( (int)HeroForm.instance.m_ChangeBuffSkillLevel > 0 )
 			{
-				_Text = Language.text("cohtap013") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * 100 + 14 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + 
+				_Text = Language.text("cohtap013") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) + 40 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + 
 					"([0044FF]+" + Mathf.Floor( ( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + "[-])%";
 			}
 			else if( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0 )
 			{
-				_Text = Language.text("cohtap013") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * 100 + 14 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + 
+				_Text = Language.text("cohtap013") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) + 40 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + 
 					"(+" + Mathf.Floor( ( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")%";
 			}
 			else
@@ -216,12 +216,12 @@ public class HeroAllSkill : MonoBehaviour
 			
 			if( (int)HeroForm.instance.m_ChangeBuffSkillLevel > 0 )
 			{
-				_Text = Language.text("cohtap015") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * 100 + 14 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) +
+				_Text = Language.text("cohtap015") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) + 10 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) +
 					"([0044FF]+" + Mathf.Floor( ( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + "[-])" + Language.text("cohtap016");
 			}
 			else if( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0 )
 			{
-				_Text = Language.text("cohtap015") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * 100 + 14 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) +
+				_Text = Language.text("cohtap015") + Mathf.Floor( ( HeroSkillForm.instance.GetSkillLv( i_SkillNumber ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) + 10 ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) +
 					"(+" + Mathf.Floor( ( (int)EquipmentForm.instance.m_SkillPoints[ i_SkillNumber ] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel ) * HeroSkillForm.instance.GetSkillFunction( i_SkillNumber ) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber] ) + ")" + Language.text("cohtap016");
 			}
 			else

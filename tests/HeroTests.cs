@@ -234,6 +234,10 @@ namespace Tests
 		{
 			Play play = Hero(s => { s.SkillLv = new[] { 2, 2, 2, 2, 2, 2 }; s.SkillState = new[] { 1, 1, 1, 1, 1, 1 }; });
 			EquipmentForm.instance.m_AllSkillPoints = 1;
+			// the summary shows level 2 and the bonus level apart, adding up to the effects below
+			play.Do("click " + F + "m_ReincarnItem/m_ReInOfBtn");
+			Assert.Equal("Pet attack speed +200(+50)% Tap damage +100(+30)% Coins +20(+5)%", string.Join(" ",
+				Text("m_ReincarnItem/m_ReInOf/m_SkillText[3]"), Text("m_ReincarnItem/m_ReInOf/m_SkillText[4]"), Text("m_ReincarnItem/m_ReInOf/m_SkillText[5]")));
 			ArtifactForm.instance.m_Skill3_HT = 100;
 			ArtifactForm.instance.m_Skill3_CD = 50;
 			Game.m_NowBakemono.HP = 1e9;
