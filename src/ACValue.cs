@@ -24,7 +24,10 @@ public class ACValue {
 		string l_Value = string.Empty;
 		int l_NumberValue = 0;
 		double l_CutValue = 0;
+		System.Globalization.CultureInfo l_Culture = System.Threading.Thread.CurrentThread.CurrentCulture;
 		
+		//the cuts below look for the "." of invariant numbers
+		System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		l_NumberValue = (int)Math.Log10(i_Value);
 		
 		//[K : pow 10,3]
@@ -379,6 +382,7 @@ public class ACValue {
 			}
 		}
 		
+		System.Threading.Thread.CurrentThread.CurrentCulture = l_Culture;
 		return l_Value;
 	}
 	

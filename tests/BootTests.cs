@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using SimpleMath;
 using Start;
 using UnityEngine;
@@ -52,6 +53,23 @@ namespace Tests
 		public void NumbersShowWithTheirUnit(double value, string shown)
 		{
 			Assert.Equal(shown, ACValue.instance.SetString(value));
+		}
+
+		[Fact]
+		public void NumbersShowTheSameWhereTheDecimalMarkIsAComma()
+		{
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			CultureInfo.CurrentCulture = comma;
+			try
+			{
+				Assert.Equal("999 2.50M", ACValue.instance.SetString(999.5) + " " + ACValue.instance.SetString(2.5e6));
+				Assert.Same(comma, CultureInfo.CurrentCulture);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			}
 		}
 
 		[Fact]
