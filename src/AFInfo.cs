@@ -45,7 +45,6 @@ public class AFInfo : MonoBehaviour {
 		Loading.Hide ();
 		if (error == null) {
 			ArtifactForm.instance.m_AFHaveCount--;
-			SetAbility(m_AFNumber);
 
 			EquipmentForm.instance.m_AFPoints[m_AFItemNumber] = 0;
 
@@ -58,6 +57,7 @@ public class AFInfo : MonoBehaviour {
 				}
 			}
 			EquipmentForm.instance.m_AFPoints[ArtifactForm.instance.GetAFHaveCount()] = 0;
+			SetAbility(m_AFNumber);
 
 			for(int i = 0; i < 30; i++)
 			{
