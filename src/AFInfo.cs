@@ -92,9 +92,9 @@ public class AFInfo : MonoBehaviour {
 
 		m_AFName.text = TextLocalization.Language.text(ArtifactForm.instance.GetAFHave(i_ItemNumber,1));
 
-		if((int)HeroForm.instance.m_ChangeBuffAFLeveUp > 0 && int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 3)) > 9000)
+		if((int)HeroForm.instance.m_ChangeBuffAFLeveUp > 0 && int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 3)) >= 9000)
 			m_AFLv.text = ArtifactForm.instance.GetAFHave(i_ItemNumber,2)+"([0077FF]+"+((int)EquipmentForm.instance.m_AFPoints[i_ItemNumber]+(int)EquipmentForm.instance.m_AllAFPoints+(int)HeroForm.instance.m_ChangeBuffAFLeveUp)+"[-])";
-		else if(((int)EquipmentForm.instance.m_AFPoints[i_ItemNumber] > 0 || (int)EquipmentForm.instance.m_AllAFPoints > 0) && int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 3)) > 9000)
+		else if(((int)EquipmentForm.instance.m_AFPoints[i_ItemNumber] > 0 || (int)EquipmentForm.instance.m_AllAFPoints > 0) && int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 3)) >= 9000)
 			m_AFLv.text = ArtifactForm.instance.GetAFHave(i_ItemNumber,2)+"(+"+((int)EquipmentForm.instance.m_AFPoints[i_ItemNumber]+(int)EquipmentForm.instance.m_AllAFPoints)+")";
 		else
 			m_AFLv.text = ArtifactForm.instance.GetAFHave(i_ItemNumber,2);
@@ -105,10 +105,10 @@ public class AFInfo : MonoBehaviour {
 		int _m_R2 = int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 5)) + (int.Parse(ArtifactForm.instance.GetAFHave(i_ItemNumber,2))-1) * int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 7));
 		int _m_Pts = ((int)EquipmentForm.instance.m_AFPoints[i_ItemNumber]+(int)EquipmentForm.instance.m_AllAFPoints+(int)HeroForm.instance.m_ChangeBuffAFLeveUp) * int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 7));
 		
-		if((int)HeroForm.instance.m_ChangeBuffAFLeveUp > 0 && int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 3)) > 9000)
+		if((int)HeroForm.instance.m_ChangeBuffAFLeveUp > 0 && int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 3)) >= 9000)
 			m_R2.text = ("+" + _m_R2 + "([0077FF]+"+_m_Pts+"[-])% "+TextLocalization.Language.text("cohtap032"));
 		
-		else if((((int)EquipmentForm.instance.m_AFPoints[i_ItemNumber] > 0 || (int)EquipmentForm.instance.m_AllAFPoints > 0) && int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 3)) > 9000))
+		else if((((int)EquipmentForm.instance.m_AFPoints[i_ItemNumber] > 0 || (int)EquipmentForm.instance.m_AllAFPoints > 0) && int.Parse(ArtifactForm.instance.GetAFData(m_AFNumber, 3)) >= 9000))
 			m_R2.text = ("+" + _m_R2 + "(+"+_m_Pts+")% "+TextLocalization.Language.text("cohtap032"));
 		else {
 			m_R2.text = ("+" + _m_R2 + "%" +TextLocalization.Language.text("cohtap032"));

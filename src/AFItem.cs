@@ -25,7 +25,7 @@ public class AFItem : MonoBehaviour
 	{
 		m_AFNumber = i_afnumber;
 		int _slot = Slot(i_afnumber);
-		int _pts = int.Parse(ArtifactForm.instance.GetAFData(i_afnumber, 3)) > 9000 ? (int)EquipmentForm.instance.m_AFPoints[_slot] + (int)EquipmentForm.instance.m_AllAFPoints : 0;
+		int _pts = int.Parse(ArtifactForm.instance.GetAFData(i_afnumber, 3)) >= 9000 ? (int)EquipmentForm.instance.m_AFPoints[_slot] + (int)EquipmentForm.instance.m_AllAFPoints : 0;
 		m_Name.text = Language.text(ArtifactForm.instance.GetAFHave(_slot, 1));
 		m_Lv.text = "Lv " + ArtifactForm.instance.GetAFHave(_slot, 2) + (_pts > 0 ? "(+" + _pts + ")" : string.Empty);
 		gameObject.SetActive(true);
