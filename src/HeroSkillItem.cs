@@ -146,6 +146,8 @@ public class HeroSkillItem : MonoBehaviour
                     // 배우기 불가능하다는 문구 
                     m_BtnTitle.text = TextLocalization.Language.text("lskill");
                     m_BtnText.text = TextLocalization.Language.text("cannotAfford");
+                    // 레벨이 표시 되지 않음
+                    m_LvTxt.text = string.Empty;
                     // 해금 안됐다는 설명
                     m_MassageTxt.text = TextLocalization.Language.text("learningskill");
                     // 소모코인 표시
@@ -304,15 +306,15 @@ public class HeroSkillItem : MonoBehaviour
             case 5:
                 if ((int)HeroForm.instance.m_ChangeBuffSkillLevel > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 15) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])" + TextLocalization.Language.text("cohtap016");
+                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])" + TextLocalization.Language.text("cohtap016");
                 }
                 else if ((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 15) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")" + TextLocalization.Language.text("cohtap016");
+                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")" + TextLocalization.Language.text("cohtap016");
                 }
                 else
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 15) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + TextLocalization.Language.text("cohtap016");
+                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + TextLocalization.Language.text("cohtap016");
                 }
                     break;
         }
