@@ -31,6 +31,7 @@ public class EarnEquipment : MonoBehaviour {
         }
         m_title.text = TextLocalization.Language.text("EMtxt014").Replace("[X]", i_Count.ToString());
         m_PlayState = AnimationState.isPlay;
+        m_isStop = false;
         StartCoroutine(ShowEM(i_Count));
     }
 

@@ -55,6 +55,7 @@ public class EquipmentField : MonoBehaviour {
     void OnEnable()
     {
         m_EmListUI.SetActive(false);
+        m_MoveState = UIMove.Close;
         m_Array.flip = UIBasicSprite.Flip.Nothing;
         SetValue();
     }

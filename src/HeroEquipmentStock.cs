@@ -229,6 +229,7 @@ public class HeroEquipmentStock : MonoBehaviour
         {
             i_go.GetComponent<EquipmentItem>().m_NewMask.SetActive(value: false);
             EquipmentForm.instance.m_NewEMItem.Remove(EquipmentForm.GetEMHave((int)m_nowPage, (int)i_go.GetComponent<EquipmentItem>().m_EMNumber, 1));
+            SetEMBtn();
         }
         MasterAudio.PlaySoundAndForget("Click");
         PxTapGameControl.SaveSoon();

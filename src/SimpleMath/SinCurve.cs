@@ -66,7 +66,7 @@ namespace SimpleMath
         {
             float step = 1f / (float)SampleCount;
             float curveLength = 0f;
-            Vector3 lastPoint = m_StartPoint;
+            Vector3 lastPoint = GetPointAtTime(0f);
 
             for (int i = 0; i <= SampleCount; i++)
             {
