@@ -139,12 +139,16 @@ namespace Tests
 			Assert.Equal("Unlocks at 600", Text("m_ReincarnItem/m_ReBtnTxt"));
 		}
 
-		[Fact]
-		public void TheTwentiethReincarnationUnlocksAHeroWhoseCutInGivesItWhenClosed()
+		[Theory]
+		[InlineData(PxTapGameControl.ScreenRatio.Mobile)]
+		[InlineData(PxTapGameControl.ScreenRatio.NewMobile)]
+		public void TheTwentiethReincarnationUnlocksAHeroWhoseCutInGivesItWhenClosed(PxTapGameControl.ScreenRatio screen)
 		{
 			Play play = Hero(s => { s.CharacterLV = 600; s.ReincarnCount = 19; });
+			Game.m_Screen = screen; // the scene's ratio: on the new mobile type the HUD comes back to 100 from the edges
 			Reincarnate(play);
 			play.Do("wait 20");
+			Assert.Equal(screen == PxTapGameControl.ScreenRatio.NewMobile ? 100 : 0, (int)Game.m_Clontrol.m_TopUI.localPosition.y);
 			Assert.True(HeroCharacter.instance.m_HeroPic[4].gameObject.activeSelf);
 			Assert.Equal(0, Game.m_Character);
 			play.Do("click HeroCharacter/m_BlackBG/m_CloseBtn");
