@@ -214,7 +214,10 @@ public partial class PxTapGameControl : MonoBehaviour
 		m_isType = 0;
 		if(m_WBKill)
 		{
-			Destroy(m_NowBakemono.gameObject);
+			if(m_NowBakemono != null)
+			{
+				Destroy(m_NowBakemono.gameObject);
+			}
 		}
 		else 
 		{
@@ -222,12 +225,9 @@ public partial class PxTapGameControl : MonoBehaviour
 		}
 		if(err != null)
 		{
-			if(message == null || message == string.Empty)
-			{
-				Loading.Hide();
-				ConfirmationWindow.Create(Language.text("confirmResumeGame"),WBReconnect);
-				return;
-			}
+			Loading.Hide();
+			ConfirmationWindow.Create(Language.text("confirmResumeGame"),WBReconnect);
+			return;
 		}
 		
 		m_WBKillinfoJSON = JSONNode.Parse (message)as JSONClass;
