@@ -31,6 +31,7 @@ public class FloatText : MonoBehaviour {
 		m_AlphaSpeed = i_AlphaSpeed;
 		m_MoveSpeed = i_MoveSpeed;
 		
+		gameObject.SetActive(false);
 		gameObject.SetActive(true);
 	}
 	

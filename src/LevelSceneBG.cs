@@ -23,6 +23,7 @@ public class LevelSceneBG : MonoBehaviour {
 	private float m_totalMovement;
 	private bool m_Active;
 	private Coroutine m_LowerRoutine;
+	private Coroutine m_AddRoutine;
 
 	public void Init(){
 		m_BGList = new string[]{"plain_1","forest_2","river_3","harbor_4","snow_5","ocean_6","siege_7","mountains_8","swamp_9","desert_10"};
@@ -76,11 +77,15 @@ public class LevelSceneBG : MonoBehaviour {
 	}
 
 	public void SetSpeed(float i_speed, float i_timer){
+		if(m_AddRoutine != null){
+			StopCoroutine(m_AddRoutine);
+			m_AddRoutine = null;
+		}
 		if(i_speed == 0){
 			m_LowerCurve.AddKey(i_timer, 0);
 			m_LowerRoutine = StartCoroutine(LowerSpeed(m_speedModifier, i_timer));
 		}else{
-			StartCoroutine(AddSpeed(i_speed, i_timer));
+			m_AddRoutine = StartCoroutine(AddSpeed(i_speed, i_timer));
 			if(m_LowerRoutine != null){
 				StopCoroutine(m_LowerRoutine);
 				m_LowerRoutine = null;

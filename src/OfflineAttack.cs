@@ -260,7 +260,7 @@ public class OfflineAttack : MonoBehaviour {
 		if (m_GetCoin > 0) {
 			MasterAudio.PlaySoundAndForget("OffCoin");
 		}
-		int _1coinShowObjNum = m_GetCoin < 20 ? (int) m_GetCoin : 15;
+		int _1coinShowObjNum = m_GetCoin < 15 ? (int) m_GetCoin : 15;
 		if (m_GetCoin > 0) {
 			SprayCGValue.instance.SetCoin(_1coinShowObjNum, m_GetCoin, m_CoinObj);
 		}

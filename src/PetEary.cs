@@ -21,6 +21,7 @@ public class PetEary : MonoBehaviour {
         instance.m_NameObj.transform.localScale = new Vector3(0, 1, 1);
         instance.m_PetName.text = PetForm.instance.GetEvolution(i_PetNumber) == 0 ? PetForm.instance.GetName(i_PetNumber) + TextLocalization.Language.text("earyex") : PetForm.instance.GetEvoName(i_PetNumber) + TextLocalization.Language.text("earyex");
         instance.m_PetIcon.spriteName = PetForm.instance.GetEvolution(i_PetNumber) == 0 ? "PT0" + PetForm.instance.m_Icon[i_PetNumber] + "1h" : "PT0" + PetForm.instance.m_Icon[i_PetNumber] + "3h";
+        instance.StopAllCoroutines();
         instance.StartCoroutine(instance.Move());
     }
     IEnumerator Move()

@@ -274,7 +274,7 @@ public class PetItem : MonoBehaviour
 		{
 			System.DateTime m_LastTime = System.Convert.ToDateTime(PetForm.instance.GetRebornTime(m_Number));
 			System.TimeSpan m_Timecheck = m_LastTime.Subtract(System.DateTime.Now);
-			m_Gem = (int)(20 * (System.Math.Log10(m_Timecheck.TotalSeconds)));
+			m_Gem = (int)(20 * (System.Math.Log10(System.Math.Max(1, m_Timecheck.TotalSeconds))));
 			
 			m_Btn.GetComponent<UISprite>().spriteName = "BTNSTG00";
 			m_Btn.GetComponent<UISprite>().color = new Color(1f,1f,1f);
