@@ -45,7 +45,7 @@ public class SharedWebView {
 			webView.Show(false, UniWebViewTransitionEdge.None, 0.4f, null);
 			
 		} else {
-			
+			Loading.Hide();
 		}
 	}
 

@@ -65,5 +65,16 @@ namespace Tests
 			play.Do("wait 0.5");
 			Assert.NotEqual("", play.Do("show Loading"));
 		}
+
+		[Fact]
+		public void AWebPageThatFailsToLoadTakesTheSpinnerDown()
+		{
+			Play play = new Play().Loaded();
+			UniWebView.Offline = true;
+			play.Do("click WebviewButton");
+			play.Do("wait 1");
+			Assert.False(GameObject.Find("UniWebView").GetComponent<UniWebView>().isShowing);
+			Assert.False(Loading.isShowing);
+		}
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-in for the UniWebView plug-in (UniWebView and its message, insets, orientation and edge types):
 // a web view with no network and nothing drawn. It records the page it is asked to load, raises its
-// load-complete event on the next frame (a blank page loads), keeps (and logs) whether it is shown, and raises
-// OnReceivedMessage when the page's message arrives: the start sends it with
-// `send UniWebView ReceivedMessage uniwebview://close`.
+// load-complete event on the next frame (a blank page loads; with Offline set by a test, the load fails as with
+// no connection), keeps (and logs) whether it is shown, and raises OnReceivedMessage when the page's message
+// arrives: the start sends it with `send UniWebView ReceivedMessage uniwebview://close`.
 using System;
 using UnityEngine;
 
@@ -42,6 +42,9 @@ public class UniWebView : MonoBehaviour
 	public event WebViewShouldCloseDelegate OnWebViewShouldClose;
 	public event InsetsForScreenOrientationDelegate InsetsForScreenOreitation;
 
+	/// <summary>A test's switch: no network connection, every load fails.</summary>
+	public static bool Offline;
+
 	public string url;
 	public bool backButtonEnable = true;
 	bool loading;
@@ -57,8 +60,8 @@ public class UniWebView : MonoBehaviour
 	{
 		if (!loading) return;
 		loading = false;
-		Debug.Log("UniWebView loaded " + url);
-		if (OnLoadComplete != null) OnLoadComplete(this, true, null);
+		Debug.Log("UniWebView " + (Offline ? "could not load " : "loaded ") + url);
+		if (OnLoadComplete != null) OnLoadComplete(this, !Offline, Offline ? "no connection" : null);
 	}
 
 	public void Show(bool fade, UniWebViewTransitionEdge direction, float duration, Action finishAction) { isShowing = true; Debug.Log("UniWebView shown"); if (finishAction != null) finishAction(); }
