@@ -37,6 +37,7 @@ public class VIPButt : MonoBehaviour
 			this.ButtonTxt.color = Color.gray;
 			this.Btn.GetComponent<BoxCollider>().enabled = false;
 		}
+		this.Ebe = true;
 	}
 
 	private void Refresh()

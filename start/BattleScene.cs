@@ -344,6 +344,7 @@ namespace Start
 			VIPButt vip = Child<VIPButt>(atvice.m_DailyPanel, "VIPButt");
 			vip.Btn = Child<UISprite>(vip.gameObject, "Btn").gameObject;
 			Button(vip.Btn, vip, "Collect");
+			UIEventListener.Get(Child(atvice.m_DailyPanel, "Close")).onClick = go => atvice.m_DailyPanel.SetActive(false);
 		}
 
 		// a pet's row: closed until the pet can be hired; its head sprites are the pet's icon, normal and evolved

@@ -68,11 +68,15 @@ namespace Tests
 			play.Do("click PxTapGameControl/m_Clontrol/m_DailyBtn");
 			Assert.Contains("its collider is off", Host.Execute("click NewAtvice/m_DailyPanel/VIPButt/Btn"));
 			Assert.Equal(0, (int)PXSave.instance.isVIP);
+			play.Do("click NewAtvice/m_DailyPanel/Close");
 
 			string file = Path.Combine(play.Data, "server.json");
 			JSONNode server = JSON.Parse(File.ReadAllText(file));
 			server["accounts"][0]["achieve"]["vip"].AsInt = 1; // a VIP day bought
 			File.WriteAllText(file, server.ToString());
+			play.Do("send NewMail CheckMail"); // a request brings the day; the panel shows it when it opens again
+			play.Do("click PxTapGameControl/m_Clontrol/m_DailyBtn");
+			Assert.Contains("VIPButt/Progress: 1/1\n", play.Do("show NewAtvice/m_DailyPanel"));
 			play.Restart();
 			play.Loaded();
 			Assert.Equal(1, (int)PXSave.instance.isVIP);
