@@ -197,6 +197,7 @@ public class P5UI_210_Mall : MonoBehaviour {
             if (lastButton.data.m_ItemType == MallItemType.GoldUp || lastButton.data.m_ItemType == MallItemType.ExpUP) {
                 PXSave.instance.FetchItem();
                 ResetDataList();
+                m_Start = 0;
                 ResetItemList();
                 m_ScrollPanel.transform.localPosition = new Vector3(-410, 0, 0);
                 m_ScrollPanel.clipOffset = new Vector2(410, 0);
@@ -429,7 +430,6 @@ public class P5UI_210_Mall : MonoBehaviour {
             }
             if (success) {
                 TextEffect.Notice(TextLocalization.Language.text("buygem") + ": " + get);
-                TextEffect.Notice(TextLocalization.Language.text("buygem") + ": " + get);
                 PXSave.save(true);
                 PxTapGameControl.instance.BeforeReportBattle();
                 PxTapGameControl.instance.BeforeReportBattleIAP(index, "GoogleIAP", "TWD", pay, get);
@@ -472,7 +472,6 @@ public class P5UI_210_Mall : MonoBehaviour {
             }
 
             if (success) {
-                TextEffect.Notice(TextLocalization.Language.text("buygem") + ": " + message);
                 TextEffect.Notice(TextLocalization.Language.text("buygem") + ": " + message);
                 PXSave.save(true);
                 PxTapGameControl.instance.BeforeReportBattle();
