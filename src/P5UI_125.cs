@@ -57,6 +57,9 @@ public class P5UI_125 : MonoBehaviour {
             tempList[i] = tempObj.GetComponent<TitleItem>();
             tempList[i].Setup(titleList[i], false);
         }
+        for (int i = nowCurrent; i < m_ItemList.Length; i++) {
+            Destroy(m_ItemList[i].gameObject);
+        }
         m_ItemList = tempList;
 
         for (int i = 0; i < m_ItemList.Length; i++) {
@@ -98,6 +101,8 @@ public class P5UI_125 : MonoBehaviour {
 		if (error == null) {
 			PXSave.instance.playerTitle = newTitle;
 			ChangeTitle (newTitle);
+		} else {
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}
     }
 

@@ -47,6 +47,7 @@ public class P5UI_310_Mission : MonoBehaviour {
 	private void OnMissionReport(string error, string message) {
 		if (error != null) {
 			Loading.Hide();
+			TextEffect.Notice(TextLocalization.Language.text("reportFail"));
 			return;
 		}
 		PXSave.earnCurrency(InGameCurrency.coin, ZallaDexLogin.GameServer.LastMission.coin);
@@ -57,6 +58,7 @@ public class P5UI_310_Mission : MonoBehaviour {
 	}
 	private void OnMissionLoaded(string error, string message) {
 		Loading.Hide();
+		OnDisable();
 		OnEnable();
 	}
 }
