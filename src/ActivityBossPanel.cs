@@ -157,7 +157,7 @@ public class ActivityBossPanel : MonoBehaviour {
 				m_ABInfoJSON["wbInfo"][i2]["bossNumber"] = m_Boss;
 				m_ABInfoJSON["wbInfo"][i2]["reward01result"] = m_Boss.Replace("WB","SOL");
 				// 雙倍HP
-				m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt = (int.Parse(m_Boss.Substring(3,2)) >= 25)?(m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt)*2:m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt;
+				m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt = (int.Parse(m_Boss.Substring(2,2)) >= 25)?(m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt)*2:m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt;
 			}
 
 			this.m_CP = m_CP["cp"].AsInt;
@@ -366,7 +366,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [5]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABLGHP", ZallaDexLogin.GameServer.ItemList["ABLGHP"].AsInt), OnUseBossLGHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else
 		{
 			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABLGHP",(m_Level >= 25)?240000000:120000000), OnUpdateBossLGHP);
@@ -378,7 +378,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [5]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABLGHP",(m_Level >= 25)?240000000:120000000), OnUpdateBossLGHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else{
 			m_ABBossDate[5].BossHP = GetActivityBossHP(m_ABBossDate[5].BossName);
 			m_ABBossDate[5].HPValue.text = ACValue.instance.SetString(m_ABBossDate[5].BossHP)+" / "+ACValue.instance.SetString(m_ABInfoJSON["wbInfo"][5]["bossHP"].AsDouble);
@@ -392,7 +392,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [4]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABURHP", ZallaDexLogin.GameServer.ItemList["ABURHP"].AsInt), OnUseBossURHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else
 		{
 			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABURHP",(m_Level >= 25)?86400000:43200000), OnUpdateBossURHP);
@@ -404,7 +404,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [4]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABURHP",(m_Level >= 25)?86400000:43200000), OnUpdateBossURHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else{
 			m_ABBossDate[4].BossHP = GetActivityBossHP(m_ABBossDate[4].BossName);
 			m_ABBossDate[4].HPValue.text = ACValue.instance.SetString(m_ABBossDate[4].BossHP)+" / "+ACValue.instance.SetString(m_ABInfoJSON["wbInfo"][4]["bossHP"].AsDouble);
@@ -418,7 +418,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [3]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABSSRHP", ZallaDexLogin.GameServer.ItemList["ABSSRHP"].AsInt), OnUseBossSSRHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else
 		{
 			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSSRHP",(m_Level >= 25)?38400000:19200000), OnUpdateBossSSRHP);
@@ -430,7 +430,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [3]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSSRHP",(m_Level >= 25)?38400000:19200000), OnUpdateBossSSRHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else{
 			m_ABBossDate[3].BossHP = GetActivityBossHP(m_ABBossDate[3].BossName);
 			m_ABBossDate[3].HPValue.text = ACValue.instance.SetString(m_ABBossDate[3].BossHP)+" / "+ACValue.instance.SetString(m_ABInfoJSON["wbInfo"][3]["bossHP"].AsDouble);
@@ -443,7 +443,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [2]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABSRHP", ZallaDexLogin.GameServer.ItemList["ABSRHP"].AsInt), OnUseBossSRHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else
 		{
 			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSRHP",(m_Level >= 25)?2700000:1350000), OnUpdateBossSRHP);
@@ -455,7 +455,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [2]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSRHP",(m_Level >= 25)?2700000:1350000), OnUpdateBossSRHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else{
 			m_ABBossDate[2].BossHP = GetActivityBossHP(m_ABBossDate[2].BossName);
 			m_ABBossDate[2].HPValue.text = ACValue.instance.SetString(m_ABBossDate[2].BossHP)+" / "+ACValue.instance.SetString(m_ABInfoJSON["wbInfo"][2]["bossHP"].AsDouble);
@@ -468,7 +468,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [1]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABRHP", ZallaDexLogin.GameServer.ItemList["ABRHP"].AsInt), OnUseBossRHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else
 		{
 			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABRHP",(m_Level >= 25)?840000:420000), OnUpdateBossRHP);
@@ -480,7 +480,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [1]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABRHP",(m_Level >= 25)?840000:420000), OnUpdateBossRHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else{
 			m_ABBossDate[1].BossHP = GetActivityBossHP(m_ABBossDate[1].BossName);
 			m_ABBossDate[1].HPValue.text = ACValue.instance.SetString(m_ABBossDate[1].BossHP)+" / "+ACValue.instance.SetString(m_ABInfoJSON["wbInfo"][1]["bossHP"].AsDouble);
@@ -493,7 +493,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [0]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABNHP", ZallaDexLogin.GameServer.ItemList["ABNHP"].AsInt), OnUseBossNHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else
 		{
 			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABNHP",(m_Level >= 25)?78000:39000), OnUpdateBossNHP);
@@ -505,7 +505,7 @@ public class ActivityBossPanel : MonoBehaviour {
 		int.TryParse(m_ABInfoJSON["wbInfo"] [0]["bossNumber"].ToString().Substring(3,2),out m_Level);
 		if(err != null)
 		{
-			ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABNHP",(m_Level >= 25)?78000:39000), OnUpdateBossNHP);
+			TextEffect.Notice (TextLocalization.Language.text ("reportFail"));
 		}else{
 			m_ABBossDate[0].BossHP = GetActivityBossHP(m_ABBossDate[0].BossName);
 			m_ABBossDate[0].HPValue.text = ACValue.instance.SetString(m_ABBossDate[0].BossHP)+" / "+ACValue.instance.SetString(m_ABInfoJSON["wbInfo"][0]["bossHP"].AsDouble);

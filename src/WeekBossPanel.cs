@@ -356,10 +356,7 @@ public class WeekBossPanel : MonoBehaviour {
 
 	void OnUseBossLGHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.use, "WBLGHP", GameServer.ItemList ["WBLGHP"].AsInt),
-				OnUseBossLGHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			GameServer.itemQuery (
 				new ItemQuery (ItemAction.buy, "WBLGHP", 120000000), // buy WBLGHP 120000000
@@ -369,10 +366,7 @@ public class WeekBossPanel : MonoBehaviour {
 	}
 	void OnUpdateBossLGHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.buy, "WBLGHP", 120000000), // buy WBLGHP 120000000
-				OnUpdateBossLGHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			m_WBBossDate[5].BossHP = GetWeekBossHP(m_WBBossDate [5].BossName);
 			m_WBBossDate[5].HPValue.text = ACValue.instance.SetString (m_WBBossDate[5].BossHP) + " / " + ACValue.instance.SetString (m_WBInfoJSON["wbInfo"] [5] ["bossHP"].AsDouble);
@@ -382,10 +376,7 @@ public class WeekBossPanel : MonoBehaviour {
 
 	void OnUseBossURHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.use, "WBURHP", GameServer.ItemList ["WBURHP"].AsInt),
-				OnUseBossURHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			GameServer.itemQuery (
 				new ItemQuery (ItemAction.buy, "WBURHP", 43200000), // buy WBURHP 43200000
@@ -395,10 +386,7 @@ public class WeekBossPanel : MonoBehaviour {
 	}
 	void OnUpdateBossURHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.buy, "WBURHP", 43200000), // buy WBURHP 43200000
-				OnUpdateBossURHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			m_WBBossDate[4].BossHP = GetWeekBossHP(m_WBBossDate [4].BossName);
 			m_WBBossDate[4].HPValue.text = ACValue.instance.SetString (m_WBBossDate[4].BossHP) + " / " + ACValue.instance.SetString (m_WBInfoJSON["wbInfo"] [4] ["bossHP"].AsDouble);
@@ -408,10 +396,7 @@ public class WeekBossPanel : MonoBehaviour {
 
 	void OnUseBossSSRHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.use, "WBSSRHP", GameServer.ItemList ["WBSSRHP"].AsInt),
-				OnUseBossSSRHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			GameServer.itemQuery (
 				new ItemQuery (ItemAction.buy, "WBSSRHP", 19200000), // buy WBSSRHP 19200000
@@ -421,10 +406,7 @@ public class WeekBossPanel : MonoBehaviour {
 	}
 	void OnUpdateBossSSRHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.buy, "WBSSRHP", 19200000), // buy WBSSRHP 19200000
-				OnUpdateBossSSRHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			m_WBBossDate[3].BossHP = GetWeekBossHP(m_WBBossDate [3].BossName);
 			m_WBBossDate[3].HPValue.text = ACValue.instance.SetString (m_WBBossDate[3].BossHP) + " / " + ACValue.instance.SetString (m_WBInfoJSON["wbInfo"] [3] ["bossHP"].AsDouble);
@@ -434,10 +416,7 @@ public class WeekBossPanel : MonoBehaviour {
 
 	void OnUseBossSRHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.use, "WBSRHP", GameServer.ItemList ["WBSRHP"].AsInt),
-				OnUseBossSRHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			GameServer.itemQuery (
 				new ItemQuery (ItemAction.buy, "WBSRHP", 1350000), // buy WBSRHP 1350000
@@ -447,10 +426,7 @@ public class WeekBossPanel : MonoBehaviour {
 	}
 	void OnUpdateBossSRHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.buy, "WBSRHP", 1350000), // buy WBSRHP 1350000
-				OnUpdateBossSRHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			m_WBBossDate[2].BossHP = GetWeekBossHP(m_WBBossDate [2].BossName);
 			m_WBBossDate[2].HPValue.text = ACValue.instance.SetString (m_WBBossDate[2].BossHP) + " / " + ACValue.instance.SetString (m_WBInfoJSON["wbInfo"] [2] ["bossHP"].AsDouble);
@@ -460,10 +436,7 @@ public class WeekBossPanel : MonoBehaviour {
 
 	void OnUseBossRHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.use, "WBRHP", GameServer.ItemList ["WBRHP"].AsInt),
-				OnUseBossRHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			GameServer.itemQuery (
 				new ItemQuery (ItemAction.buy, "WBRHP", 420000), // buy WBRHP 420000
@@ -473,10 +446,7 @@ public class WeekBossPanel : MonoBehaviour {
 	}
 	void OnUpdateBossRHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.buy, "WBRHP", 420000), // buy WBRHP 420000
-				OnUpdateBossRHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			m_WBBossDate[1].BossHP = GetWeekBossHP(m_WBBossDate [1].BossName);
 			m_WBBossDate[1].HPValue.text = ACValue.instance.SetString (m_WBBossDate[1].BossHP) + " / " + ACValue.instance.SetString (m_WBInfoJSON["wbInfo"] [1] ["bossHP"].AsDouble);
@@ -486,10 +456,7 @@ public class WeekBossPanel : MonoBehaviour {
 
 	void OnUseBossNHP(string err, string message){
 		if (err != null) {
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.use, "WBNHP", GameServer.ItemList ["WBNHP"].AsInt),
-				OnUseBossNHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			GameServer.itemQuery (
 				new ItemQuery (ItemAction.buy, "WBNHP", 39000), // buy WBNHP 39000
@@ -499,11 +466,7 @@ public class WeekBossPanel : MonoBehaviour {
 	}
 	void OnUpdateBossNHP(string err, string message){
 		if (err != null) {
-			// buy WBNHP 39000
-			GameServer.itemQuery (
-				new ItemQuery (ItemAction.buy, "WBNHP", 39000), // buy WBNHP 39000
-				OnUpdateBossNHP
-			);
+			TextEffect.Notice (TextLocalization.Language.text("reportFail"));
 		}else{
 			m_WBBossDate[0].BossHP = GetWeekBossHP(m_WBBossDate [0].BossName);
 			m_WBBossDate[0].HPValue.text = ACValue.instance.SetString (m_WBBossDate[0].BossHP) + " / " + ACValue.instance.SetString (m_WBInfoJSON["wbInfo"] [0] ["bossHP"].AsDouble);

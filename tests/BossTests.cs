@@ -36,6 +36,22 @@ namespace Tests
 			File.WriteAllText(file, state.ToString());
 		}
 
+		/// <summary>Runs command as a reply comes in (its requests wait for that reply's end); the connection drops at the reply
+		/// after its first and comes back at the one after the requests that first reply sends.</summary>
+		static void Drop(Play play, string command)
+		{
+			StatsQuery none = new StatsQuery(StatsAction.earn, "coin", 0);
+			GameServer.statsQuery(none, (e, m) =>
+			{
+				play.Do(command);
+				GameServer.statsQuery(none, (e2, m2) =>
+				{
+					GameServer.Down = true;
+					GameServer.statsQuery(none, (e3, m3) => GameServer.Down = false);
+				});
+			});
+		}
+
 		static void Gems(Play play, int gems)
 		{
 			PXSave.instance.gem = gems;
@@ -182,6 +198,28 @@ namespace Tests
 			play.Do("click DailyBossWindow/ActivityTab");
 			Assert.Equal("TextEffect/m_Label: This boss is not open now.\n", play.Do("show TextEffect"));
 			Assert.False(Game.m_ActivityBossUI.m_Panel.activeSelf);
+		}
+
+		[Fact]
+		public void AnActivityBossOfLevel25OrMoreHasTwiceTheHpAndAFailedHpRequestIsReportedNotSentAgain()
+		{
+			Play play = new Play().Loaded();
+			Arrive(play);
+			play.Do("click PxTapGameControl/m_Clontrol/m_DailyBossBtn");
+			Drop(play, "click DailyBossWindow/ActivityTab");
+			Assert.Equal("TextEffect/m_Label: Could not reach the server.\n", play.Do("show TextEffect"));
+			Assert.Equal(0, GameServer.ItemList["ABNHP"].AsInt);
+
+			play.Do("click ActivityBossWindow/Close");
+			Play.Own("ABNHP", 39000);
+			Play.Own("ABRHP", 420000);
+			PXSave.instance.AB_Number[0] = "WB301"; // level 30, the first boss
+			PXSave.instance.AB_Number[1] = "WB032"; // level 3, the second
+			play.Do("click PxTapGameControl/m_Clontrol/m_DailyBossBtn");
+			play.Do("click DailyBossWindow/ActivityTab");
+			string panel = play.Do("show ActivityBossWindow");
+			Assert.Contains("m_ABBossDate[0]/HPValue: 39K / 78K", panel);
+			Assert.Contains("m_ABBossDate[1]/HPValue: 420K / 420K", panel);
 		}
 
 		[Fact]
