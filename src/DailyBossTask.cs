@@ -51,6 +51,11 @@ public class DailyBossTask : MonoBehaviour {
 			Daily[0].collected=true;
 			GameServer.trophyQuery(Trophy[(int)PXSave.instance.DailyBoss-1].TrophyName, OnCollect);
 		}
+		else
+		{
+			Loading.Hide();
+			TextEffect.Notice(TextLocalization.Language.text("confirmResumeGame"));
+		}
 	}
 
 	void OnCollect (string error, string message)
@@ -140,6 +145,11 @@ public class DailyBossTask : MonoBehaviour {
 			TextEffect.Notice(TextLocalization.Language.text("earn")+" [0080DD]"+TextLocalization.Language.text(reward.item)+"[-]");
 
 		}
+		}
+		else
+		{
+			Loading.Hide();
+			TextEffect.Notice(TextLocalization.Language.text("confirmResumeGame"));
 		}
 	}
 	void Refresh() {

@@ -86,6 +86,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ACollectThatFailsHidesTheOverlayAndSaysSo()
+		{
+			Play play = Window("DailyTab", a => a["stats"]["DailyBoss"].AsInt = 1);
+			PXSave.instance.DailyBoss = 1;
+			GameServer.Down = true;
+			play.Do("send DailyBossWindow/DailyBossTask Collect");
+			Assert.False(Loading.isShowing);
+			Assert.Equal("TextEffect/m_Label: The connection failed. Try again?\n", play.Do("show TextEffect"));
+			GameServer.Down = false;
+			play.Do("wait 3");
+			Drop(play, "send DailyBossWindow/DailyBossTask Collect"); // the trophy's request fails
+			Assert.False(Loading.isShowing);
+			Assert.Equal("TextEffect/m_Label: The connection failed. Try again?\n", play.Do("show TextEffect"));
+			Assert.Equal(0, (double)PXSave.instance.gem);
+		}
+
+		[Fact]
 		public void TheCashItemThatTheSecondDailyTrophyBuysIsOneItemShownAndUsed()
 		{
 			Play play = Window("DailyTab", a => a["stats"]["DailyBoss"].AsInt = 2);
