@@ -185,6 +185,7 @@ public class GuildListPanel : MBehaviour {
 	
 	void OnGetMoney(string err, string message){
 		if(err != null){
+			Loading.Hide();
 			TextEffect.Notice(TextLocalization.Language.text("reportFail"));
 			return;
 		}

@@ -70,6 +70,11 @@ namespace Tests
 			ann.Do("input Guild/GuildList/createName Tigers");
 			Assert.Contains(Language.text("cannotAffordGem"), ann.Do("show TextEffect"));
 			PXSave.instance.gem = 50;
+			GameServer.Down = true;
+			ann.Do("input Guild/GuildList/createName Tigers");
+			Assert.False(Loading.isShowing);
+			Assert.Contains(Language.text("reportFail"), ann.Do("show TextEffect"));
+			GameServer.Down = false;
 			ann.Do("input Guild/GuildList/createName Tigers");
 			Assert.Equal(0, (double)PXSave.instance.gem);
 			Assert.Contains("Guild/subject: Tigers\n", ann.Do("show Guild"));
