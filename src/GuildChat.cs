@@ -27,7 +27,7 @@ public class GuildChat : MonoBehaviour {
 				textList.Add(((string)json["array"][i]["nick"]).Split('|')[0] + ": " + (string)json["array"][i]["msg"]);
 			}
 			InputSetActive(true);
-			GoUtil.Delay(RefreshChat, 3.6f, true);
+			Invoke("RefreshChat", 3.6f);
 		}		
 	}
 	
@@ -46,8 +46,12 @@ public class GuildChat : MonoBehaviour {
 					}
 				}
 			}
-			if(enabled) GoUtil.Delay(RefreshChat, 3.6f, true);
+			if(isActiveAndEnabled) Invoke("RefreshChat", 3.6f);
 		}
+	}
+
+	void OnDisable(){
+		CancelInvoke("RefreshChat");
 	}
 
 	void InputSetActive(bool On){

@@ -167,6 +167,15 @@ namespace Tests
 			As(bob, () => GameServer.sendChat("still here?", ChatChannel.Guild, null));
 			ann.Do("wait 4");
 			Assert.EndsWith("\nBob: hello\nAnn: " + new string('x', 140) + "\nBob: still here?\n", ann.Do("show Guild/MyGuild/GuildChat"));
+
+			// a closed chat polls no more; opened again, it reads the lines said meanwhile
+			UILabel lines = GameObject.Find("Guild/MyGuild/GuildChat/textList/textLabel").GetComponent<UILabel>();
+			ann.Do("click Menu/Friends");
+			As(bob, () => GameServer.sendChat("bye", ChatChannel.Guild, null));
+			ann.Do("wait 4");
+			Assert.EndsWith("\nBob: still here?", lines.text);
+			ann.Do("click Menu/Guild");
+			Assert.EndsWith("\nBob: still here?\nBob: bye\n", ann.Do("show Guild/MyGuild/GuildChat"));
 		}
 
 		[Fact]
