@@ -241,7 +241,10 @@ public class GuildSkill : MonoBehaviour
 
 		while( _Et.TotalMilliseconds > 0 )
 		{
-			_skillG.transform.position = PxTapGameControl.instance.m_NowCharacter.transform.position;
+			if( _skillG != null )
+			{
+				_skillG.transform.position = PxTapGameControl.instance.m_NowCharacter.transform.position;
+			}
 			
 			_Et = _St.Subtract( ZallaDexLogin.GameServer.ServerTime );
 
@@ -252,7 +255,10 @@ public class GuildSkill : MonoBehaviour
 			yield return new WaitForFixedUpdate();
 		}
 
-		_skillG.SetClose();
+		if( _skillG != null )
+		{
+			_skillG.SetClose();
+		}
 
 		OtherSkillForm.instance.m_Utility[1] = 1f;
 

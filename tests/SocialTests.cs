@@ -205,6 +205,18 @@ namespace Tests
 			Assert.Equal("", ann.Do("show " + skill + "/m_Icon"));
 			ann.Do("click " + skill + "/m_Icon");
 			Assert.Equal(1.3, HeroForm.instance.m_AttackDamage / damage, 5);
+
+			// the hero tab closed while it lasts and opened again (the guild's reply comes once it is open, as over a network): it cools
+			// down; its effect did not go back to the pool, and the next cast runs without one
+			ann.Do("click PxTapGameControl/m_Clontrol/m_ChUIMenuBut");
+			ann.Do("click PxTapGameControl/m_Clontrol/m_ChUIMenuBut");
+			ann.Do("send " + skill + " SetSkill");
+			GameServer.Shift = TimeSpan.FromSeconds(5402);
+			ann.Do("wait 1");
+			ann.Do("click " + skill + "/m_Icon");
+			GameServer.Shift = TimeSpan.FromSeconds(5463);
+			ann.Do("wait 1");
+			Assert.StartsWith(skill + "/m_Icon/m_TimeTxt: 43:5", ann.Do("show " + skill + "/m_Icon"));
 		}
 
 		[Fact]
