@@ -64,7 +64,9 @@ public class FriendButt : MonoBehaviour {
 		
 		m_playerPic.mainTexture = MjFriend.DefaultPortrait;
 		if(!string.IsNullOrEmpty(iData.fbid))
-			GameServer.LoadFbProfilePic(iData.fbid, OnLoadFbPicture);
+			GameServer.LoadFbProfilePic(iData.fbid, delegate(string error, Texture2D pic) {
+				if(m_FbID == iData.fbid) OnLoadFbPicture(error, pic);
+			});
 		
 		// Button
 		if(iType == FriendPanelType.Existing){

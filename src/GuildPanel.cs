@@ -270,7 +270,7 @@ public class GuildPanel : MBehaviour
 		}
 		
 		GameServer.guildQuery(GuildAction.memberList, GameServer.playerInfo.guildID, OnMemberLoaded);
-		if (applicants.Length == 0) {
+		if (applicants.Length == 1) {
 			Switch2Member();
 		}
 	}

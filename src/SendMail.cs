@@ -125,7 +125,7 @@ public class SendMail : MBehaviour {
 		}
 
 		if (coinSent > 0L && coinSent < 100L) {
-			coinSent = 1L;
+			coinSent = 100L;
 		}
 		if (!PXSave.canAfford(new ItemCost(InGameCurrency.coin, coinCost))) {
 			TextEffect.Notice(TextLocalization.Language.text("cannotAfford"));
