@@ -70,6 +70,11 @@ namespace Tests
 			ann.Do("input Guild/GuildList/createName Tigers");
 			Assert.Contains(Language.text("cannotAffordGem"), ann.Do("show TextEffect"));
 			PXSave.instance.gem = 50;
+			GameServer.Down = true;
+			ann.Do("input Guild/GuildList/createName Tigers");
+			Assert.False(Loading.isShowing);
+			Assert.Contains(Language.text("reportFail"), ann.Do("show TextEffect"));
+			GameServer.Down = false;
 			ann.Do("input Guild/GuildList/createName Tigers");
 			Assert.Equal(0, (double)PXSave.instance.gem);
 			Assert.Contains("Guild/subject: Tigers\n", ann.Do("show Guild"));
@@ -162,6 +167,15 @@ namespace Tests
 			As(bob, () => GameServer.sendChat("still here?", ChatChannel.Guild, null));
 			ann.Do("wait 4");
 			Assert.EndsWith("\nBob: hello\nAnn: " + new string('x', 140) + "\nBob: still here?\n", ann.Do("show Guild/MyGuild/GuildChat"));
+
+			// a closed chat polls no more; opened again, it reads the lines said meanwhile
+			UILabel lines = GameObject.Find("Guild/MyGuild/GuildChat/textList/textLabel").GetComponent<UILabel>();
+			ann.Do("click Menu/Friends");
+			As(bob, () => GameServer.sendChat("bye", ChatChannel.Guild, null));
+			ann.Do("wait 4");
+			Assert.EndsWith("\nBob: still here?", lines.text);
+			ann.Do("click Menu/Guild");
+			Assert.EndsWith("\nBob: still here?\nBob: bye\n", ann.Do("show Guild/MyGuild/GuildChat"));
 		}
 
 		[Fact]
@@ -191,6 +205,18 @@ namespace Tests
 			Assert.Equal("", ann.Do("show " + skill + "/m_Icon"));
 			ann.Do("click " + skill + "/m_Icon");
 			Assert.Equal(1.3, HeroForm.instance.m_AttackDamage / damage, 5);
+
+			// the hero tab closed while it lasts and opened again (the guild's reply comes once it is open, as over a network): it cools
+			// down; its effect did not go back to the pool, and the next cast runs without one
+			ann.Do("click PxTapGameControl/m_Clontrol/m_ChUIMenuBut");
+			ann.Do("click PxTapGameControl/m_Clontrol/m_ChUIMenuBut");
+			ann.Do("send " + skill + " SetSkill");
+			GameServer.Shift = TimeSpan.FromSeconds(5402);
+			ann.Do("wait 1");
+			ann.Do("click " + skill + "/m_Icon");
+			GameServer.Shift = TimeSpan.FromSeconds(5463);
+			ann.Do("wait 1");
+			Assert.StartsWith(skill + "/m_Icon/m_TimeTxt: 43:5", ann.Do("show " + skill + "/m_Icon"));
 		}
 
 		[Fact]
