@@ -654,7 +654,7 @@ public class MjGameControl : MBehaviour
         playerNames[0] = PXSave.instance.playerName;
 
         Ranking[] localRanking = ZallaDexLogin.GameServer.readLeaderboard("playerLvl");
-        if (localRanking != null)
+        if (localRanking != null && localRanking.Any(r => r.nick.Split('|')[0] != PXSave.instance.playerName))
         {
             for (int i = 1; i < 4; i++)
             {

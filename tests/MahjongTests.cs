@@ -87,6 +87,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APlayerAloneOnTheServerMeetsStandInsAtTheTable()
+		{
+			// the leaderboard holds only the player's own account: no other name to draw
+			Play play = new Play().Loaded();
+			System.Threading.Thread start = new System.Threading.Thread(() => play.Do("click P5UI_301_InTime/m_ItemList[0]")) { IsBackground = true };
+			start.Start();
+			bool dealt = start.Join(20000);
+			PXSave.instance.playerName = "-"; // ends a draw of names that hangs
+			start.Join();
+			Assert.True(dealt);
+			Assert.All(MjGameControl.playerNames.Skip(1), name => Assert.Matches("^MjPlayer[0-9]{4}$", name));
+		}
+
+		[Fact]
 		public void AGamePaysTheStakeRollsTheDealerAndDeals()
 		{
 			Play play = new Play();

@@ -178,11 +178,10 @@ namespace ZallaDexLogin
 			});
 		}
 
-		/// <summary>Every account by the stat, highest first; null while this player is alone on the server.</summary>
+		/// <summary>Every account by the stat, highest first (the player's own among them).</summary>
 		public static Ranking[] readLeaderboard(string stat)
 		{
 			JSONNode all = Load()["accounts"];
-			if (all.Count < 2) return null;
 			return Enumerable.Range(0, all.Count).Select(i => all[i]).OrderByDescending(a => a["stats"][stat].AsDouble)
 				.Select(a => new Ranking { nick = a["nick"] }).ToArray();
 		}
