@@ -1717,9 +1717,9 @@ public class MjGameControl : MBehaviour
                 int straight3 = UnityEngine.Random.Range(0, 7) + UnityEngine.Random.Range(0, 3) * 9;
                 int straight4 = UnityEngine.Random.Range(0, 7) + UnityEngine.Random.Range(0, 3) * 9;
                 int[] fourStraights = { straight1 * 4 + 1, straight1 * 4 + 5, straight1 * 4 + 9,
-										  straight2 * 4 + 1, straight2 * 4 + 5, straight2 * 4 + 9,
-										  straight3 * 4 + 1, straight3 * 4 + 5, straight3 * 4 + 9,
-										  straight4 * 4 + 1, straight4 * 4 + 5, straight4 * 4 + 9 };
+										  straight2 * 4 + 2, straight2 * 4 + 6, straight2 * 4 + 10,
+										  straight3 * 4 + 3, straight3 * 4 + 7, straight3 * 4 + 11,
+										  straight4 * 4 + 4, straight4 * 4 + 8, straight4 * 4 + 12 };
                 for (int i = 0; i < 12; i++)
                 {
                     startHands[0][i] = (MjTile)fourStraights[i];

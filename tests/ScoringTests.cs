@@ -281,6 +281,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheFourStraightsPresetDealsEachTileOnce()
+		{
+			CheatGame(6);
+			int[] ids = Table.players.SelectMany(h => h.Hand).Where(t => t > 0).Select(t => (int)t).ToArray();
+			Assert.Equal(ids.Length, ids.Distinct().Count());
+		}
+
+		[Fact]
 		public void TheCheatsPresetTheHandBlockALossReserveADrawAndSwapTilesForGems()
 		{
 			// SH004: pairs of the four winds; seat 1 waits on 中 (seats 2 and 3 cannot win on one tile)
