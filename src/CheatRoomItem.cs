@@ -53,7 +53,7 @@ public class CheatRoomItem : MBehaviour {
 			else playerCountLabel.text = TextLocalization.Language.text("need1");
 		}
 		
-		swapTimeLabel.enabled = (json["mode"].AsInt | 2) == 2;
+		swapTimeLabel.enabled = (json["mode"].AsInt & 2) == 2;
 		SetActive(true);
 	}
 	

@@ -455,6 +455,7 @@ public class MjGameControl : MBehaviour
             MainHall.MjPlus = true;
         else
             MainHall.MjPlus = false;
+        MainHall.MjTitleUIPlus = MainHall.MjPlus;
         int time = 5;
         switch(_timeLimit)
         {
@@ -822,7 +823,7 @@ public class MjGameControl : MBehaviour
             return;
         }
 
-		if (MainHall.MjTitleUIPlus || (roomData ["room"].AsInt & 2) == 2) {
+		if (MainHall.MjTitleUIPlus) {
 			MainHall.MjPlus = true;
 		}else {
 			MainHall.MjPlus = false;

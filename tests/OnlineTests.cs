@@ -149,6 +149,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ARoomPlaysTheRuleOfItsMode()
+		{
+			// a cheat room made with the plus rule (mode 3) is marked and played plus; a standard room made after it is not
+			Create(Player("Cy"), "CheatRoomList", "ruleButtons[1]");
+			Play bob = Player("Bob");
+			bob.Do("click Menu/CheatRoomList");
+			Assert.True(GameObject.Find("CheatRoomList/template(Clone)/swapTimeLabel").GetComponent<UILabel>().enabled);
+			bob.Do("click CheatRoomList/template(Clone)");
+			bob.Do("wait 0.1");
+			Assert.True(MainHall.MjPlus);
+			bob.Do("send MjGameControl ReturnToMenu");
+			Create(bob, "MjRoomList", "ruleButtons[0]");
+			Assert.False(MainHall.MjPlus);
+		}
+
+		[Fact]
 		public void APrivateRoomOfANonFriendAsksToAddTheHostAndItsPlayersShow()
 		{
 			Play ann = Player("Ann");
