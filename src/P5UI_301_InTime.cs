@@ -313,7 +313,6 @@ public class P5UI_301_InTime : MonoBehaviour {
 		bgshow.SetActive(false);
 
 		cheatMode3();
-		MjGameControl.instance.leaveRoomButton.SetActive(true);
 	}
 
 

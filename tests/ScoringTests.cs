@@ -278,6 +278,14 @@ namespace Tests
 			Assert.False(Shown("MjGameControl/cheatButton"));
 			Assert.Equal((0, 2, 19), (MainHall.godMode, MainHall.extraStage, MainHall.activeStage));
 			Assert.Equal(1850, (double)PXSave.instance.coin);
+			play.Do("send MjGameControl ReturnToMenu");
+
+			// the cheat mode online: the room waits for players, with no leave button
+			play.Do("click Menu/InTime");
+			play.Do("send P5UI_301_InTime StartGodMode3");
+			play.Do("wait 2.1");
+			Assert.True(Shown("MjGameControl/waitPlayers"));
+			Assert.False(Shown("MjGameControl/leaveRoomButton"));
 		}
 
 		[Fact]
