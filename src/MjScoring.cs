@@ -546,12 +546,12 @@ public class MjScoring : MBehaviour
 					{
 						if (GoUtil.HasBit(win[0], 8))
 						{
-							GoUtil.DeleteBit(win[0], 8);
+							win[0] = GoUtil.DeleteBit(win[0], 8);
 						}
 
 						if (GoUtil.HasBit(win[0], 14))
 						{
-							GoUtil.DeleteBit(win[0], 14);
+							win[0] = GoUtil.DeleteBit(win[0], 14);
 						}
 
 					}
