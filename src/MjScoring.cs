@@ -328,7 +328,7 @@ public class MjScoring : MBehaviour
         }
 
         GameServer.playerStats["topPoint"].AsInt = (int)PXSave.instance.topPoint;
-        PXSave.instance.win++;
+        if (winner == 0) { PXSave.instance.win++; }
         GameServer.playerStats["win"].AsInt = (int)PXSave.instance.win;
 
 
@@ -404,6 +404,7 @@ public class MjScoring : MBehaviour
 
     void OnTrophyCollected(string error, string message)
     {
+        if (error != null) { return; }
         TextEffect.Notice(TextLocalization.Language.text("getItem", message));
     }
 
@@ -876,11 +877,11 @@ public class MjScoring : MBehaviour
         long tScore = point * pointScore + baseScore;
 
         long scoreGain = DrawWin(win) ? (tScore * 3) : tScore;
-        if (winner == 0 && MjGameControl.coinUp != null) { scoreGain = (int)(scoreGain * multiplier[MjGameControl.coinUp]); }
         if ((DrawWin(win) && winner != MjGameControl.east) || loser == MjGameControl.east)
         {
             scoreGain += (1 + (MjGameControl.chain * 2)) * pointScore;
         }
+        if (winner == 0 && MjGameControl.coinUp != null) { scoreGain = (long)(scoreGain * multiplier[MjGameControl.coinUp]); }
 
         nametags[0].Setup(MjGameControl.playerNames[winner], MainHall.godMode >= 2 ? scoreGain.ChangeString() : scoreGain.MjStringChange(), (4 + winner - east) % 4, true);
 
