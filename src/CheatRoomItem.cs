@@ -110,6 +110,7 @@ public class CheatRoomItem : MBehaviour {
 	
 	void OnInviteSent (string error, string message) {
 		Loading.Hide();
+		if(error != null) TextEffect.Notice(TextLocalization.Language.text("reportFail"));
 	}
 	
 	public void ShowPlayers () {

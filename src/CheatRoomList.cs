@@ -44,7 +44,7 @@ public class CheatRoomList : MBehaviour {
 			result[i].Setup(json["rooms"][i].AsObject);
 		}
 		for(int i = result.Length; i < roomList.Length; i++) {
-			roomList[i].SetActive(false);
+			Destroy(roomList[i].gameObject);
 		}
 		roomList = result;
 		transform.localPosition = startPos;

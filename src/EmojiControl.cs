@@ -8,6 +8,8 @@ public class EmojiControl : MonoBehaviour {
 
 	public UILabel[] bubbles = new UILabel[4];
 
+	private int[] shown = new int[4]; // the messages each seat has shown: only the latest one's delay hides its bubble
+
 	public void Toggle (bool on) {
 		gameObject.SetActive(on);
 	}
@@ -16,6 +18,7 @@ public class EmojiControl : MonoBehaviour {
 		UILabel bubble = bubbles[seat];
 		bubble.text = msg;
 		bubble.gameObject.SetActive(true);
-		GoUtil.Delay(() => bubble.gameObject.SetActive(false), 3, false);
+		int n = ++shown[seat];
+		GoUtil.Delay(() => { if(shown[seat] == n) bubble.gameObject.SetActive(false); }, 3, false);
 	}
 }

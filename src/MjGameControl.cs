@@ -852,6 +852,7 @@ public class MjGameControl : MBehaviour
     }
     public void CheckReturnToMenu(bool confirm){
         ReturnToMenu();
+        OnConfirmResume(confirm);
     }
     private void OnConfirmResume(bool confirm)
     {

@@ -167,6 +167,10 @@ public class MjRoomItem : MBehaviour
     private void OnInviteSent(string error, string message)
     {
         Loading.Hide();
+        if (error != null)
+        {
+            TextEffect.Notice(TextLocalization.Language.text("reportFail"));
+        }
     }
 
     public void ShowPlayers()

@@ -57,7 +57,7 @@ public class MjRoomList : MBehaviour
 
         for (int i = newRoomList.Length; i < roomList.Length; i++)
         {
-            roomList[i].SetActive(false);
+            Destroy(roomList[i].gameObject);
         }
 
         roomList = newRoomList;
