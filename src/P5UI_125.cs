@@ -50,7 +50,7 @@ public class P5UI_125 : MonoBehaviour {
         tempList[0] = tempItem;
         tempList[0].Setup("TLE00000", false);
         for (int i = 1; i < nowCurrent; i++) {
-            GameObject tempObj = m_ItemList.Length > i ? m_ItemList[i].gameObject : Instantiate(tempItem.gameObject) as GameObject;
+            GameObject tempObj = m_ItemList.Length > i ? m_ItemList[i].gameObject : Instantiate(tempItem.gameObject);
             tempObj.transform.parent = m_ScrollView.transform;
             tempObj.transform.localScale = Vector3.one;
             tempObj.transform.localPosition = new Vector3(270 * i, 0, 0) + m_ItemList[0].transform.localPosition;

@@ -32,7 +32,7 @@ public class P5UI_125_TitleTab : MonoBehaviour {
         m_ItemList[0] = tempItem;
         m_ItemList[0].Setup("TLECMN00",false);
         for (int i = 1; i < nowCurrent; i++) {
-            GameObject tempObj = Instantiate(tempItem.gameObject) as GameObject;
+            GameObject tempObj = Instantiate(tempItem.gameObject);
             tempObj.transform.parent = m_ScrollView.transform;
             tempObj.transform.localScale = Vector3.one;
             tempObj.transform.localPosition = new Vector3(270 * i, 0, 0) + m_ItemList[0].transform.localPosition;

@@ -55,7 +55,7 @@ public class P5UI_210_Mall : MonoBehaviour {
         m_ItemList = new MallItem[8];
         m_ItemList[0] = buttonTemplate;
         for (int i = 1; i < 8; i++) {
-            m_ItemList[i] = GameObject.Instantiate(buttonTemplate) as MallItem;
+            m_ItemList[i] = GameObject.Instantiate(buttonTemplate);
             m_ItemList[i].transform.parent = buttonTemplate.transform.parent;
             m_ItemList[i].transform.localScale = buttonTemplate.transform.localScale;
             m_ItemList[i].transform.localPosition = buttonTemplate.transform.localPosition + Vector3.right * buttonWidth * i;
