@@ -120,8 +120,7 @@ public class P5UI_210_Mall : MonoBehaviour {
         for (int i = 0; i < m_ItemList.Length; i++) {
             int index = m_Start + i;
             if (index < m_DataList.Length) {
-                MallItemData data = m_DataList[index];
-                m_ItemList[i].Setup(data);
+                m_ItemList[i].Setup(m_DataList[index]);
             } else {
                 m_ItemList[i].SetActive(false);
             }
@@ -229,9 +228,7 @@ public class P5UI_210_Mall : MonoBehaviour {
     public void OnOptionSelect() {
         if (UIPopupList.current != null) {
             string text = UIPopupList.current.isLocalized ? Localization.Get(UIPopupList.current.value) : UIPopupList.current.value;
-            MallItemType type = m_OptionList[text];
-
-            ResetDataList(type);
+            ResetDataList(m_OptionList[text]);
 
             m_Start = 0;
             ResetItemList();

@@ -30,8 +30,7 @@ public class P5UI_310_Mission : MonoBehaviour {
       msn.complete = msn.count;
     }
     StringBuilder b = new StringBuilder();
-    string[] name = msn.mName.Split('-');
-    b.Append(TextLocalization.Language.text(name[0])).Append("\n(").Append(msn.complete).Append('/').Append(msn.count).Append(')');
+    b.Append(TextLocalization.Language.text(msn.mName.Split('-')[0])).Append("\n(").Append(msn.complete).Append('/').Append(msn.count).Append(')');
     m_MissionInfo.text = b.ToString();
 		CoinValue.text = msn.coin.ToString("N0");
      ExpValue.text = msn.xp.ToString("N0");

@@ -21,8 +21,7 @@ public class SharedWebView {
 	UniWebView webview=null;
 
 	public SharedWebView(){
-		GameObject openUrl = new GameObject();
-		webview=openUrl.AddComponent <UniWebView>();
+		webview=new GameObject().AddComponent <UniWebView>();
 
 		webview.OnReceivedMessage += OnReceivedMessage;
 		webview.OnLoadComplete += OnLoadComplete;
