@@ -44,12 +44,12 @@ public class P5UI_125 : MonoBehaviour {
             }
         }
 
-        int nowCurrent = titleList.Count;
+        int titleCount = titleList.Count;
 
-        TitleItem[] tempList = new TitleItem[nowCurrent];
+        TitleItem[] tempList = new TitleItem[titleCount];
         tempList[0] = tempItem;
         tempList[0].Setup("TLE00000", false);
-        for (int i = 1; i < nowCurrent; i++) {
+        for (int i = 1; i < titleCount; i++) {
             GameObject tempObj = m_ItemList.Length > i ? m_ItemList[i].gameObject : Instantiate(tempItem.gameObject);
             tempObj.transform.parent = m_ScrollView.transform;
             tempObj.transform.localScale = Vector3.one;
@@ -57,7 +57,7 @@ public class P5UI_125 : MonoBehaviour {
             tempList[i] = tempObj.GetComponent<TitleItem>();
             tempList[i].Setup(titleList[i], false);
         }
-        for (int i = nowCurrent; i < m_ItemList.Length; i++) {
+        for (int i = titleCount; i < m_ItemList.Length; i++) {
             Destroy(m_ItemList[i].gameObject);
         }
         m_ItemList = tempList;

@@ -26,12 +26,12 @@ public class P5UI_125_TitleTab : MonoBehaviour {
 
         TitleItem tempItem = m_ItemList[0];
 
-        int nowCurrent = 6;
+        int itemCount = 6;
 
-        m_ItemList = new TitleItem[nowCurrent];
+        m_ItemList = new TitleItem[itemCount];
         m_ItemList[0] = tempItem;
         m_ItemList[0].Setup("TLECMN00",false);
-        for (int i = 1; i < nowCurrent; i++) {
+        for (int i = 1; i < itemCount; i++) {
             GameObject tempObj = Instantiate(tempItem.gameObject);
             tempObj.transform.parent = m_ScrollView.transform;
             tempObj.transform.localScale = Vector3.one;

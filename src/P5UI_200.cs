@@ -33,7 +33,7 @@ public class P5UI_200 : MonoBehaviour {
 		UIEventListener.Get(m_InviteButton).onClick = OnInviteClick;
 		UIEventListener.Get(m_ShareButton).onClick = OnShareClick;
 	}
-	void OnShareClick(GameObject m_Go)
+	void OnShareClick(GameObject i_Go)
 	{
 		System.Text.StringBuilder sb=new System.Text.StringBuilder();
 		sb.Append(TextLocalization.Language.text("Toplevel"));
@@ -51,7 +51,7 @@ public class P5UI_200 : MonoBehaviour {
 		                                  , "http://images.example/mahjong16.jpg");
 
 	}
-	void OnInviteClick(GameObject m_Go)
+	void OnInviteClick(GameObject i_Go)
 	{
 		ZallaDexLogin.GameServer.inviteFB (TextLocalization.Language.text ("inviteTitle"), reqCompleted);
 	}

@@ -43,16 +43,16 @@ public class P5UI_FaceImageItem : MonoBehaviour {
     l_List[0] = tmpItem;
     l_List[0].Setup("PICITC00","FaceImage01", false);
     for (var i = 1; i < l_Max; i++) {
-      GameObject obj;
+      GameObject itemObject;
       if (m_ItemList.Length > i) {
-        obj = m_ItemList[i].gameObject;
+        itemObject = m_ItemList[i].gameObject;
       } else {
-        obj = GameObject.Instantiate(tmpItem.gameObject);
+        itemObject = GameObject.Instantiate(tmpItem.gameObject);
       }
-      obj.transform.parent = m_ScrollView.transform;
-      obj.transform.localScale = new Vector3(1, 1, 1);
-      obj.transform.localPosition = new Vector3(270 * i, 0, 0) + m_ItemList[0].transform.localPosition;
-      l_List[i] = obj.GetComponent<FaceImageItem>();
+      itemObject.transform.parent = m_ScrollView.transform;
+      itemObject.transform.localScale = new Vector3(1, 1, 1);
+      itemObject.transform.localPosition = new Vector3(270 * i, 0, 0) + m_ItemList[0].transform.localPosition;
+      l_List[i] = itemObject.GetComponent<FaceImageItem>();
       l_List[i].Setup("PICITC00",list[i], false);
     }
 
