@@ -50,7 +50,7 @@ public class P5UI_FaceImageItem : MonoBehaviour {
         itemObject = GameObject.Instantiate(tmpItem.gameObject);
       }
       itemObject.transform.parent = m_ScrollView.transform;
-      itemObject.transform.localScale = new Vector3(1, 1, 1);
+      itemObject.transform.localScale = Vector3.one;
       itemObject.transform.localPosition = new Vector3(270 * i, 0, 0) + m_ItemList[0].transform.localPosition;
       l_List[i] = itemObject.GetComponent<FaceImageItem>();
       l_List[i].Setup("PICITC00",list[i], false);
