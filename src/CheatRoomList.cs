@@ -36,7 +36,7 @@ public class CheatRoomList : MBehaviour {
 		for(int i = 0; i < result.Length; i++) {
 			if(i < roomList.Length) result[i] = roomList[i];
 			else {
-				result[i] = Instantiate(template) as CheatRoomItem;
+				result[i] = Instantiate(template);
 				result[i].transform.parent = template.transform.parent;
 				result[i].transform.localScale = template.transform.localScale;
 				result[i].transform.localPosition = template.transform.localPosition + Vector3.up * -120 * i;

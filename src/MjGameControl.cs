@@ -1039,7 +1039,7 @@ public class MjGameControl : MBehaviour
         }
 		else if ((string)json["evnt"] == "throw")
         {
-            players[pl(json["player"].AsInt)].ThrowSilent((MjTile)json["tile"].AsInt);
+            players[pl(json["player"].AsInt)].ThrowSilent(json["tile"].AsInt);
         }
         else if ((string)json["evnt"] == "draw")
         {
@@ -1047,7 +1047,7 @@ public class MjGameControl : MBehaviour
         }
         else if ((string)json["evnt"] == "meld")
         {
-            LastTile = (MjTile)json["tile"].AsInt;
+            LastTile = json["tile"].AsInt;
             players[pl(json["player"].AsInt)].MeldSilent(LastTile, json["meld"].AsInt);
         }
         else if ((string)json["evnt"] == "win")
@@ -1403,7 +1403,7 @@ public class MjGameControl : MBehaviour
             {
                 if ((string)actionQueue[0]["evnt"] == "throw")
                 {
-                    players[pl(actionQueue[0]["player"].AsInt)].ThrowSilent((MjTile)actionQueue[0]["tile"].AsInt);
+                    players[pl(actionQueue[0]["player"].AsInt)].ThrowSilent(actionQueue[0]["tile"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "draw")
                 {
@@ -1411,7 +1411,7 @@ public class MjGameControl : MBehaviour
                 }
                 else if ((string)actionQueue[0]["evnt"] == "meld")
                 {
-                    LastTile = (MjTile)actionQueue[0]["tile"].AsInt;
+                    LastTile = actionQueue[0]["tile"].AsInt;
                     players[pl(actionQueue[0]["player"].AsInt)].MeldSilent(LastTile, actionQueue[0]["meld"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "win")
@@ -1445,7 +1445,7 @@ public class MjGameControl : MBehaviour
                     players[0].discardTurn = false;
                     HideButtons();
 
-                    yield return players[pl(actionQueue[0]["player"].AsInt)].Throw((MjTile)actionQueue[0]["tile"].AsInt);
+                    yield return players[pl(actionQueue[0]["player"].AsInt)].Throw(actionQueue[0]["tile"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "giveDiscard")
                 {
@@ -1467,14 +1467,14 @@ public class MjGameControl : MBehaviour
                 }
                 else if ((string)actionQueue[0]["evnt"] == "giveMeld")
                 {
-                    LastTile = (MjTile)actionQueue[0]["tile"].AsInt;
+                    LastTile = actionQueue[0]["tile"].AsInt;
                     ShowMeld(actionQueue[0]["meld"].AsInt);
                     waitAction.Setup(actionTime, DefaultMeld);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "meld")
                 {
                     waitAction.Shutdown();
-                    LastTile = (MjTile)actionQueue[0]["tile"].AsInt;
+                    LastTile = actionQueue[0]["tile"].AsInt;
                     yield return players[pl(actionQueue[0]["player"].AsInt)].Meld(LastTile, actionQueue[0]["meld"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "win")
@@ -1640,14 +1640,14 @@ public class MjGameControl : MBehaviour
 
                 for (int i = 0; i < 4; i++)
                 {
-                    startHands[0][i] = (MjTile)(kong1 * 4 + 1 + i);
-                    drawPool.Remove((int)startHands[0][i]);
+                    startHands[0][i] = kong1 * 4 + 1 + i;
+                    drawPool.Remove(startHands[0][i]);
                 }
 
                 for (int i = 0; i < 4; i++)
                 {
-                    startHands[0][4 + i] = (MjTile)(kong2 * 4 + 1 + i);
-                    drawPool.Remove((int)startHands[0][4 + i]);
+                    startHands[0][4 + i] = kong2 * 4 + 1 + i;
+                    drawPool.Remove(startHands[0][4 + i]);
                 }
 
                 for (int i = 8; i < 16; i++)
@@ -1663,8 +1663,8 @@ public class MjGameControl : MBehaviour
                 int[] trinity = Enumerable.Range(125, 12).OrderBy(x => rnd.Next()).ToArray();
                 for (int i = 0; i < 8; i++)
                 {
-                    startHands[0][i] = (MjTile)trinity[i];
-                    drawPool.Remove((int)startHands[0][i]);
+                    startHands[0][i] = trinity[i];
+                    drawPool.Remove(startHands[0][i]);
                 }
                 for (int i = 8; i < 16; i++)
                 {
@@ -1678,8 +1678,8 @@ public class MjGameControl : MBehaviour
                 int[] fourWind = { 109, 110, 113, 114, 117, 118, 121, 122 };
                 for (int i = 0; i < 8; i++)
                 {
-                    startHands[0][i] = (MjTile)fourWind[i];
-                    drawPool.Remove((int)startHands[0][i]);
+                    startHands[0][i] = fourWind[i];
+                    drawPool.Remove(startHands[0][i]);
                 }
                 for (int i = 8; i < 16; i++)
                 {
@@ -1702,8 +1702,8 @@ public class MjGameControl : MBehaviour
 										  pair3 * 4 + 1, pair3 * 4 + 2 };
                 for (int i = 0; i < 8; i++)
                 {
-                    startHands[0][i] = (MjTile)threePairs[i];
-                    drawPool.Remove((int)startHands[0][i]);
+                    startHands[0][i] = threePairs[i];
+                    drawPool.Remove(startHands[0][i]);
                 }
                 for (int i = 8; i < 16; i++)
                 {
@@ -1724,8 +1724,8 @@ public class MjGameControl : MBehaviour
 										  straight4 * 4 + 4, straight4 * 4 + 8, straight4 * 4 + 12 };
                 for (int i = 0; i < 12; i++)
                 {
-                    startHands[0][i] = (MjTile)fourStraights[i];
-                    drawPool.Remove((int)startHands[0][i]);
+                    startHands[0][i] = fourStraights[i];
+                    drawPool.Remove(startHands[0][i]);
                 }
                 for (int i = 12; i < 16; i++)
                 {
@@ -2399,7 +2399,7 @@ public class MjGameControl : MBehaviour
             gongFace = new List<MjTile>();
             for (int i = 0; i < kong.Count; i++)
             {
-                gongFace.Add((MjTile)kong[i].AsInt);
+                gongFace.Add(kong[i].AsInt);
                 Kong[i].SetupPong(meldButtonPosition[buttonPos + i], ((MjTile)kong[i].AsInt).sprite);
             }
             Kong[0].action = delegate ()
@@ -2760,7 +2760,7 @@ public class MjGameControl : MBehaviour
 
         for (int i = 0; i < 5; i++)
         {
-            if (player.MeldableCheck((MjTile)drawPool[0],false) > 0)
+            if (player.MeldableCheck(drawPool[0],false) > 0)
             {
                 int rnd = UnityEngine.Random.Range(1, drawPool.Count);
                 int tmp = drawPool[0];

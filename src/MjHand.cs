@@ -100,7 +100,7 @@ public class MjHand : MonoBehaviour {
 	/// <summary>Online: the hand the server dealt (tile ids, flowers among them).</summary>
 	public void StartingHand (JSONNode hand) {
 		Clear();
-		for(int i = 0; i < hand.Count; i++) concealed.Add((MjTile)hand[i].AsInt);
+		for(int i = 0; i < hand.Count; i++) concealed.Add(hand[i].AsInt);
 		MjGameControl.instance.DrawMultiTile(hand.Count);
 		if(concealed.Count(t => !t.isFlower) == 17) {
 			drawn = concealed[concealed.Count - 1];

@@ -47,7 +47,7 @@ public class MjRoomList : MBehaviour
             }
             else
             {
-                newRoomList[i] = (Instantiate(template) as MjRoomItem);
+                newRoomList[i] = Instantiate(template);
                 newRoomList[i].transform.parent = template.transform.parent;
                 newRoomList[i].transform.localScale = template.transform.localScale;
                 newRoomList[i].transform.localPosition = template.transform.localPosition + Vector3.up * (-120) * i;

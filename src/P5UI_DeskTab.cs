@@ -51,7 +51,7 @@ public class P5UI_DeskTab : MonoBehaviour {
       if (m_ItemList.Length > i) {
         obj = m_ItemList[i].gameObject;
       } else {
-        obj = (GameObject)GameObject.Instantiate(tmpItem.gameObject);
+        obj = GameObject.Instantiate(tmpItem.gameObject);
       }
       obj.transform.parent = m_ScrollView.transform;
       obj.transform.localScale = new Vector3(1, 1, 1);
