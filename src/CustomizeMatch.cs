@@ -59,13 +59,13 @@ public class CustomizeMatch : MBehaviour {
 		for(int i = 0; i < typeButtons.Length; i++) typeButtons[i].SetSprite(i == type ? ON : OFF);
 	}
 	
-	void SetNumGame (int _type) {
-		numGame = _type;
+	void SetNumGame (int _numGame) {
+		numGame = _numGame;
 		for(int i = 0; i < numGameButtons.Length; i++) numGameButtons[i].SetSprite(i == numGame ? ON : OFF);
 	}
 	
-	void SetTimeLimit (int _type) {
-		timeLimit = _type;
+	void SetTimeLimit (int _timeLimit) {
+		timeLimit = _timeLimit;
 		for(int i = 0; i < timeLimitButtons.Length; i++) timeLimitButtons[i].SetSprite(i == timeLimit ? ON : OFF);
 	}
 	

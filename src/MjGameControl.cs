@@ -169,7 +169,7 @@ public class MjGameControl : MBehaviour
     private System.DateTime suspendTime;
     private bool restartInit = false;
 
-    private int pl(int pos){ return (pos + east) % 4; }
+    private int SeatOf(int pos){ return (pos + east) % 4; }
 
     public static void PrepareMultiplayer(GameMode mode)
     {
@@ -940,9 +940,9 @@ public class MjGameControl : MBehaviour
         {
             nameTags[i].SetActive(false);
         }
-        string mTemp = pNames[0];
+        string myName = pNames[0];
         pNames.Clear();
-		pNames.Add(mTemp);
+		pNames.Add(myName);
 
         for (int i = 0; i < json["pid"].Count; i++)
         {
@@ -1029,8 +1029,8 @@ public class MjGameControl : MBehaviour
             
 			for (int i = 0; i < 4; i++)
 			{
-				players[pl(i)].SetWind(i);
-				players[pl(i)].StartingHand(json["hand"][i]);
+				players[SeatOf(i)].SetWind(i);
+				players[SeatOf(i)].StartingHand(json["hand"][i]);
 			}
             players.SetActive(true);
 			for (int i = 0; i < 4; i++) {
@@ -1039,31 +1039,31 @@ public class MjGameControl : MBehaviour
         }
 		else if ((string)json["evnt"] == "throw")
         {
-            players[pl(json["player"].AsInt)].ThrowSilent(json["tile"].AsInt);
+            players[SeatOf(json["player"].AsInt)].ThrowSilent(json["tile"].AsInt);
         }
         else if ((string)json["evnt"] == "draw")
         {
-            players[pl(json["player"].AsInt)].DrawSilent(json["tile"]);
+            players[SeatOf(json["player"].AsInt)].DrawSilent(json["tile"]);
         }
         else if ((string)json["evnt"] == "meld")
         {
             LastTile = json["tile"].AsInt;
-            players[pl(json["player"].AsInt)].MeldSilent(LastTile, json["meld"].AsInt);
+            players[SeatOf(json["player"].AsInt)].MeldSilent(LastTile, json["meld"].AsInt);
         }
         else if ((string)json["evnt"] == "win")
         {
-            int realWinner = winTest(pl(json["player"].AsInt));
+            int realWinner = winTest(SeatOf(json["player"].AsInt));
             if (realWinner > 3) realWinner %= 4;
             players[realWinner].Win();
 			winPlayerSeat = realWinner;
         }
         else if ((string)json["evnt"] == "reach")
         {
-            players[pl(json["player"].AsInt)].Reach();
+            players[SeatOf(json["player"].AsInt)].Reach();
         }
         else if ((string)json["evnt"] == "drawKong")
         {
-            players[pl(json["player"].AsInt)].DrawKong(json["kong"].AsInt);
+            players[SeatOf(json["player"].AsInt)].DrawKong(json["kong"].AsInt);
         }
     }
 
@@ -1130,8 +1130,8 @@ public class MjGameControl : MBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            players[pl(i)].SetWind(i);
-            players[pl(i)].StartingHand(json["hand"][i]);
+            players[SeatOf(i)].SetWind(i);
+            players[SeatOf(i)].StartingHand(json["hand"][i]);
         }
 
         step = 2;
@@ -1159,12 +1159,12 @@ public class MjGameControl : MBehaviour
         {
             newTiles[i] = json["newTiles"][i].AsInt;
         }
-        players[pl(json["player"].AsInt)].Swap(old, newTiles);
+        players[SeatOf(json["player"].AsInt)].Swap(old, newTiles);
     }
 
     private void chat(JSONClass json)
     {
-        emojiControl.ShowMsg(pl(json["player"].AsInt), json["msg"]);
+        emojiControl.ShowMsg(SeatOf(json["player"].AsInt), json["msg"]);
     }
 
     private void bounty(JSONClass json)
@@ -1403,31 +1403,31 @@ public class MjGameControl : MBehaviour
             {
                 if ((string)actionQueue[0]["evnt"] == "throw")
                 {
-                    players[pl(actionQueue[0]["player"].AsInt)].ThrowSilent(actionQueue[0]["tile"].AsInt);
+                    players[SeatOf(actionQueue[0]["player"].AsInt)].ThrowSilent(actionQueue[0]["tile"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "draw")
                 {
-                    players[pl(actionQueue[0]["player"].AsInt)].DrawSilent(actionQueue[0]["tile"]);
+                    players[SeatOf(actionQueue[0]["player"].AsInt)].DrawSilent(actionQueue[0]["tile"]);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "meld")
                 {
                     LastTile = actionQueue[0]["tile"].AsInt;
-                    players[pl(actionQueue[0]["player"].AsInt)].MeldSilent(LastTile, actionQueue[0]["meld"].AsInt);
+                    players[SeatOf(actionQueue[0]["player"].AsInt)].MeldSilent(LastTile, actionQueue[0]["meld"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "win")
                 {
-                    int realWinner = winTest(pl(actionQueue[0]["player"].AsInt));
+                    int realWinner = winTest(SeatOf(actionQueue[0]["player"].AsInt));
                     if (realWinner > 3) realWinner %= 4;
                     players[realWinner].Win();
                     winPlayerSeat = realWinner;
                 }
                 else if ((string)actionQueue[0]["evnt"] == "reach")
                 {
-                    players[pl(actionQueue[0]["player"].AsInt)].Reach();
+                    players[SeatOf(actionQueue[0]["player"].AsInt)].Reach();
                 }
                 else if ((string)actionQueue[0]["evnt"] == "drawKong")
                 {
-                    players[pl(actionQueue[0]["player"].AsInt)].DrawKong(actionQueue[0]["kong"].AsInt);
+                    players[SeatOf(actionQueue[0]["player"].AsInt)].DrawKong(actionQueue[0]["kong"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "points")
                 {
@@ -1445,7 +1445,7 @@ public class MjGameControl : MBehaviour
                     players[0].discardTurn = false;
                     HideButtons();
 
-                    yield return players[pl(actionQueue[0]["player"].AsInt)].Throw(actionQueue[0]["tile"].AsInt);
+                    yield return players[SeatOf(actionQueue[0]["player"].AsInt)].Throw(actionQueue[0]["tile"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "giveDiscard")
                 {
@@ -1463,7 +1463,7 @@ public class MjGameControl : MBehaviour
                     waitAction.Shutdown();
                     HideButtons();
 
-                    yield return players[pl(actionQueue[0]["player"].AsInt)].Draw(actionQueue[0]["tile"]);
+                    yield return players[SeatOf(actionQueue[0]["player"].AsInt)].Draw(actionQueue[0]["tile"]);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "giveMeld")
                 {
@@ -1475,12 +1475,12 @@ public class MjGameControl : MBehaviour
                 {
                     waitAction.Shutdown();
                     LastTile = actionQueue[0]["tile"].AsInt;
-                    yield return players[pl(actionQueue[0]["player"].AsInt)].Meld(LastTile, actionQueue[0]["meld"].AsInt);
+                    yield return players[SeatOf(actionQueue[0]["player"].AsInt)].Meld(LastTile, actionQueue[0]["meld"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "win")
                 {
                     waitAction.Shutdown();
-                    int realWinner = winTest(pl(actionQueue[0]["player"].AsInt));
+                    int realWinner = winTest(SeatOf(actionQueue[0]["player"].AsInt));
                     if (realWinner > 3) realWinner %= 4;
                     players[realWinner].Win();
                     winPlayerSeat = realWinner;
@@ -1492,22 +1492,22 @@ public class MjGameControl : MBehaviour
                 }
                 else if ((string)actionQueue[0]["evnt"] == "reach")
                 {
-                    players[pl(actionQueue[0]["player"].AsInt)].Reach();
+                    players[SeatOf(actionQueue[0]["player"].AsInt)].Reach();
                 }
                 else if ((string)actionQueue[0]["evnt"] == "drawKong")
                 {
-                    players[pl(actionQueue[0]["player"].AsInt)].DrawKong(actionQueue[0]["kong"].AsInt);
+                    players[SeatOf(actionQueue[0]["player"].AsInt)].DrawKong(actionQueue[0]["kong"].AsInt);
                 }
                 else if ((string)actionQueue[0]["evnt"] == "points")
                 {
                     winner = actionQueue[0]["player"].AsInt;
 
 					if (winner >= 0) {
-						winner = pl (winner);
+						winner = SeatOf(winner);
 					}
 
 					if (actionQueue [0] ["loser"] != null) {
-						loser = pl (actionQueue [0] ["loser"].AsInt);
+						loser = SeatOf(actionQueue [0] ["loser"].AsInt);
 					}
 
                     if (actionQueue[0]["chain"] != null)

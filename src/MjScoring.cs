@@ -303,17 +303,17 @@ public class MjScoring : MBehaviour
         }
         else
         {
-            InGameCurrency icc;
-            if (MainHall.godMode >= 2) { icc = InGameCurrency.GameCoin; }
-            else { icc = InGameCurrency.Coin; }
+            InGameCurrency currency;
+            if (MainHall.godMode >= 2) { currency = InGameCurrency.GameCoin; }
+            else { currency = InGameCurrency.Coin; }
 
             if (coinChange > 0)
             {
-                PXSave.earnCurrency(icc, coinChange);
+                PXSave.earnCurrency(currency, coinChange);
             }
             else if (coinChange < 0)
             {
-                PXSave.pay(new ItemCost(icc, -coinChange));
+                PXSave.pay(new ItemCost(currency, -coinChange));
             }
         }
 
@@ -505,19 +505,19 @@ public class MjScoring : MBehaviour
             }
 			
 
-			var testTiles = MjGameControl.instance.players[MjGameControl.instance.winPlayerSeat].Hand;
+			var winnerTiles = MjGameControl.instance.players[MjGameControl.instance.winPlayerSeat].Hand;
 					int pongCount = 0;
 					int pongBaseCount = 0;
 
 					var pongCounted = new int[7]; 
 					for (int i = 0; i < MjHand.playerTiles.Length; ++i)
 					{
-						var faceBuf = testTiles[i].face;
+						var faceBuf = winnerTiles[i].face;
 						pongBaseCount = 1;
 
 						for (int j = i + 1; j < MjHand.playerTiles.Length; ++j)
 						{
-							var faceBuf2 = testTiles[j].face;
+							var faceBuf2 = winnerTiles[j].face;
 							if (faceBuf == faceBuf2)
 							{
 								++pongBaseCount;

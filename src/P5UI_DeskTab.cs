@@ -47,16 +47,16 @@ public class P5UI_DeskTab : MonoBehaviour {
     l_List[0].Setup("PICITD01", false); //原桌面(系統內建)
 
     for (var i = 1; i < l_Max; i++) {
-      GameObject obj;
+      GameObject itemObject;
       if (m_ItemList.Length > i) {
-        obj = m_ItemList[i].gameObject;
+        itemObject = m_ItemList[i].gameObject;
       } else {
-        obj = GameObject.Instantiate(tmpItem.gameObject);
+        itemObject = GameObject.Instantiate(tmpItem.gameObject);
       }
-      obj.transform.parent = m_ScrollView.transform;
-      obj.transform.localScale = new Vector3(1, 1, 1);
-      obj.transform.localPosition = new Vector3(270 * i, 0, 0) + m_ItemList[0].transform.localPosition;
-      l_List[i] = obj.GetComponent<DeskItem>();
+      itemObject.transform.parent = m_ScrollView.transform;
+      itemObject.transform.localScale = new Vector3(1, 1, 1);
+      itemObject.transform.localPosition = new Vector3(270 * i, 0, 0) + m_ItemList[0].transform.localPosition;
+      l_List[i] = itemObject.GetComponent<DeskItem>();
       l_List[i].Setup(list[i], false);
     }
 
