@@ -135,7 +135,6 @@ public class P5UI_301_InTime : MonoBehaviour {
 			MainHall.godMode = 0;
 
 			estage = l_Item.stage;
-			int d = 0;
 			MainHall.extraStage = estage;
 			MainHall.eStageDiff = 19;
 			MainHall.xUp = stageInfo[2];
@@ -152,7 +151,6 @@ public class P5UI_301_InTime : MonoBehaviour {
 			MainHall.godMode = 0;
 			
 			estage = l_Item.stage;
-			int d = 0;
 			MainHall.extraStage = estage;
 			MainHall.eStageDiff = 19;
 			MainHall.xUp = stageInfo[2];
