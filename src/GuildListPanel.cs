@@ -76,7 +76,7 @@ public class GuildListPanel : MBehaviour {
 		buttons = new GuildListItem[buttonCount];
 		buttons[0] = button;
 		for(int i = 1; i < buttons.Length; ++i){
-			buttons[i] = Instantiate(button) as GuildListItem;
+			buttons[i] = Instantiate(button);
 			buttons[i].transform.parent = button.transform.parent;
 			buttons[i].transform.localScale = button.transform.localScale;
 			buttons[i].transform.localPosition = button.transform.localPosition + Vector3.up * rowHeight * -i;

@@ -88,7 +88,7 @@ public class GuildPanel : MBehaviour
 		buttons = new GuildMemberItem[buttonCount];
 		buttons[0] = button;
 		for (int i = 1; i < buttons.Length; i++) {
-			buttons[i] = (GuildMemberItem)Instantiate(button);
+			buttons[i] = Instantiate(button);
 			buttons[i].transform.parent = button.transform.parent;
 			buttons[i].transform.localScale = button.transform.localScale;
 			buttons[i].transform.localPosition = button.transform.localPosition + Vector3.up*rowHeight*(-i);
@@ -98,7 +98,7 @@ public class GuildPanel : MBehaviour
 		buttons2 = new GuildMemberItem[buttonCount2];
 		buttons2[0] = button2;
 		for (int i = 1; i < buttons2.Length; i++) {
-			buttons2[i] = (GuildMemberItem)Instantiate(button2);
+			buttons2[i] = Instantiate(button2);
 			buttons2[i].transform.parent = button2.transform.parent;
 			buttons2[i].transform.localScale = button2.transform.localScale;
 			buttons2[i].transform.localPosition = button2.transform.localPosition + Vector3.up*rowHeight2*(-i);

@@ -191,7 +191,7 @@ public class WeekBossChallengeResults : MonoBehaviour
 		}
 		else
 		{
-			ZallaDexLogin.GameServer.weeklyBossQuery(new ZallaDexLogin.WeeklyBossQuery(ZallaDexLogin.WeeklyBossAction.cpup, null, new int?(1)), new ZallaDexLogin.ZallaDexProfileCallback(this.OnBuyCP));
+			ZallaDexLogin.GameServer.weeklyBossQuery(new ZallaDexLogin.WeeklyBossQuery(ZallaDexLogin.WeeklyBossAction.cpup, null, 1), new ZallaDexLogin.ZallaDexProfileCallback(this.OnBuyCP));
 		}
 	}
 

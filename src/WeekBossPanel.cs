@@ -75,37 +75,37 @@ public class WeekBossPanel : MonoBehaviour {
 			m_SelectBoss = 0;
 			m_WBLevel.spriteName = "PICCmn62";
 			m_WBItemTcCount.text = "x" + (string)m_WBInfoJSON ["wbInfo"] [0] ["reward02qty"];
-			m_WBItemEquipmentIcon.spriteName = SetItemIconName ((string)m_WBInfoJSON ["wbInfo"] [0] ["reward01result"]);
+			m_WBItemEquipmentIcon.spriteName = SetItemIconName (m_WBInfoJSON ["wbInfo"] [0] ["reward01result"]);
 			m_WBItemEquipmentForm.spriteName = "PICCmn53";
 		}else if(m_BossScrollView.clipOffset.x >= 350 & m_BossScrollView.clipOffset.x < 1050){
 			m_SelectBoss = 1;
 			m_WBLevel.spriteName = "PICCmn63";
 			m_WBItemTcCount.text = "x" + (string)m_WBInfoJSON ["wbInfo"] [1] ["reward02qty"];
-			m_WBItemEquipmentIcon.spriteName = SetItemIconName ((string)m_WBInfoJSON ["wbInfo"] [1] ["reward01result"]);
+			m_WBItemEquipmentIcon.spriteName = SetItemIconName (m_WBInfoJSON ["wbInfo"] [1] ["reward01result"]);
 			m_WBItemEquipmentForm.spriteName = "PICCmn52";
 		}else if(m_BossScrollView.clipOffset.x >= 1050 & m_BossScrollView.clipOffset.x < 1750){
 			m_SelectBoss = 2;
 			m_WBLevel.spriteName = "PICCmn65";
 			m_WBItemTcCount.text = "x" + (string)m_WBInfoJSON ["wbInfo"] [2] ["reward02qty"];
-			m_WBItemEquipmentIcon.spriteName = SetItemIconName ((string)m_WBInfoJSON ["wbInfo"] [2] ["reward01result"]);
+			m_WBItemEquipmentIcon.spriteName = SetItemIconName (m_WBInfoJSON ["wbInfo"] [2] ["reward01result"]);
 			m_WBItemEquipmentForm.spriteName = "PICCmn52";
 		}else if(m_BossScrollView.clipOffset.x >= 1750 & m_BossScrollView.clipOffset.x < 2450){
 			m_SelectBoss = 3;
 			m_WBLevel.spriteName = "PICCmn64";
 			m_WBItemTcCount.text = "x" + (string)m_WBInfoJSON ["wbInfo"] [3] ["reward02qty"];
-			m_WBItemEquipmentIcon.spriteName = SetItemIconName ((string)m_WBInfoJSON ["wbInfo"] [3] ["reward01result"]);
+			m_WBItemEquipmentIcon.spriteName = SetItemIconName (m_WBInfoJSON ["wbInfo"] [3] ["reward01result"]);
 			m_WBItemEquipmentForm.spriteName = "PICCmn51";
 		}else if(m_BossScrollView.clipOffset.x >= 2450 & m_BossScrollView.clipOffset.x < 3150){
 			m_SelectBoss = 4;
 			m_WBLevel.spriteName = "PICCmn66";
 			m_WBItemTcCount.text = "x" + (string)m_WBInfoJSON ["wbInfo"] [4] ["reward02qty"];
-			m_WBItemEquipmentIcon.spriteName = SetItemIconName ((string)m_WBInfoJSON ["wbInfo"] [4] ["reward01result"]);
+			m_WBItemEquipmentIcon.spriteName = SetItemIconName (m_WBInfoJSON ["wbInfo"] [4] ["reward01result"]);
 			m_WBItemEquipmentForm.spriteName = "PICCmn51";
 		}else {
 			m_SelectBoss = 5;
 			m_WBLevel.spriteName = "PICCmn67";
 			m_WBItemTcCount.text = "x" + (string)m_WBInfoJSON ["wbInfo"] [5] ["reward02qty"];
-			m_WBItemEquipmentIcon.spriteName = SetItemIconName ((string)m_WBInfoJSON ["wbInfo"] [5] ["reward01result"]);
+			m_WBItemEquipmentIcon.spriteName = SetItemIconName (m_WBInfoJSON ["wbInfo"] [5] ["reward01result"]);
 			m_WBItemEquipmentForm.spriteName = "PICCmn51";
 		}
 	}
@@ -337,10 +337,10 @@ public class WeekBossPanel : MonoBehaviour {
 			}
 
 			for (int i = 0; i < 6; i++){
-				m_WBBossDate[i].BossName = (string)m_WBInfoJSON["wbInfo"] [i] ["bossNumber"];
+				m_WBBossDate[i].BossName = m_WBInfoJSON["wbInfo"] [i] ["bossNumber"];
 				m_WBBossDate[i].BossHP = GetWeekBossHP(m_WBBossDate [i].BossName);
-				m_WBBossDate[i].Name.text = TextLocalization.Language.text ((string)m_WBInfoJSON["wbInfo"] [i] ["bossNumber"]);
-				m_WBBossDate[i].BossIcon.spriteName = SetBakemonoIconName ((string)m_WBInfoJSON["wbInfo"] [i] ["bossNumber"]);
+				m_WBBossDate[i].Name.text = TextLocalization.Language.text (m_WBInfoJSON["wbInfo"] [i] ["bossNumber"]);
+				m_WBBossDate[i].BossIcon.spriteName = SetBakemonoIconName (m_WBInfoJSON["wbInfo"] [i] ["bossNumber"]);
 				m_WBBossDate[i].HPValue.text = ACValue.instance.SetString (m_WBBossDate[i].BossHP) + " / " + ACValue.instance.SetString (m_WBInfoJSON["wbInfo"] [i] ["bossHP"].AsDouble);
 				m_WBBossDate[i].HPBar.fillAmount = (float)(m_WBBossDate[i].BossHP / m_WBInfoJSON ["wbInfo"] [i] ["bossHP"].AsDouble);
 			}
