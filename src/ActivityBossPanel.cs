@@ -136,38 +136,38 @@ public class ActivityBossPanel : MonoBehaviour {
 			Loading.Hide ();
 		}else if (message != null) {
 			SimpleJSON.JSONClass m_reply = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(message);
-			SimpleJSON.JSONClass m_CP = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(m_reply["info"]["cpInfo"].ToString());
+			SimpleJSON.JSONClass _CPInfo = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(m_reply["info"]["cpInfo"].ToString());
 
 			m_ABInfoJSON = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(m_reply["info"].ToString());
 			string[] m_ABNumberList = TextLocalization.Language.text("ActivityBossNumber").Split(',');
-			for(var i2 = 0;i2<6;i2++)
+			for(var i = 0;i<6;i++)
 			{
-				string m_Boss = "WB"+int.Parse(m_ABNumberList[UnityEngine.Random.Range(0,m_ABNumberList.Length)]).ToString("00")+(i2+1);
-				if(PXSave.instance.AB_Number[i2] == string.Empty || PXSave.instance.AB_Number[i2] == null || PXSave.instance.ActivityBossOverTime != Convert.ToDateTime(TextLocalization.Language.text("ActivityBossEnd")))
+				string m_Boss = "WB"+int.Parse(m_ABNumberList[UnityEngine.Random.Range(0,m_ABNumberList.Length)]).ToString("00")+(i+1);
+				if(PXSave.instance.AB_Number[i] == string.Empty || PXSave.instance.AB_Number[i] == null || PXSave.instance.ActivityBossOverTime != Convert.ToDateTime(TextLocalization.Language.text("ActivityBossEnd")))
 				{
-					PXSave.instance.AB_Number[i2] = m_Boss;
+					PXSave.instance.AB_Number[i] = m_Boss;
 				}
 				if(GetActivityBossHP(m_Boss) <= 0)
 				{
-					PXSave.instance.AB_Number[i2] = m_Boss;
+					PXSave.instance.AB_Number[i] = m_Boss;
 				}else
 				{
-					m_Boss = PXSave.instance.AB_Number[i2];
+					m_Boss = PXSave.instance.AB_Number[i];
 				}
-				m_ABInfoJSON["wbInfo"][i2]["bossNumber"] = m_Boss;
-				m_ABInfoJSON["wbInfo"][i2]["reward01result"] = m_Boss.Replace("WB","SOL");
+				m_ABInfoJSON["wbInfo"][i]["bossNumber"] = m_Boss;
+				m_ABInfoJSON["wbInfo"][i]["reward01result"] = m_Boss.Replace("WB","SOL");
 				// 雙倍HP
-				m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt = (int.Parse(m_Boss.Substring(2,2)) >= 25)?(m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt)*2:m_ABInfoJSON["wbInfo"][i2]["bossHP"].AsInt;
+				m_ABInfoJSON["wbInfo"][i]["bossHP"].AsInt = (int.Parse(m_Boss.Substring(2,2)) >= 25)?(m_ABInfoJSON["wbInfo"][i]["bossHP"].AsInt)*2:m_ABInfoJSON["wbInfo"][i]["bossHP"].AsInt;
 			}
 
-			this.m_CP = m_CP["cp"].AsInt;
-			m_CPMax = m_CP["cpmax"].AsInt;
+			this.m_CP = _CPInfo["cp"].AsInt;
+			m_CPMax = _CPInfo["cpmax"].AsInt;
 			if(PXSave.instance.MaxLevel < 50)
 				m_DMG = 50;
 			else
 				m_DMG = PXSave.instance.MaxLevel;
 			m_DmgMultiple = 1;
-			m_ChallengeBossTime = m_CP["lt"].AsFloat;
+			m_ChallengeBossTime = _CPInfo["lt"].AsFloat;
 			m_UseCP = 1;
 			for(int i = 0;i < ZallaDexLogin.GameServer.ExchangeRate.Length;i++)
 			{
@@ -180,7 +180,7 @@ public class ActivityBossPanel : MonoBehaviour {
 			m_UseCP3Btn.GetComponent<UISprite>().spriteName = "BTNCmn02B";
 			m_UseCP5Btn.GetComponent<UISprite>().spriteName = "BTNCmn02B";
 
-			m_CPExpbar.value = (m_CPMax >= 10)?1f:m_CP["cpxp"].AsFloat/m_CP["cpnext"].AsFloat;
+			m_CPExpbar.value = (m_CPMax >= 10)?1f:_CPInfo["cpxp"].AsFloat/_CPInfo["cpnext"].AsFloat;
 			NguiUtil.SetText (m_CPLv,"Lv."+m_CPMax);
 			NguiUtil.SetText(m_CPValue,this.m_CP+" / "+m_CPMax);
 
@@ -205,7 +205,7 @@ public class ActivityBossPanel : MonoBehaviour {
 				m_LockUseCP5Btn.SetActive(false);
 			}
 
-			int i5 = 0;
+			int m_Level = 0;
 			// 活动Boss不论时间召唤，直接清除召唤幅物
 			if(PXSave.instance.ActivityBossOverTime != Convert.ToDateTime(TextLocalization.Language.text("ActivityBossEnd")))
 			{
@@ -214,81 +214,81 @@ public class ActivityBossPanel : MonoBehaviour {
 					PXSave.instance.ActivityBoss_URTime = default(System.DateTime);
 					PXSave.instance.ActivityBoss_LGTime = default(System.DateTime);
 
-					int.TryParse(m_ABInfoJSON["wbInfo"] [0]["bossNumber"].ToString().Substring(3,2),out i5);
+					int.TryParse(m_ABInfoJSON["wbInfo"] [0]["bossNumber"].ToString().Substring(3,2),out m_Level);
 					if(ZallaDexLogin.GameServer.ItemList["ABNHP"].AsInt > 0)
 					{
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABNHP", ZallaDexLogin.GameServer.ItemList["ABNHP"].AsInt), OnUseBossNHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABNHP",(i5 >= 25)?78000:39000), OnUpdateBossNHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABNHP",(m_Level >= 25)?78000:39000), OnUpdateBossNHP);
 					}
 
-					int.TryParse(m_ABInfoJSON["wbInfo"] [1]["bossNumber"].ToString().Substring(3,2),out i5);
+					int.TryParse(m_ABInfoJSON["wbInfo"] [1]["bossNumber"].ToString().Substring(3,2),out m_Level);
 					if(ZallaDexLogin.GameServer.ItemList["ABRHP"].AsInt > 0)
 					{
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABRHP", ZallaDexLogin.GameServer.ItemList["ABRHP"].AsInt), OnUseBossRHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABRHP",(i5 >= 25)?840000:420000), OnUpdateBossRHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABRHP",(m_Level >= 25)?840000:420000), OnUpdateBossRHP);
 					}
 
-					int.TryParse(m_ABInfoJSON["wbInfo"] [2]["bossNumber"].ToString().Substring(3,2),out i5);
+					int.TryParse(m_ABInfoJSON["wbInfo"] [2]["bossNumber"].ToString().Substring(3,2),out m_Level);
 					if(ZallaDexLogin.GameServer.ItemList["ABSRHP"].AsInt > 0)
 					{
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABSRHP", ZallaDexLogin.GameServer.ItemList["ABSRHP"].AsInt), OnUseBossSRHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSRHP",(i5 >= 25)?2700000:1350000), OnUpdateBossSRHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSRHP",(m_Level >= 25)?2700000:1350000), OnUpdateBossSRHP);
 					}
 
-					int.TryParse(m_ABInfoJSON["wbInfo"] [3]["bossNumber"].ToString().Substring(3,2),out i5);
+					int.TryParse(m_ABInfoJSON["wbInfo"] [3]["bossNumber"].ToString().Substring(3,2),out m_Level);
 					if(ZallaDexLogin.GameServer.ItemList["ABSSRHP"].AsInt > 0)
 					{
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABSSRHP", ZallaDexLogin.GameServer.ItemList["ABSSRHP"].AsInt), OnUseBossSSRHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSSRHP",(i5 >= 25)?38400000:19200000), OnUpdateBossSSRHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSSRHP",(m_Level >= 25)?38400000:19200000), OnUpdateBossSSRHP);
 					}
 
-					int.TryParse(m_ABInfoJSON["wbInfo"] [4]["bossNumber"].ToString().Substring(3,2),out i5);
+					int.TryParse(m_ABInfoJSON["wbInfo"] [4]["bossNumber"].ToString().Substring(3,2),out m_Level);
 					if(ZallaDexLogin.GameServer.ItemList["ABURHP"].AsInt > 0)
 					{
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABURHP", ZallaDexLogin.GameServer.ItemList["ABURHP"].AsInt), OnUseBossURHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABURHP",(i5 >= 25)?86400000:43200000), OnUpdateBossURHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABURHP",(m_Level >= 25)?86400000:43200000), OnUpdateBossURHP);
 					}
 
-					int.TryParse(m_ABInfoJSON["wbInfo"] [5]["bossNumber"].ToString().Substring(3,2),out i5);
+					int.TryParse(m_ABInfoJSON["wbInfo"] [5]["bossNumber"].ToString().Substring(3,2),out m_Level);
 					if(ZallaDexLogin.GameServer.ItemList["ABLGHP"].AsInt > 0)
 					{
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABLGHP", ZallaDexLogin.GameServer.ItemList["ABLGHP"].AsInt), OnUseBossLGHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABLGHP",(i5 >= 25)?240000000:120000000), OnUpdateBossLGHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABLGHP",(m_Level >= 25)?240000000:120000000), OnUpdateBossLGHP);
 					}
 				}
 			}else
 			{
-				int.TryParse(m_ABInfoJSON["wbInfo"] [0]["bossNumber"].ToString().Substring(3,2),out i5);
+				int.TryParse(m_ABInfoJSON["wbInfo"] [0]["bossNumber"].ToString().Substring(3,2),out m_Level);
 				if(ZallaDexLogin.GameServer.ItemList["ABNHP"].AsInt <= 0)
 				{
-					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABNHP",(i5 >= 25)?78000:39000), OnUpdateBossNHP);
+					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABNHP",(m_Level >= 25)?78000:39000), OnUpdateBossNHP);
 				}
 
-				int.TryParse(m_ABInfoJSON["wbInfo"] [1]["bossNumber"].ToString().Substring(3,2),out i5);
+				int.TryParse(m_ABInfoJSON["wbInfo"] [1]["bossNumber"].ToString().Substring(3,2),out m_Level);
 				if(ZallaDexLogin.GameServer.ItemList["ABRHP"].AsInt <= 0)
 				{
-					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABRHP",(i5 >= 25)?840000:420000), OnUpdateBossRHP);
+					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABRHP",(m_Level >= 25)?840000:420000), OnUpdateBossRHP);
 				}
 
-				int.TryParse(m_ABInfoJSON["wbInfo"] [2]["bossNumber"].ToString().Substring(3,2),out i5);
+				int.TryParse(m_ABInfoJSON["wbInfo"] [2]["bossNumber"].ToString().Substring(3,2),out m_Level);
 				if(ZallaDexLogin.GameServer.ItemList["ABSRHP"].AsInt <= 0)
 				{
-					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSRHP",(i5 >= 25)?2700000:1350000), OnUpdateBossSRHP);
+					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSRHP",(m_Level >= 25)?2700000:1350000), OnUpdateBossSRHP);
 				}
 
-				int.TryParse(m_ABInfoJSON["wbInfo"] [3]["bossNumber"].ToString().Substring(3,2),out i5);
+				int.TryParse(m_ABInfoJSON["wbInfo"] [3]["bossNumber"].ToString().Substring(3,2),out m_Level);
 				if(PXSave.instance.ActivityBoss_SSRTime.Subtract(ZallaDexLogin.GameServer.ServerTime).TotalSeconds < 0 && PXSave.instance.ActivityBoss_SSRTime.Subtract(ZallaDexLogin.GameServer.ServerTime).TotalDays > -700000)
 				{
 					PXSave.instance.ActivityBoss_SSRTime = default(System.DateTime);
@@ -297,15 +297,15 @@ public class ActivityBossPanel : MonoBehaviour {
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABSSRHP", ZallaDexLogin.GameServer.ItemList["ABSSRHP"].AsInt), OnUseBossSSRHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSSRHP",(i5 >= 25)?38400000:19200000), OnUpdateBossSSRHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSSRHP",(m_Level >= 25)?38400000:19200000), OnUpdateBossSSRHP);
 					}
 				}else if(ZallaDexLogin.GameServer.ItemList["ABSSRHP"].AsInt <= 0)
 				{
 					PXSave.instance.ActivityBoss_SSRTime = default(System.DateTime);
-					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSSRHP",(i5 >= 25)?38400000:19200000), OnUpdateBossSSRHP);
+					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABSSRHP",(m_Level >= 25)?38400000:19200000), OnUpdateBossSSRHP);
 				}
 
-				int.TryParse(m_ABInfoJSON["wbInfo"] [4]["bossNumber"].ToString().Substring(3,2),out i5);
+				int.TryParse(m_ABInfoJSON["wbInfo"] [4]["bossNumber"].ToString().Substring(3,2),out m_Level);
 				if(PXSave.instance.ActivityBoss_URTime.Subtract(ZallaDexLogin.GameServer.ServerTime).TotalSeconds < 0 && PXSave.instance.ActivityBoss_URTime.Subtract(ZallaDexLogin.GameServer.ServerTime).TotalDays > -700000)
 				{
 					PXSave.instance.ActivityBoss_URTime = default(System.DateTime);
@@ -314,15 +314,15 @@ public class ActivityBossPanel : MonoBehaviour {
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABURHP", ZallaDexLogin.GameServer.ItemList["ABURHP"].AsInt), OnUseBossURHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABURHP",(i5 >= 25)?86400000:43200000), OnUpdateBossURHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABURHP",(m_Level >= 25)?86400000:43200000), OnUpdateBossURHP);
 					}
 				}else if(ZallaDexLogin.GameServer.ItemList["ABURHP"].AsInt <= 0)
 				{
 					PXSave.instance.ActivityBoss_URTime = default(System.DateTime);
-					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABURHP",(i5 >= 25)?86400000:43200000), OnUpdateBossURHP);
+					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABURHP",(m_Level >= 25)?86400000:43200000), OnUpdateBossURHP);
 				}
 
-				int.TryParse(m_ABInfoJSON["wbInfo"] [5]["bossNumber"].ToString().Substring(3,2),out i5);
+				int.TryParse(m_ABInfoJSON["wbInfo"] [5]["bossNumber"].ToString().Substring(3,2),out m_Level);
 				if(PXSave.instance.ActivityBoss_LGTime.Subtract(ZallaDexLogin.GameServer.ServerTime).TotalSeconds < 0 && PXSave.instance.ActivityBoss_LGTime.Subtract(ZallaDexLogin.GameServer.ServerTime).TotalDays > -700000)
 				{
 					PXSave.instance.ActivityBoss_LGTime = default(System.DateTime);
@@ -331,12 +331,12 @@ public class ActivityBossPanel : MonoBehaviour {
 						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.use, "ABLGHP", ZallaDexLogin.GameServer.ItemList["ABLGHP"].AsInt), OnUseBossLGHP);
 					}else
 					{
-						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABLGHP",(i5 >= 25)?240000000:120000000), OnUpdateBossLGHP);
+						ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABLGHP",(m_Level >= 25)?240000000:120000000), OnUpdateBossLGHP);
 					}
 				}else if(ZallaDexLogin.GameServer.ItemList["ABLGHP"].AsInt <= 0)
 				{
 					PXSave.instance.ActivityBoss_LGTime = default(System.DateTime);
-					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABLGHP",(i5 >= 25)?240000000:120000000), OnUpdateBossLGHP);
+					ZallaDexLogin.GameServer.itemQuery (new ZallaDexLogin.ItemQuery (ZallaDexLogin.ItemAction.buy, "ABLGHP",(m_Level >= 25)?240000000:120000000), OnUpdateBossLGHP);
 				}
 			}
 			PXSave.instance.ActivityBossOverTime = Convert.ToDateTime(TextLocalization.Language.text("ActivityBossEnd"));
@@ -350,7 +350,7 @@ public class ActivityBossPanel : MonoBehaviour {
 				m_ABBossDate[i].HPValue.text = ACValue.instance.SetString(m_ABBossDate[i].BossHP)+" / "+ACValue.instance.SetString(m_ABInfoJSON["wbInfo"][i]["bossHP"].AsDouble);
 				m_ABBossDate[i].HPBar.fillAmount = (float)(m_ABBossDate[i].BossHP / m_ABInfoJSON["wbInfo"][i]["bossHP"].AsDouble);
 			}
-			StartCoroutine(CPcdtime(m_CP["cpt"].AsInt*60));
+			StartCoroutine(CPcdtime(_CPInfo["cpt"].AsInt*60));
 			StartCoroutine(ABChallengeTime ());
 			m_Panel.SetActive(true);
 			PXSave.save(true);
@@ -619,18 +619,18 @@ public class ActivityBossPanel : MonoBehaviour {
 		}else if (message != null) {
 			PXSave.pay(new ItemCost(InGameCurrency.gem,m_PayGem));
 			SimpleJSON.JSONClass m_reply = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(message);
-			SimpleJSON.JSONClass m_CP = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(m_reply["info"]["cpInfo"].ToString());
+			SimpleJSON.JSONClass _CPInfo = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(m_reply["info"]["cpInfo"].ToString());
 
-			this.m_CP = m_CP["cp"].AsInt;
-			m_CPMax = m_CP["cpmax"].AsInt;
+			this.m_CP = _CPInfo["cp"].AsInt;
+			m_CPMax = _CPInfo["cpmax"].AsInt;
 
-			m_CPExpbar.value = m_CP["cpxp"].AsFloat/m_CP["cpnext"].AsFloat;
+			m_CPExpbar.value = _CPInfo["cpxp"].AsFloat/_CPInfo["cpnext"].AsFloat;
 			NguiUtil.SetText (m_CPLv,"Lv."+m_CPMax);
 			m_CPValue.text = this.m_CP+" / "+m_CPMax;
 
-			if(m_CP != null)
+			if(_CPInfo != null)
 			{
-				StartCoroutine(CPcdtime(m_CP["cpt"].AsInt*60));
+				StartCoroutine(CPcdtime(_CPInfo["cpt"].AsInt*60));
 			}
 		}
 	}
@@ -727,18 +727,18 @@ public class ActivityBossPanel : MonoBehaviour {
 		}
 		else if (message != null) {
 			SimpleJSON.JSONClass m_reply = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(message);
-			SimpleJSON.JSONClass m_CP = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(m_reply["info"]["cpInfo"].ToString());
+			SimpleJSON.JSONClass _CPInfo = (SimpleJSON.JSONClass)SimpleJSON.JSONNode.Parse(m_reply["info"]["cpInfo"].ToString());
 
-			this.m_CP = m_CP["cp"].AsInt;
-			m_CPMax = m_CP["cpmax"].AsInt;
+			this.m_CP = _CPInfo["cp"].AsInt;
+			m_CPMax = _CPInfo["cpmax"].AsInt;
 
-			m_CPExpbar.value = m_CP["cpxp"].AsFloat/m_CP["cpnext"].AsFloat;
+			m_CPExpbar.value = _CPInfo["cpxp"].AsFloat/_CPInfo["cpnext"].AsFloat;
 			NguiUtil.SetText (m_CPLv,"Lv."+m_CPMax);
 			m_CPValue.text = this.m_CP+" / "+m_CPMax;
 
-			if(m_CP != null)
+			if(_CPInfo != null)
 			{
-				StartCoroutine(CPcdtime(m_CP["cpt"].AsInt*60));
+				StartCoroutine(CPcdtime(_CPInfo["cpt"].AsInt*60));
 			}
 		}
 	}

@@ -17,7 +17,7 @@ public class DailyBossTask : MonoBehaviour {
 
     private string ItemName;
 
-    bool Ebe = false;
+    bool inited = false;
 	// Use this for initialization
 	public void Init () {
         Daily = ZallaDexLogin.GameServer.Daily.Where(x => x.TrophyName[0] == 'D' && x.TrophyName[1] == '9').ToArray();
@@ -26,7 +26,7 @@ public class DailyBossTask : MonoBehaviour {
 		{
 			buttons[i].SetTrophy(i);
 		}
-        Ebe = true;
+        inited = true;
         UIEventListener.Get(NotBossBtn).onClick = OnBossBtnSound;  
     }
 
@@ -166,7 +166,7 @@ public class DailyBossTask : MonoBehaviour {
 	void OnEnable()
 	{
 		PanelName.text=TextLocalization.Language.text("dailyboss");
-		if(Ebe)
+		if(inited)
 		{
 			Refresh();
 		}

@@ -78,23 +78,23 @@ public class SendMail : MBehaviour {
 	}
 
 	public void FixCoin() {
-		long coin = 0L;
+		long amount = 0L;
 
 		if (this.coin.value.Length < 1) {
 			return;
 		} else {
-			long.TryParse(this.coin.value, out coin);
+			long.TryParse(this.coin.value, out amount);
 
-			if (coin == 0L) {
+			if (amount == 0L) {
 				return;
 			}
 		}
 
-		if (coin < 0L) {
-			coin = -coin;
+		if (amount < 0L) {
+			amount = -amount;
 		}
 
-		this.coin.value = coin.ToString();
+		this.coin.value = amount.ToString();
 	}
 
 	public void Send() {

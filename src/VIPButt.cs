@@ -11,7 +11,7 @@ public class VIPButt : MonoBehaviour
 
 	public UILabel ButtonTxt;
 
-	private bool Ebe;
+	private bool inited;
 
 	private void Start()
 	{
@@ -37,7 +37,7 @@ public class VIPButt : MonoBehaviour
 			this.ButtonTxt.color = Color.gray;
 			this.Btn.GetComponent<BoxCollider>().enabled = false;
 		}
-		this.Ebe = true;
+		this.inited = true;
 	}
 
 	private void Refresh()
@@ -73,7 +73,7 @@ public class VIPButt : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (this.Ebe)
+		if (this.inited)
 		{
 			this.Refresh();
 		}
