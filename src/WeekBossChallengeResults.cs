@@ -114,14 +114,12 @@ public class WeekBossChallengeResults : MonoBehaviour
 		if (i_Json["reward"][0]["type"].AsInt == 0)
 		{
 			DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("Get", 1f, null, 0f, null);
-			GFX obj = ObjectPool.instance.GetObj<GFX>("BuyItem");
-			obj.Setup(this.m_TCItem.transform.position);
+			ObjectPool.instance.GetObj<GFX>("BuyItem").Setup(this.m_TCItem.transform.position);
 		}
 		else if (i_Json["reward"][0]["type"].AsInt == 1)
 		{
 			DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("Get", 1f, null, 0f, null);
-			GFX obj = ObjectPool.instance.GetObj<GFX>("EMEranA");
-			obj.Setup(this.m_EquipmentItem.transform.position);
+			ObjectPool.instance.GetObj<GFX>("EMEranA").Setup(this.m_EquipmentItem.transform.position);
 		}
 	}
 
@@ -144,16 +142,16 @@ public class WeekBossChallengeResults : MonoBehaviour
 		}
 	}
 
-	private IEnumerator ExpUp(float v)
+	private IEnumerator ExpUp(float i_Fill)
 	{
 		float _expv = 0f;
-		while (_expv < v)
+		while (_expv < i_Fill)
 		{
 			_expv += 0.2f * Time.deltaTime;
 			this.m_CPExp.fillAmount = _expv;
 			yield return new WaitForFixedUpdate();
 		}
-		this.m_CPExp.fillAmount = v;
+		this.m_CPExp.fillAmount = i_Fill;
 		yield break;
 	}
 
@@ -206,11 +204,11 @@ public class WeekBossChallengeResults : MonoBehaviour
 		if (message != null)
 		{
 			PXSave.pay(new ItemCost(InGameCurrency.gem, (float)((PxTapGameControl.instance.m_WeekOrActivity != 0) ? PxTapGameControl.instance.m_ActivityBossUI.m_PayGem : PxTapGameControl.instance.m_WeekBossUI.m_PayGem)));
-			JSONClass jsonclass = (JSONClass)JSONNode.Parse(message);
-			JSONClass jsonclass2 = (JSONClass)JSONNode.Parse(jsonclass["info"]["cpInfo"].ToString());
-			this.m_CP = jsonclass2["cp"].AsInt;
-			this.m_CPMax = jsonclass2["cpmax"].AsInt;
-			this.m_CPExp.fillAmount = jsonclass2["cpxp"].AsFloat / jsonclass2["cpnext"].AsFloat;
+			JSONClass json = (JSONClass)JSONNode.Parse(message);
+			JSONClass cpInfo = (JSONClass)JSONNode.Parse(json["info"]["cpInfo"].ToString());
+			this.m_CP = cpInfo["cp"].AsInt;
+			this.m_CPMax = cpInfo["cpmax"].AsInt;
+			this.m_CPExp.fillAmount = cpInfo["cpxp"].AsFloat / cpInfo["cpnext"].AsFloat;
 			NguiUtil.SetText(this.m_CPLvTxt, "Lv." + this.m_CPMax);
 			this.m_CPValueTxt.text = string.Concat(new object[]
 			{
@@ -223,14 +221,12 @@ public class WeekBossChallengeResults : MonoBehaviour
 
 	public string SetItemIconName(string i_name)
 	{
-		string text = i_name.Replace("SOL", "WB");
-		return text.Substring(0, 4) + "1";
+		return i_name.Replace("SOL", "WB").Substring(0, 4) + "1";
 	}
 
 	public string SetItemFormName(string i_name)
 	{
-		int num = int.Parse(i_name.Substring(4, 1)) - 1;
-		switch (num)
+		switch (int.Parse(i_name.Substring(4, 1)) - 1)
 		{
 		case 0:
 			return "PICCmn53";
