@@ -745,14 +745,12 @@ public class ActivityBossPanel : MonoBehaviour {
 
 	public string SetItemIconName(string i_name)
 	{
-		string m_name = i_name.Replace("SOL","WB");
-		return m_name.Substring(0,4)+"1";
+		return i_name.Replace("SOL","WB").Substring(0,4)+"1";
 	}
 
 	public string SetBakemonoIconName(string i_name)
 	{
-		string m_name = i_name.Substring(0,4)+"1";
-		return m_name;
+		return i_name.Substring(0,4)+"1";
 	}
 	// 比例方式,使用CP 1時乘1,3時乘5,5時乘10
 	public int GetDmgMultiple(int i_UseCP)
@@ -771,8 +769,7 @@ public class ActivityBossPanel : MonoBehaviour {
 	// 取得活動Boss血量
 	public double GetActivityBossHP(string i_ABname)
 	{
-		int m_index = int.Parse(i_ABname.Substring(4,1));
-		switch(m_index)
+		switch(int.Parse(i_ABname.Substring(4,1)))
 		{
 		case 1:
 			return ZallaDexLogin.GameServer.ItemList["ABNHP"].AsDouble;

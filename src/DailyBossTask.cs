@@ -78,8 +78,7 @@ public class DailyBossTask : MonoBehaviour {
 
 		else
 		{
-				int ItemNumber=int.Parse(reward.item);
-			switch(ItemNumber)
+			switch(int.Parse(reward.item))
 			{
 			case 08:
 				GameServer.itemQuery(new ItemQuery(ItemAction.use, reward.item, reward.amount), CheckItem08Server);
@@ -190,8 +189,7 @@ public class DailyBossTask : MonoBehaviour {
 		else
 		{
 			
-			System.DateTime _time = ZallaDexLogin.GameServer.ServerTime;
-			PxTapGameControl.instance.m_DoubleRewardsOverTime =  _time.AddDays(1);
+			PxTapGameControl.instance.m_DoubleRewardsOverTime =  ZallaDexLogin.GameServer.ServerTime.AddDays(1);
 			PxTapGameControl.instance.m_DoubleRewards=true;
 			PXSave.save(true);
 		}

@@ -47,14 +47,11 @@ public class FriendButt : MonoBehaviour {
 		if(GameServer.ServerTime > iData.lastSeen){
 			TimeSpan deltaTime = GameServer.ServerTime - iData.lastSeen;
 			if(deltaTime.TotalDays > 1){
-				int day = Convert.ToInt32(deltaTime.TotalDays);
-				m_cooldown.text = TextLocalization.Language.text("lastLogin") + day.ToString() + TextLocalization.Language.text("daysAgo");
+				m_cooldown.text = TextLocalization.Language.text("lastLogin") + Convert.ToInt32(deltaTime.TotalDays).ToString() + TextLocalization.Language.text("daysAgo");
 			} else if(deltaTime.TotalHours > 1){
-				int hrs = Convert.ToInt32(deltaTime.TotalHours);
-				m_cooldown.text = TextLocalization.Language.text("lastLogin") + hrs.ToString() + TextLocalization.Language.text("hoursAgo");
+				m_cooldown.text = TextLocalization.Language.text("lastLogin") + Convert.ToInt32(deltaTime.TotalHours).ToString() + TextLocalization.Language.text("hoursAgo");
 			} else if(deltaTime.Minutes > 1){
-				int min = Convert.ToInt32(deltaTime.Minutes);
-				m_cooldown.text = TextLocalization.Language.text("lastLogin") + min.ToString() + TextLocalization.Language.text("minutesAgo");
+				m_cooldown.text = TextLocalization.Language.text("lastLogin") + deltaTime.Minutes.ToString() + TextLocalization.Language.text("minutesAgo");
 			} else {
 				m_cooldown.text = TextLocalization.Language.text("lastLogin") + TextLocalization.Language.text("lessMinutes");
 			}

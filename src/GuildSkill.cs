@@ -87,9 +87,7 @@ public class GuildSkill : MonoBehaviour
 						
 						m_StartMask.SetActive( false );
 
-						double dd = 3150 - 150 * m_Lv;
-
-						OtherSkillForm.instance.m_UsageTime[1] = ZallaDexLogin.GameServer.ServerTime.AddSeconds( dd ).ToString();
+						OtherSkillForm.instance.m_UsageTime[1] = ZallaDexLogin.GameServer.ServerTime.AddSeconds( 3150 - 150 * m_Lv ).ToString();
 
 						OtherSkillForm.instance.m_SkillState[1] = 3;
 

@@ -65,8 +65,7 @@ public class InviteFriendPanel : MonoBehaviour
         {
             if ((this.start + i) < GameServer.InviteList.Length)
             {
-                Friend friend = GameServer.InviteList[this.start + i];
-                this.buttons[i].Setup(friend, FriendPanelType.Invite);
+                this.buttons[i].Setup(GameServer.InviteList[this.start + i], FriendPanelType.Invite);
             }
             else
             {

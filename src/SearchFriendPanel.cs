@@ -78,8 +78,7 @@ public class SearchFriendPanel : MonoBehaviour
 		{
 			if (start + i < GameServer.FriendSearched.Length)
 			{
-				Friend friend = GameServer.FriendSearched[start + i];
-				buttons[i].Setup(friend, FriendPanelType.Search);
+				buttons[i].Setup(GameServer.FriendSearched[start + i], FriendPanelType.Search);
 			}
 			else
 			{

@@ -164,8 +164,7 @@ public class SendMail : MBehaviour {
 				PXSave.pay(new ItemCost(InGameCurrency.coin, coinCost));
 			}
 
-			string mailName = message.Split(new char[] {'|'})[0];
-			TextEffect.Notice(TextLocalization.Language.text("mailSent") + mailName);
+			TextEffect.Notice(TextLocalization.Language.text("mailSent") + message.Split(new char[] {'|'})[0]);
 			SetActive(false);
 			timer = Time.unscaledTime + 120f;
 		}

@@ -27,9 +27,7 @@ public class TrophyButt : MBehaviour {
 
         desLabel.text = TextLocalization.Language.text(NewAtvice.Trophy[trophyIdx].TrophyName).Replace("[skill]", TextLocalization.Language.text("cohtap002" + PxTapGameControl.instance.m_Character));
 
-        int AchID = int.Parse(trophyName.Substring(2, 2));
-
-        switch (AchID) {
+        switch (int.Parse(trophyName.Substring(2, 2))) {
 
             case 0:
                 Icon.spriteName = "ICNACH007";

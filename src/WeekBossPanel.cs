@@ -662,12 +662,10 @@ public class WeekBossPanel : MonoBehaviour {
 	}
 
 	public string SetItemIconName(string i_name){
-		string _i_name = i_name.Replace ("SOL", "WB");
-		return _i_name.Substring(0,4) + "1";
+		return i_name.Replace ("SOL", "WB").Substring(0,4) + "1";
 	}
 	public string SetBakemonoIconName(string i_name){
-		string _i_name = i_name.Substring(0,4) + "1";
-		return _i_name;
+		return i_name.Substring(0,4) + "1";
 	}
 
 	public int GetDmgMultiple(int i_UseCP){
@@ -682,9 +680,7 @@ public class WeekBossPanel : MonoBehaviour {
 	}
 
 	public double GetWeekBossHP(string i_WBname){
-		int _bossHpXX = int.Parse (i_WBname.Substring (4, 1));
-
-		switch(_bossHpXX){
+		switch(int.Parse (i_WBname.Substring (4, 1))){
 		case 1:
 			return GameServer.ItemList["WBNHP"].AsDouble;
 		case 2:
