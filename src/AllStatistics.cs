@@ -45,25 +45,25 @@ public class AllStatistics : MonoBehaviour
                               100).ToString();
 
         
-        TimeSpan _LastLastTime = PXSave.instance.LastTransTime.Year == 1 ? new TimeSpan() : ZallaDexLogin.GameServer.ServerTime.Subtract(PXSave.instance.LastTransTime);
+        TimeSpan _ReincarnLastTime = PXSave.instance.LastTransTime.Year == 1 ? new TimeSpan() : ZallaDexLogin.GameServer.ServerTime.Subtract(PXSave.instance.LastTransTime);
         if (PXSave.instance.LastTransTime.Year >= 2017)
         {
-            if (_LastLastTime.Days > 0)
+            if (_ReincarnLastTime.Days > 0)
             {
-                m_ReincarnLastTime.text = _LastLastTime.Days + TextLocalization.Language.text("day") +
-                                          _LastLastTime.Hours + TextLocalization.Language.text("hour") +
-                                          _LastLastTime.Minutes +
+                m_ReincarnLastTime.text = _ReincarnLastTime.Days + TextLocalization.Language.text("day") +
+                                          _ReincarnLastTime.Hours + TextLocalization.Language.text("hour") +
+                                          _ReincarnLastTime.Minutes +
                                           TextLocalization.Language.text("minute");
             }
-            else if (_LastLastTime.Hours > 0 || _LastLastTime.Days > 0)
+            else if (_ReincarnLastTime.Hours > 0 || _ReincarnLastTime.Days > 0)
             {
-                m_ReincarnLastTime.text = _LastLastTime.Hours + TextLocalization.Language.text("hour") +
-                                          _LastLastTime.Minutes +
+                m_ReincarnLastTime.text = _ReincarnLastTime.Hours + TextLocalization.Language.text("hour") +
+                                          _ReincarnLastTime.Minutes +
                                           TextLocalization.Language.text("minute");
             }
             else
             {
-                m_ReincarnLastTime.text = _LastLastTime.Minutes + TextLocalization.Language.text("minute");
+                m_ReincarnLastTime.text = _ReincarnLastTime.Minutes + TextLocalization.Language.text("minute");
             }
         }
         else m_ReincarnLastTime.text = TextLocalization.Language.text("NotRe");

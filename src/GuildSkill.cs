@@ -224,9 +224,9 @@ public class GuildSkill : MonoBehaviour
 
 		OtherSkillForm.instance.m_UsageTime[1] = ZallaDexLogin.GameServer.ServerTime.AddSeconds( _all ).ToString();
 
-		System.DateTime _St = ZallaDexLogin.GameServer.ServerTime.AddSeconds( 15 + 15 * m_Lv );
+		System.DateTime _endTime = ZallaDexLogin.GameServer.ServerTime.AddSeconds( 15 + 15 * m_Lv );
 
-		System.TimeSpan _Et = _St.Subtract( ZallaDexLogin.GameServer.ServerTime );
+		System.TimeSpan _left = _endTime.Subtract( ZallaDexLogin.GameServer.ServerTime );
 
 		GFXS _skillG = ObjectPool.instance.GetObj<GFXS>( "SkillG" );
 
@@ -237,18 +237,18 @@ public class GuildSkill : MonoBehaviour
 			_skillG.SetOpen( PxTapGameControl.instance.m_NowCharacter.transform.position );
 		}
 
-		while( _Et.TotalMilliseconds > 0 )
+		while( _left.TotalMilliseconds > 0 )
 		{
 			if( _skillG != null )
 			{
 				_skillG.transform.position = PxTapGameControl.instance.m_NowCharacter.transform.position;
 			}
 			
-			_Et = _St.Subtract( ZallaDexLogin.GameServer.ServerTime );
+			_left = _endTime.Subtract( ZallaDexLogin.GameServer.ServerTime );
 
-			m_StartMask.fillAmount = (float)_Et.TotalMilliseconds/((15 + 15 * m_Lv)*1000);
+			m_StartMask.fillAmount = (float)_left.TotalMilliseconds/((15 + 15 * m_Lv)*1000);
 
-			m_TimeTxt.text = ( (int)(_Et.TotalSeconds / 60 )).ToString("00") + ":" + ((int)(_Et.TotalSeconds % 60 )).ToString("00");
+			m_TimeTxt.text = ( (int)(_left.TotalSeconds / 60 )).ToString("00") + ":" + ((int)(_left.TotalSeconds % 60 )).ToString("00");
 
 			yield return new WaitForFixedUpdate();
 		}
@@ -283,17 +283,17 @@ public class GuildSkill : MonoBehaviour
 			{
 				System.DateTime _cdtime = System.Convert.ToDateTime( OtherSkillForm.GetSkillUsage( 1 ) );
 				
-				System.TimeSpan _all = _cdtime.Subtract( ZallaDexLogin.GameServer.ServerTime );
+				System.TimeSpan _left = _cdtime.Subtract( ZallaDexLogin.GameServer.ServerTime );
 				
-				int _mm = _all.Minutes;
+				int _mm = _left.Minutes;
 
-				int _ss = _all.Seconds;
+				int _ss = _left.Seconds;
 
 				m_TimeTxt.text = _mm.ToString("00") + ":" + _ss.ToString("00");
 
-				m_CDMask.fillAmount = (float)(_all.TotalMilliseconds/((3150 - 150 * m_Lv)*1000));
+				m_CDMask.fillAmount = (float)(_left.TotalMilliseconds/((3150 - 150 * m_Lv)*1000));
 
-				if( _all.TotalMilliseconds <= 0 )
+				if( _left.TotalMilliseconds <= 0 )
 				{
 					OtherSkillForm.instance.m_SkillState[1] = 1;
 					
