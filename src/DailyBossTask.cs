@@ -17,7 +17,7 @@ public class DailyBossTask : MonoBehaviour {
 
     private string ItemName;
 
-    bool Ebe = false;
+    bool inited = false;
 	// Use this for initialization
 	public void Init () {
         Daily = ZallaDexLogin.GameServer.Daily.Where(x => x.TrophyName[0] == 'D' && x.TrophyName[1] == '9').ToArray();
@@ -26,7 +26,7 @@ public class DailyBossTask : MonoBehaviour {
 		{
 			buttons[i].SetTrophy(i);
 		}
-        Ebe = true;
+        inited = true;
         UIEventListener.Get(NotBossBtn).onClick = OnBossBtnSound;  
     }
 
@@ -78,8 +78,7 @@ public class DailyBossTask : MonoBehaviour {
 
 		else
 		{
-				int ItemNumber=int.Parse(reward.item);
-			switch(ItemNumber)
+			switch(int.Parse(reward.item))
 			{
 			case 08:
 				GameServer.itemQuery(new ItemQuery(ItemAction.use, reward.item, reward.amount), CheckItem08Server);
@@ -166,7 +165,7 @@ public class DailyBossTask : MonoBehaviour {
 	void OnEnable()
 	{
 		PanelName.text=TextLocalization.Language.text("dailyboss");
-		if(Ebe)
+		if(inited)
 		{
 			Refresh();
 		}
@@ -190,8 +189,7 @@ public class DailyBossTask : MonoBehaviour {
 		else
 		{
 			
-			System.DateTime _time = ZallaDexLogin.GameServer.ServerTime;
-			PxTapGameControl.instance.m_DoubleRewardsOverTime =  _time.AddDays(1);
+			PxTapGameControl.instance.m_DoubleRewardsOverTime =  ZallaDexLogin.GameServer.ServerTime.AddDays(1);
 			PxTapGameControl.instance.m_DoubleRewards=true;
 			PXSave.save(true);
 		}
