@@ -181,8 +181,8 @@ namespace ZallaDexLogin
 		/// <summary>Every account by the stat, highest first (the player's own among them).</summary>
 		public static Ranking[] readLeaderboard(string stat)
 		{
-			JSONNode all = Load()["accounts"];
-			return Enumerable.Range(0, all.Count).Select(i => all[i]).OrderByDescending(a => a["stats"][stat].AsDouble)
+			JSONNode accounts = Load()["accounts"];
+			return Enumerable.Range(0, accounts.Count).Select(i => accounts[i]).OrderByDescending(a => a["stats"][stat].AsDouble)
 				.Select(a => new Ranking { nick = a["nick"] }).ToArray();
 		}
 
@@ -469,9 +469,9 @@ namespace ZallaDexLogin
 			info.checkinTotal = a["checkinTotal"].AsInt;
 			stats = (JSONClass)JSON.Parse(a["stats"].ToString());
 			items = new JSONClass();
-			JSONClass all = (JSONClass)a["items"];
-			for (int i = 0; i < all.Count; i++)
-				if (all[i].AsInt > 0) items[all.getKeyAt(i)].AsInt = all[i].AsInt;
+			JSONClass accountItems = (JSONClass)a["items"];
+			for (int i = 0; i < accountItems.Count; i++)
+				if (accountItems[i].AsInt > 0) items[accountItems.getKeyAt(i)].AsInt = accountItems[i].AsInt;
 			if (achievements) achieve = (JSONClass)JSON.Parse(a["achieve"].ToString());
 			Rule[] rules = ServerData.Trophies.Concat(ServerData.Dailies).ToArray();
 			ZallaDexLogin.Trophy[] shown = trophies.Concat(dailies).ToArray();
