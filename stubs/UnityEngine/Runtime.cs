@@ -401,7 +401,7 @@ namespace UnityEngine.StandIn
 			}
 			finally { deferred--; }
 			WakeCreated();
-			return original is GameObject ? (Object)copy : (Object)map[original];
+			return original is GameObject ? copy : (Object)map[original];
 		}
 
 		static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
