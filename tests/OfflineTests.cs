@@ -116,15 +116,15 @@ namespace Tests
 				GameServer.friendQuery(FriendAction.add, me.ToString(), null);
 				PlayerPrefs.SetInt(key, me);
 			});
-			NewAtvice a = NewAtvice.instance;
-			foreach (string b in new[] { "Trophy", "Daily", "Friend" })
+			NewAtvice atvice = NewAtvice.instance;
+			foreach (string badge in new[] { "Trophy", "Daily", "Friend" })
 			{
-				string btn = "PxTapGameControl/m_Clontrol/m_" + b + "Btn";
-				play.Do("show " + btn + "/m_New" + b + "Mask"); // lit
+				string btn = "PxTapGameControl/m_Clontrol/m_" + badge + "Btn";
+				play.Do("show " + btn + "/m_New" + badge + "Mask"); // lit
 				play.Do("click " + btn);
-				Assert.Contains("is not active", Host.Execute("show " + btn + "/m_New" + b + "Mask"));
+				Assert.Contains("is not active", Host.Execute("show " + btn + "/m_New" + badge + "Mask"));
 			}
-			Assert.True(a.m_TrophyPanel.activeSelf && a.m_DailyPanel.activeSelf && a.m_FriendPanel.activeSelf && a.m_FriendPanel.name == "Friends");
+			Assert.True(atvice.m_TrophyPanel.activeSelf && atvice.m_DailyPanel.activeSelf && atvice.m_FriendPanel.activeSelf && atvice.m_FriendPanel.name == "Friends");
 			Assert.Equal(0, (int)PXSave.instance.isVIP);
 		}
 
