@@ -30,7 +30,7 @@ public class FloatTextPanel : MonoBehaviour
 		m_FloatText[0] = m_TextObj.GetComponent<FloatText>();
 		for (int i = 1; i < m_MaxCount; i++)
 		{
-			m_FloatText[i] = (FloatText)Instantiate(m_FloatText[0]);
+			m_FloatText[i] = Instantiate(m_FloatText[0]);
 			m_FloatText[i].transform.parent = transform;
 			m_FloatText[i].transform.localScale =  new Vector3(1.0f, 1.0f, 1.0f);
 			

@@ -46,26 +46,26 @@ public class LevelSceneBG : MonoBehaviour {
 
 	public void LoadLevel(int i_level){
 		m_Active = true;
-		m_NowBGT = (BattleMapItem)Instantiate(Resources.Load<BattleMapItem>("Map/"+m_BGList[i_level]), Vector3.zero, Quaternion.identity, m_MapList);
+		m_NowBGT = Instantiate(Resources.Load<BattleMapItem>("Map/"+m_BGList[i_level]), Vector3.zero, Quaternion.identity, m_MapList);
 		m_NowBGT.transform.localScale = new Vector3(1,1,1);
 		m_NowBGT.OpenMap(m_MapScale);
 	}
 	public void ExchangeLevel(int i_level){
 		m_NowBGT.CloseMap();
-		m_NowBGT = (BattleMapItem)Instantiate(Resources.Load<BattleMapItem>("Map/"+m_BGList[i_level]), Vector3.zero, Quaternion.identity, m_MapList);
+		m_NowBGT = Instantiate(Resources.Load<BattleMapItem>("Map/"+m_BGList[i_level]), Vector3.zero, Quaternion.identity, m_MapList);
 		m_NowBGT.transform.localScale = new Vector3(1,1,1);
 		m_NowBGT.OpenMap(m_MapScale);
 	}
 
 	public void LoadDailyBoss(){
 		m_NowBGT.CloseMap();
-		m_NowBGT = (BattleMapItem)Instantiate(Resources.Load<BattleMapItem>("Map/"+m_BossBG[(int)PXSave.instance.DailyBoss%PxTapGameControl.instance.m_LevelBakemono.m_DailyBoss.Length]), Vector3.zero, Quaternion.identity, m_MapList);
+		m_NowBGT = Instantiate(Resources.Load<BattleMapItem>("Map/"+m_BossBG[(int)PXSave.instance.DailyBoss%PxTapGameControl.instance.m_LevelBakemono.m_DailyBoss.Length]), Vector3.zero, Quaternion.identity, m_MapList);
 		m_NowBGT.transform.localScale = new Vector3(1,1,1);
 		m_NowBGT.OpenMap(m_MapScale);
 	}
 	public void ExitDailyBoss(int i_level){
 		m_NowBGT.CloseMap();
-		m_NowBGT = (BattleMapItem)Instantiate(Resources.Load<BattleMapItem>("Map/"+m_BGList[i_level]), Vector3.zero, Quaternion.identity, m_MapList);
+		m_NowBGT = Instantiate(Resources.Load<BattleMapItem>("Map/"+m_BGList[i_level]), Vector3.zero, Quaternion.identity, m_MapList);
 		m_NowBGT.transform.localScale = new Vector3(1,1,1);
 		m_NowBGT.OpenMap(m_MapScale);
 	}

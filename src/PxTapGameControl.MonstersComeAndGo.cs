@@ -204,7 +204,7 @@ public partial class PxTapGameControl : MonoBehaviour
 			yield return new WaitForSeconds (1.0f);
             
 		}
-		if (this.m_isReturnBoss && (UnityEngine.Object)this.m_NotKillBoss != (UnityEngine.Object)null) {
+		if (this.m_isReturnBoss && this.m_NotKillBoss != null) {
 			this.m_NowBakemono = this.m_NotKillBoss;
 		} else if (UnityEngine.Random.Range (1, 101) <= this.m_MoneyBossShow * (1 + ArtifactForm.instance.m_MoneyShow / 100f) && i_type != 2 && (int)PXSave.instance.NowLevel > 10) {
 			this.m_isType = 1;

@@ -105,7 +105,7 @@ public partial class PxTapGameControl : MonoBehaviour
 			if(m_WBKill)
 			{
 				yield return new WaitForEndOfFrame();
-				Bakemono _NowWeekliBoss = Instantiate(m_LevelBakemono.m_WeekBoss[_Count])as Bakemono;
+				Bakemono _NowWeekliBoss = Instantiate(m_LevelBakemono.m_WeekBoss[_Count]);
 				_NowWeekliBoss.transform.parent = m_LevelBakemono.transform;
 				_NowWeekliBoss.Init();
 				m_NowBakemono = _NowWeekliBoss;
@@ -128,7 +128,7 @@ public partial class PxTapGameControl : MonoBehaviour
 			if(m_WBKill)
 			{
 				yield return new WaitForEndOfFrame();
-				Bakemono _NowWeekliBoss = Instantiate(m_LevelBakemono.m_WeekBoss[_Count])as Bakemono;
+				Bakemono _NowWeekliBoss = Instantiate(m_LevelBakemono.m_WeekBoss[_Count]);
 				_NowWeekliBoss.transform.parent = m_LevelBakemono.transform;
 				_NowWeekliBoss.Init();
 				m_NowBakemono = _NowWeekliBoss;

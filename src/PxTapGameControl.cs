@@ -450,7 +450,7 @@ public partial class PxTapGameControl : MonoBehaviour
         m_Pet = new PetAbility[33];
         for (int j = 0; j < m_Pet.Length; j++)
         {
-            m_Pet[j] = (PetAbility)UnityEngine.Object.Instantiate(Resources.Load<PetAbility>("Parfeb/Pet/" + m_PetParfebName[j]), Vector3.zero, Quaternion.identity, m_PetList);
+            m_Pet[j] = UnityEngine.Object.Instantiate(Resources.Load<PetAbility>("Parfeb/Pet/" + m_PetParfebName[j]), Vector3.zero, Quaternion.identity, m_PetList);
             m_Pet[j].Init();
             m_Pet[j].ClosePet();
         }

@@ -25,14 +25,14 @@ public class RepeatSpriteBoundary : MonoBehaviour {
 		GameObject child;
 		for (int i = 0; i <= x; i++) {
 			for (int j = 0; j <= y; j++) {
-				child = (GameObject)Instantiate(reference);
+				child = Instantiate(reference);
 				child.transform.position = transform.position + new Vector3(spriteSize.x * i, spriteSize.y * j, 0f);
 				child.transform.parent = transform;
 				SpriteRenderer childSprite = child.GetComponent<SpriteRenderer>();
 				childSprite.sortingOrder = sprite.sortingOrder;
 
 				if (i > 0 && j > 0) {
-					child = (GameObject)Instantiate(reference);
+					child = Instantiate(reference);
 					child.transform.position = transform.position + new Vector3(-1f * spriteSize.x * i, -1f * spriteSize.y * j, 0f);
 					child.transform.parent = transform;
 					childSprite = child.GetComponent<SpriteRenderer>();
@@ -40,7 +40,7 @@ public class RepeatSpriteBoundary : MonoBehaviour {
 				}
 
 				if (i > 0) {
-					child = (GameObject)Instantiate(reference);
+					child = Instantiate(reference);
 					child.transform.position = transform.position + new Vector3(-1f * spriteSize.x * i, spriteSize.y * j, 0f);
 					child.transform.parent = transform;
 					childSprite = child.GetComponent<SpriteRenderer>();
@@ -48,7 +48,7 @@ public class RepeatSpriteBoundary : MonoBehaviour {
 				}
 
 				if (j > 0) {
-					child = (GameObject)Instantiate(reference);
+					child = Instantiate(reference);
 					child.transform.position = transform.position + new Vector3(spriteSize.x * i, -1f * spriteSize.y * j, 0f);
 					child.transform.parent = transform;
 					childSprite = child.GetComponent<SpriteRenderer>();

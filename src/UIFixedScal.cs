@@ -14,6 +14,6 @@ public class UIFixedScal : MonoBehaviour
 		{
 			num = 0.5625f / num;
 		}
-		component.SetDimensions(Mathf.CeilToInt((float)component.localSize.x * num), Mathf.CeilToInt((float)component.localSize.y * num));
+		component.SetDimensions(Mathf.CeilToInt(component.localSize.x * num), Mathf.CeilToInt(component.localSize.y * num));
 	}
 }
