@@ -255,8 +255,8 @@ public class NewAttackItem : MonoBehaviour {
 			m_ItemList.SetActive(true);
 			float counter = 0.0f;
 			while (counter <= 1.0f) {
-				float _xyz = Mathf.Min(1.0f, counter);
-				m_ItemList.transform.localScale = new Vector3(1, _xyz, 1);
+				float _scaleY = Mathf.Min(1.0f, counter);
+				m_ItemList.transform.localScale = new Vector3(1, _scaleY, 1);
 				yield return new WaitForFixedUpdate();
 				counter += Time.deltaTime * 9f;
 			}
@@ -266,8 +266,8 @@ public class NewAttackItem : MonoBehaviour {
 			m_MoveState = UIMove.Move;
 			float counter = 1.0f;
 			while (counter >= 0.0f) {
-				float _xyz = Mathf.Max(0f, counter);
-				m_ItemList.transform.localScale = new Vector3(1, _xyz, 1);
+				float _scaleY = Mathf.Max(0f, counter);
+				m_ItemList.transform.localScale = new Vector3(1, _scaleY, 1);
 				yield return new WaitForFixedUpdate();
 				counter -= Time.deltaTime * 9f;
 			}

@@ -78,9 +78,9 @@ public class NewAttackSlideEffect : MonoBehaviour {
 					}else{
 						MasterAudio.PlaySoundAndForget("NasE");
 
-						GFX EgMax = ObjectPool.instance.GetObj<GFX>("LevelUP");
-						if(EgMax != null){
-							EgMax.Setup(m_Aims.transform.position);
+						GFX levelUp = ObjectPool.instance.GetObj<GFX>("LevelUP");
+						if(levelUp != null){
+							levelUp.Setup(m_Aims.transform.position);
 						}
 						PxTapGameControl.instance.m_NewAttackSlideEffectMax = 0;
 						PxTapGameControl.instance.m_NewAttackSlideShowTime = 5f;

@@ -13,9 +13,9 @@ public class NewAttackTouchEffect : MonoBehaviour {
 		if(m_isEnough == true)
 			return;
 		for(int i = 0; i < m_Effect.Length; i++){
-			float num = PxTapGameControl.instance.m_NewAttackTouchCount / 20f;
-			m_Effect[i].startColor = new Color(1, 1 - num, 0, 1);
-			m_EffectObj[i].transform.localScale = new Vector3(1 + num, 1 + num, 1 + num);
+			float charge = PxTapGameControl.instance.m_NewAttackTouchCount / 20f;
+			m_Effect[i].startColor = new Color(1, 1 - charge, 0, 1);
+			m_EffectObj[i].transform.localScale = new Vector3(1 + charge, 1 + charge, 1 + charge);
 		}
 		if(PxTapGameControl.instance.m_NewAttackTouchCount >= 20){
 			if(HeroForm.instance.m_TouchAttackState == 1){

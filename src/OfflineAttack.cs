@@ -34,11 +34,11 @@ public class OfflineAttack : MonoBehaviour {
 
 	public void Init() {
 		if (PxTapGameControl.instance.m_CashSkillAutoClearanceTime < PXSave.instance.OfflineTime) return;
-		int first = 0;
+		int seconds = 0;
 		if (PxTapGameControl.instance.m_CashSkillAutoClearanceTime > ZallaDexLogin.GameServer.ServerTime) {
-			first = (int)ZallaDexLogin.GameServer.ServerTime.Subtract (PXSave.instance.OfflineTime).TotalSeconds;
+			seconds = (int)ZallaDexLogin.GameServer.ServerTime.Subtract (PXSave.instance.OfflineTime).TotalSeconds;
 		} else {
-			first = (int)PxTapGameControl.instance.m_CashSkillAutoClearanceTime.Subtract (PXSave.instance.OfflineTime).TotalSeconds;
+			seconds = (int)PxTapGameControl.instance.m_CashSkillAutoClearanceTime.Subtract (PXSave.instance.OfflineTime).TotalSeconds;
 		}
 		
 		int sum = 0;
@@ -56,14 +56,14 @@ public class OfflineAttack : MonoBehaviour {
 			sum += (int)(number * (1 + ArtifactForm.instance.m_AFAddDPS_On / 100f));
 		}
 		
-		double DackGrow = (1 + PetForm.instance.GetPetSkillAllAtk() / 100f) * (1 + PetForm.instance.m_DDMGpasu / 100f);
+		double petSkillAllAtk = (1 + PetForm.instance.GetPetSkillAllAtk() / 100f) * (1 + PetForm.instance.m_DDMGpasu / 100f);
 		double ArtifactDPS = (1 + sum / 100f) * (1 + ArtifactForm.instance.m_TouchDamage / 100f);
 		double TouchDamage = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100f) * 
 			(1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100f);
 		
-		m_NowOfflineDPS = (float)PxTapGameControl.instance.m_CharacterLV * Math.Pow(1.05f, (float)PxTapGameControl.instance.m_CharacterLV) * DackGrow * ArtifactDPS * TouchDamage +
+		m_NowOfflineDPS = (float)PxTapGameControl.instance.m_CharacterLV * Math.Pow(1.05f, (float)PxTapGameControl.instance.m_CharacterLV) * petSkillAllAtk * ArtifactDPS * TouchDamage +
 			(PetForm.instance.GetAllDPS() * (PetForm.instance.GetPetSkillDMGPasu() / 100f) + PetForm.instance.GetAllDPS());
-		m_AllOfflineDamage = m_NowOfflineDPS * first;
+		m_AllOfflineDamage = m_NowOfflineDPS * seconds;
 
 		m_OldLevel = (int)PXSave.instance.NowLevel;
 		m_NowLevel = (int)PXSave.instance.NowLevel;
@@ -185,10 +185,10 @@ public class OfflineAttack : MonoBehaviour {
 		m_LevelUpTxt.text = m_KillBakemono > 0 ? TextLocalization.Language.text("cohtap111").Replace("[oldlevel]", (m_OldLevel + 1) + "").Replace
 			("[newlevel]", (m_NowLevel + 1) + "") : TextLocalization.Language.text("cohtap111b");
 
-		ZallaDexLogin.GameServer.statsQuery (new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.earn, "coin", m_GetCoin), OnGetGoin);
+		ZallaDexLogin.GameServer.statsQuery (new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.earn, "coin", m_GetCoin), OnGetCoin);
 
-		Vector3 item0 = m_ItemObj [0].transform.position;
-		Vector3 item1 = m_ItemTxt [0].transform.position;
+		Vector3 objPos = m_ItemObj [0].transform.position;
+		Vector3 txtPos = m_ItemTxt [0].transform.position;
 		for (int i = 0; i < m_ItemObj.Length; i++) {
 			NguiUtil.SetColor (m_ItemObj [i].GetComponent<UISprite> (), new Color (1, 1, 1, 0));
 			m_ItemObj [i].transform.localPosition = new Vector3 (-500, m_ItemObj [i].transform.localPosition.y, 0);
@@ -198,10 +198,10 @@ public class OfflineAttack : MonoBehaviour {
 			m_ItemTxt [i].transform.localPosition = new Vector3 (1000, m_ItemTxt [i].transform.localPosition.y, 0);
 		}
 		gameObject.SetActive (true);
-		StartCoroutine (Show (item0, item1));
+		StartCoroutine (Show (objPos, txtPos));
 	}
 
-	void OnGetGoin(string err, string message) {
+	void OnGetCoin(string err, string message) {
 		if (err != null) {
 			TextEffect.Notice(TextLocalization.Language.text("reportFail"));
 			return;

@@ -46,95 +46,95 @@ public class OtherSkillForm : MonoBehaviour
     /// <returns>等級</returns>
     public static int ExpToLv(int i_item, int i_exp)
     {
-        int _ExpBar=0;
+        int _Lv=0;
         switch (i_item)
         {
             case 0 :
                 if (i_exp >= 0 && i_exp < 3)
-                    _ExpBar=1;//3
+                    _Lv=1;//3
                 else if (i_exp >= 3 && i_exp < 7)
-                    _ExpBar = 2;//7
+                    _Lv = 2;//7
                 else if (i_exp >= 7 && i_exp < 13)
-                    _ExpBar = 3;//13
+                    _Lv = 3;//13
                 else if (i_exp >= 13 && i_exp < 23)
-                    _ExpBar = 4;//23
+                    _Lv = 4;//23
                 else if (i_exp >= 23 && i_exp < 38)
-                    _ExpBar = 5;//38
+                    _Lv = 5;//38
                 else if (i_exp >= 38 && i_exp < 60)
-                    _ExpBar = 6;//60
+                    _Lv = 6;//60
                 else if (i_exp >= 60 && i_exp < 94)
-                    _ExpBar = 7;//94
+                    _Lv = 7;//94
                 else if (i_exp >= 94 && i_exp < 145)
-                    _ExpBar = 8;//145
+                    _Lv = 8;//145
                 else if (i_exp >= 145 && i_exp < 221)
-                    _ExpBar = 9;//221
+                    _Lv = 9;//221
                 else if (i_exp >= 221 && i_exp < 336)
-                    _ExpBar = 10;//336
+                    _Lv = 10;//336
                 else if (i_exp >= 336 && i_exp < 508)
-                    _ExpBar = 11;//508
+                    _Lv = 11;//508
                 else if (i_exp >= 508 && i_exp < 767)
-                    _ExpBar = 12;//767
+                    _Lv = 12;//767
                 else if (i_exp >= 767 && i_exp < 1156)
-                    _ExpBar = 13;//1156
+                    _Lv = 13;//1156
                 else if (i_exp >= 1156 && i_exp < 1739)
-                    _ExpBar = 14;//1739
+                    _Lv = 14;//1739
                 else if (i_exp >= 1739 && i_exp < 2614)
-                    _ExpBar = 15;//2614
+                    _Lv = 15;//2614
                 else if (i_exp >= 2614 && i_exp < 3927)
-                    _ExpBar = 16;//3927
+                    _Lv = 16;//3927
                 else if (i_exp >= 3927 && i_exp < 5897)
-                    _ExpBar = 17;//5897
+                    _Lv = 17;//5897
                 else if (i_exp >= 5897 && i_exp < 8852)
-                    _ExpBar = 18;//8852
+                    _Lv = 18;//8852
                 else if (i_exp >= 8852 && i_exp < 13285)
-                    _ExpBar = 19;//13285
+                    _Lv = 19;//13285
                 else if (i_exp >= 13285)
-                    _ExpBar = 20;
+                    _Lv = 20;
                 break;
             case 1:
                 if (i_exp >= 0 && i_exp < 5)
-                    _ExpBar = 1;
+                    _Lv = 1;
                 else if (i_exp >= 5 && i_exp < 13)
-                    _ExpBar = 2;
+                    _Lv = 2;
                 else if (i_exp >= 13 && i_exp < 25)
-                    _ExpBar = 3;
+                    _Lv = 3;
                 else if (i_exp >= 25 && i_exp < 45)
-                    _ExpBar = 4;
+                    _Lv = 4;
                 else if (i_exp >= 45 && i_exp < 77)
-                    _ExpBar = 5;
+                    _Lv = 5;
                 else if (i_exp >= 77 && i_exp < 129)
-                    _ExpBar = 6;
+                    _Lv = 6;
                 else if (i_exp >= 129 && i_exp < 212)
-                    _ExpBar = 7;
+                    _Lv = 7;
                 else if (i_exp >= 212 && i_exp < 346)
-                    _ExpBar = 8;
+                    _Lv = 8;
                 else if (i_exp >= 346 && i_exp < 560)
-                    _ExpBar = 9;
+                    _Lv = 9;
                 else if (i_exp >= 560 && i_exp < 903)
-                    _ExpBar = 10;
+                    _Lv = 10;
                 else if (i_exp >= 903 && i_exp < 1452)
-                    _ExpBar = 11;
+                    _Lv = 11;
                 else if (i_exp >= 1452 && i_exp < 2331)
-                    _ExpBar = 12;
+                    _Lv = 12;
                 else if (i_exp >= 2331 && i_exp < 3738)
-                    _ExpBar = 13;
+                    _Lv = 13;
                 else if (i_exp >= 3738 && i_exp < 5989)
-                    _ExpBar = 14;
+                    _Lv = 14;
                 else if (i_exp >= 5989 && i_exp < 9591)
-                    _ExpBar = 15;
+                    _Lv = 15;
                 else if (i_exp >= 9591 && i_exp < 15355)
-                    _ExpBar = 16;
+                    _Lv = 16;
                 else if (i_exp >= 15355 && i_exp < 24578)
-                    _ExpBar = 17;
+                    _Lv = 17;
                 else if (i_exp >= 24578 && i_exp < 39335)
-                    _ExpBar = 18;
+                    _Lv = 18;
                 else if (i_exp >= 39335 && i_exp < 62946)
-                    _ExpBar = 19;
+                    _Lv = 19;
                 else if (i_exp >= 62946)
-                    _ExpBar = 20;
+                    _Lv = 20;
                 break;
         }
-        return _ExpBar;
+        return _Lv;
     }
 
     /// <summary>

@@ -47,8 +47,8 @@ public partial class PxTapGameControl : MonoBehaviour
 		this.m_TouchPanel.SetActive (false);
 		this.m_LevelPoint = this.m_LevelPointMax - 1;
 		this.m_isType = 0;
-		int _i_scenes = (int)PXSave.instance.NowLevel / 5 % this.m_LevelSceneBG.m_BGList.Length;
-		StartCoroutine (TimeOverBoss (_i_scenes));
+		int _scenes = (int)PXSave.instance.NowLevel / 5 % this.m_LevelSceneBG.m_BGList.Length;
+		StartCoroutine (TimeOverBoss (_scenes));
 	}
 
 
@@ -391,9 +391,9 @@ public partial class PxTapGameControl : MonoBehaviour
 			m_isPlayBoss = false;
 			this.m_Clontrol.m_BossTimeBar.fillAmount = 1;
 			StopCoroutine (BossTime ());
-			int _HS = this.m_BossMoney < 15 ? (int)this.m_BossMoney : 9 + 2 * (this.m_isType + 1);
+			int _pieces = this.m_BossMoney < 15 ? (int)this.m_BossMoney : 9 + 2 * (this.m_isType + 1);
 			if (!m_DailyBossScene && !m_WeekOrActivityBossScene) {
-				SprayCGValue.instance.SetCoin (_HS, this.m_BossMoney, this.m_NowBakemono.gameObject);
+				SprayCGValue.instance.SetCoin (_pieces, this.m_BossMoney, this.m_NowBakemono.gameObject);
 				if ((int)PXSave.instance.NowLevel >= 79 && ((int)PXSave.instance.NowLevel - 79) % 10 == 0 && m_NowBakemono.m_isBoss) {
 					SprayCGValue.instance.SetTC (1, 1, this.m_NowBakemono.gameObject);
 				}
@@ -422,8 +422,8 @@ public partial class PxTapGameControl : MonoBehaviour
 				} else {
 					this.m_isType = 0;
 				}
-				int _i_scenes = (int)PXSave.instance.NowLevel / 5 % this.m_LevelSceneBG.m_BGList.Length;
-				StartCoroutine (ExitDailyBoss (_i_scenes));
+				int _scenes = (int)PXSave.instance.NowLevel / 5 % this.m_LevelSceneBG.m_BGList.Length;
+				StartCoroutine (ExitDailyBoss (_scenes));
 			} else if (m_WeekOrActivityBossScene) {
 				this.m_TouchPanel.SetActive (false);
                 this.m_Clontrol.m_ExitWeekBut.SetActive(false);

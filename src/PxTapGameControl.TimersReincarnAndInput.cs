@@ -171,7 +171,7 @@ public partial class PxTapGameControl : MonoBehaviour
 
     IEnumerator KillPet()
     {
-        float _a = 0;
+        float _alpha = 0;
 
         int _height = 256;
         m_petnumber = UnityEngine.Random.Range(0, m_Pet.Length);
@@ -185,9 +185,9 @@ public partial class PxTapGameControl : MonoBehaviour
         m_LevelSceneBG.m_Warning.SetActive(true);
         for (int i = 0; i < 5; i++)
         {
-            _a = Mathf.Abs(_a - 1);
+            _alpha = Mathf.Abs(_alpha - 1);
             _height += 189;
-            m_LevelSceneBG.m_Warning.GetComponent<UISprite>().color = new Color(1, 1, 1, _a);
+            m_LevelSceneBG.m_Warning.GetComponent<UISprite>().color = new Color(1, 1, 1, _alpha);
             m_LevelSceneBG.m_WarningLine.height = _height;
             yield return new WaitForSeconds(0.1f);
         }
@@ -218,10 +218,10 @@ public partial class PxTapGameControl : MonoBehaviour
             m_isDeathPet = true;
 
             m_PetDeathList.Add(m_petnumber);
-            double _all = ((m_petnumber + 1) * 900)*(1f - ArtifactForm.instance.m_PetDeathTime / 100);
-            int _hh = (int)_all / 3600;
-            int _mm = (int)_all / 60 % 60;
-            int _ss = (int)_all % 60;
+            double _seconds = ((m_petnumber + 1) * 900)*(1f - ArtifactForm.instance.m_PetDeathTime / 100);
+            int _hh = (int)_seconds / 3600;
+            int _mm = (int)_seconds / 60 % 60;
+            int _ss = (int)_seconds % 60;
 
             TimeSpan _RebornpetSec = new TimeSpan(0, _hh, _mm, _ss);
             PetForm.instance.m_RebornTime[m_petnumber] = DateTime.Now.Add(_RebornpetSec).ToString();
@@ -249,10 +249,10 @@ public partial class PxTapGameControl : MonoBehaviour
                 {
                     _count++;
                     DateTime _reborntime = Convert.ToDateTime(PetForm.instance.GetRebornTime(i));
-                    TimeSpan _all = _reborntime.Subtract(DateTime.Now);
-                    int _hh = _all.Hours;
-                    int _mm = _all.Minutes;
-                    int _ss = _all.Seconds;
+                    TimeSpan _left = _reborntime.Subtract(DateTime.Now);
+                    int _hh = _left.Hours;
+                    int _mm = _left.Minutes;
+                    int _ss = _left.Seconds;
 
                     m_Clontrol.m_SummonPetField.m_Item[i].m_BtnText.text = _hh + ":" + _mm + ":" + _ss;
 

@@ -95,17 +95,17 @@ public partial class PxTapGameControl : MonoBehaviour
 		if(m_WeekBossResultsUI.gameObject.activeInHierarchy){
 			m_WeekBossResultsUI.Close();
 		}
-		int _Count = 0;
+		int _bossIndex = 0;
 		if(m_WeekOrActivity == 0)
 		{
 			m_WeekBossUI.transform.parent.gameObject.SetActive(false);
 			m_BossTimeCount = (float)m_WeekBossUI.m_ChallengeBossTime;
-			_Count = 6 * int.Parse(m_WeekBossUI.m_WBBossDate[m_WeekBossUI.m_SelectBoss].BossName.Substring(2,2)) + m_WeekBossUI.m_SelectBoss;
+			_bossIndex = 6 * int.Parse(m_WeekBossUI.m_WBBossDate[m_WeekBossUI.m_SelectBoss].BossName.Substring(2,2)) + m_WeekBossUI.m_SelectBoss;
 			//開啟週Boss怪物
 			if(m_WBKill)
 			{
 				yield return new WaitForEndOfFrame();
-				Bakemono _NowWeekliBoss = Instantiate(m_LevelBakemono.m_WeekBoss[_Count]);
+				Bakemono _NowWeekliBoss = Instantiate(m_LevelBakemono.m_WeekBoss[_bossIndex]);
 				_NowWeekliBoss.transform.parent = m_LevelBakemono.transform;
 				_NowWeekliBoss.Init();
 				m_NowBakemono = _NowWeekliBoss;
@@ -123,12 +123,12 @@ public partial class PxTapGameControl : MonoBehaviour
 		{
 			m_ActivityBossUI.transform.parent.gameObject.SetActive(false);
 			m_BossTimeCount = (float)m_ActivityBossUI.m_ChallengeBossTime;
-			_Count = 6 * int.Parse(m_ActivityBossUI.m_ABBossDate[m_ActivityBossUI.m_SelectBoss].BossName.Substring(2,2)) + m_ActivityBossUI.m_SelectBoss;
+			_bossIndex = 6 * int.Parse(m_ActivityBossUI.m_ABBossDate[m_ActivityBossUI.m_SelectBoss].BossName.Substring(2,2)) + m_ActivityBossUI.m_SelectBoss;
 			//開啟週Boss怪物
 			if(m_WBKill)
 			{
 				yield return new WaitForEndOfFrame();
-				Bakemono _NowWeekliBoss = Instantiate(m_LevelBakemono.m_WeekBoss[_Count]);
+				Bakemono _NowWeekliBoss = Instantiate(m_LevelBakemono.m_WeekBoss[_bossIndex]);
 				_NowWeekliBoss.transform.parent = m_LevelBakemono.transform;
 				_NowWeekliBoss.Init();
 				m_NowBakemono = _NowWeekliBoss;
@@ -454,8 +454,8 @@ public partial class PxTapGameControl : MonoBehaviour
 			m_isType = 2;
 		else
 			m_isType = 0;
-		int _isScenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
-		StartCoroutine(ExitWeekBoss(_isScenes));
+		int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
+		StartCoroutine(ExitWeekBoss(_scenes));
 	}
 	IEnumerator ExitWeekBoss(int i_scenes)
 	{
@@ -503,10 +503,10 @@ public partial class PxTapGameControl : MonoBehaviour
 			else if(PetForm.instance.GetPetState(i) == 3)
 			{
 				DateTime reborntime = Convert.ToDateTime(PetForm.instance.GetRebornTime(i));
-				TimeSpan all = reborntime.Subtract(DateTime.Now);
-				int hh = all.Hours;
-				int mm = all.Minutes;
-				int ss = all.Seconds;
+				TimeSpan left = reborntime.Subtract(DateTime.Now);
+				int hh = left.Hours;
+				int mm = left.Minutes;
+				int ss = left.Seconds;
 				
 				m_Clontrol.m_SummonPetField.m_Item[m_petnumber].SetItem(PetForm.instance.GetLv(m_petnumber),PetForm.instance.GetPetState(m_petnumber),PXSave.instance.coin,PetForm.instance.GetEvolution(m_petnumber));
 				m_Clontrol.m_SummonPetField.m_Item[i].m_BtnText.text = hh + ":" + mm + ":" + ss;
@@ -652,10 +652,10 @@ public partial class PxTapGameControl : MonoBehaviour
 				m_isType = 2;
 			else
 				m_isType = 0;
-			int _isScenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
+			int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
 			
 			StopCoroutine(BossTime());
-			StartCoroutine(ExitDailyBoss(_isScenes));
+			StartCoroutine(ExitDailyBoss(_scenes));
 		}
 		else
 		{

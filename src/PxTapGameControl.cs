@@ -323,14 +323,14 @@ public partial class PxTapGameControl : MonoBehaviour
             {
                 if (m_NewAttackSlideEffectMax <= 0)
                 {
-                    int num = UnityEngine.Random.Range(0, m_Clontrol.m_BakemonoNewAttackUI.Length);
-                    Vector3 position = m_Clontrol.m_BakemonoNewAttackUI[num].transform.position;
-                    float num2 = m_Clontrol.m_BakemonoNewAttackUI[num].width / 2 * 0.0015625f;
-                    float num3 = m_Clontrol.m_BakemonoNewAttackUI[num].height / 2 * 0.0015625f;
-                    NewAttackSlideEffect objAscII = ObjectPool.instance.GetObj<NewAttackSlideEffect>("SlideAttack1");
-                    if (objAscII != null)
+                    int area = UnityEngine.Random.Range(0, m_Clontrol.m_BakemonoNewAttackUI.Length);
+                    Vector3 position = m_Clontrol.m_BakemonoNewAttackUI[area].transform.position;
+                    float halfWidth = m_Clontrol.m_BakemonoNewAttackUI[area].width / 2 * 0.0015625f;
+                    float halfHeight = m_Clontrol.m_BakemonoNewAttackUI[area].height / 2 * 0.0015625f;
+                    NewAttackSlideEffect effect = ObjectPool.instance.GetObj<NewAttackSlideEffect>("SlideAttack1");
+                    if (effect != null)
                     {
-                        objAscII.Setup(new Vector3(position.x + UnityEngine.Random.Range(-num2, num2), position.y + UnityEngine.Random.Range(-num3, num3)));
+                        effect.Setup(new Vector3(position.x + UnityEngine.Random.Range(-halfWidth, halfWidth), position.y + UnityEngine.Random.Range(-halfHeight, halfHeight)));
                     }
                     m_NewAttackSlideShowTime = 0f;
                     m_NewAttackSlideEffectMax += 1;

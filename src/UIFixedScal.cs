@@ -4,16 +4,16 @@ public class UIFixedScal : MonoBehaviour
 {
 	private void Start()
 	{
-		float num = (float)Screen.width / (float)Screen.height;
-		UIWidget component = base.GetComponent<UIWidget>();
-		if (num >= 0.5625f)
+		float scale = (float)Screen.width / (float)Screen.height;
+		UIWidget widget = base.GetComponent<UIWidget>();
+		if (scale >= 0.5625f)
 		{
-			num /= 0.5625f;
+			scale /= 0.5625f;
 		}
 		else
 		{
-			num = 0.5625f / num;
+			scale = 0.5625f / scale;
 		}
-		component.SetDimensions(Mathf.CeilToInt(component.localSize.x * num), Mathf.CeilToInt(component.localSize.y * num));
+		widget.SetDimensions(Mathf.CeilToInt(widget.localSize.x * scale), Mathf.CeilToInt(widget.localSize.y * scale));
 	}
 }
