@@ -35,8 +35,7 @@ public class LevelSceneBG : MonoBehaviour {
 		if (!m_Active)
 			return;
 
-		float speed = Time.deltaTime * (m_scrollSpeed+m_speedModifier);
-		m_totalMovement += speed;
+		m_totalMovement += Time.deltaTime * (m_scrollSpeed+m_speedModifier);
 
 
 		if(m_NowBGT != null){

@@ -30,14 +30,13 @@ public class OtherItemField : MonoBehaviour
             if (ZallaDexLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillTouchOverTime)
             {
                 m_ProgressBar[0].SetActive(true);
-                var _cdtime = PxTapGameControl.instance.m_CashSkillTouchOverTime;
-                var _all = _cdtime.Subtract(ZallaDexLogin.GameServer.ServerTime);
-                int _hh = _all.Hours; // 經過的小時數
-                int _mm = _all.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
-                int _ss = _all.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
+                var _left = PxTapGameControl.instance.m_CashSkillTouchOverTime.Subtract(ZallaDexLogin.GameServer.ServerTime);
+                int _hh = _left.Hours; // 經過的小時數
+                int _mm = _left.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
+                int _ss = _left.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
                 m_ProgressTxt[0].text = TextLocalization.Language.text("waitAction") + _hh.ToString("00") + ":" + _mm.ToString("00") + ":" + _ss.ToString("00");
-                m_Progress[0].fillAmount = (float)(_all.TotalMilliseconds / 120000);
-                if (_all.TotalMilliseconds <= 0)
+                m_Progress[0].fillAmount = (float)(_left.TotalMilliseconds / 120000);
+                if (_left.TotalMilliseconds <= 0)
                 {
                     m_Progress[0].fillAmount = 1f;
                     GoUtil.SetActive(m_ProgressBar, false);
@@ -51,14 +50,13 @@ public class OtherItemField : MonoBehaviour
             if (ZallaDexLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillPetNotDeathOverTime)
             {
                 m_ProgressBar[1].SetActive(true);
-                var _cdtime = PxTapGameControl.instance.m_CashSkillPetNotDeathOverTime;
-                var _all = _cdtime.Subtract(ZallaDexLogin.GameServer.ServerTime);
-                int _hh = _all.Hours; // 經過的小時數
-                int _mm = _all.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
-                int _ss = _all.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
+                var _left = PxTapGameControl.instance.m_CashSkillPetNotDeathOverTime.Subtract(ZallaDexLogin.GameServer.ServerTime);
+                int _hh = _left.Hours; // 經過的小時數
+                int _mm = _left.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
+                int _ss = _left.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
                 m_ProgressTxt[1].text = TextLocalization.Language.text("waitAction") + _hh.ToString("00") + ":" + _mm.ToString("00") + ":" + _ss.ToString("00");
-                m_Progress[1].fillAmount = (float)(_all.TotalMilliseconds / 86400000);
-                if (_all.TotalMilliseconds <= 0)
+                m_Progress[1].fillAmount = (float)(_left.TotalMilliseconds / 86400000);
+                if (_left.TotalMilliseconds <= 0)
                 {
                     m_Progress[1].fillAmount = 1f;
                     GoUtil.SetActive(m_ProgressBar, false);
@@ -73,14 +71,13 @@ public class OtherItemField : MonoBehaviour
             if (ZallaDexLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillBakemonoTonTonOverTime)
             {
                 m_ProgressBar[2].SetActive(true);
-                var _cdtime = PxTapGameControl.instance.m_CashSkillBakemonoTonTonOverTime;
-                var _all = _cdtime.Subtract(ZallaDexLogin.GameServer.ServerTime);
-                int _hh = _all.Hours; // 經過的小時數
-                int _mm = _all.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
-                int _ss = _all.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
+                var _left = PxTapGameControl.instance.m_CashSkillBakemonoTonTonOverTime.Subtract(ZallaDexLogin.GameServer.ServerTime);
+                int _hh = _left.Hours; // 經過的小時數
+                int _mm = _left.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
+                int _ss = _left.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
                 m_ProgressTxt[2].text = TextLocalization.Language.text("waitAction") + _hh.ToString("00") + ":" + _mm.ToString("00") + ":" + _ss.ToString("00");
-                m_Progress[2].fillAmount = (float)(_all.TotalMilliseconds / 86400000);
-                if (_all.TotalMilliseconds <= 0)
+                m_Progress[2].fillAmount = (float)(_left.TotalMilliseconds / 86400000);
+                if (_left.TotalMilliseconds <= 0)
                 {
                     m_Progress[2].fillAmount = 1f;
                     GoUtil.SetActive(m_ProgressBar, false);
@@ -94,14 +91,13 @@ public class OtherItemField : MonoBehaviour
             if (ZallaDexLogin.GameServer.ServerTime < PxTapGameControl.instance.m_CashSkillAutoClearanceTime)
             {
                 m_ProgressBar[3].SetActive(true);
-                var _cdtime = PxTapGameControl.instance.m_CashSkillAutoClearanceTime;
-                var _all = _cdtime.Subtract(ZallaDexLogin.GameServer.ServerTime);
-                int _hh = _all.Hours; // 經過的小時數
-                int _mm = _all.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
-                int _ss = _all.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
+                var _left = PxTapGameControl.instance.m_CashSkillAutoClearanceTime.Subtract(ZallaDexLogin.GameServer.ServerTime);
+                int _hh = _left.Hours; // 經過的小時數
+                int _mm = _left.Minutes; // 經過的分鐘數, 一小時等於 60 分鐘, 此數值是將小時的進位數扣除後所得結果
+                int _ss = _left.Seconds; // 經過的秒數, 一分鐘等於 60 秒, 此數值是將分鐘的進位數扣除後所得結果
                 m_ProgressTxt[3].text = TextLocalization.Language.text("waitAction") + _hh.ToString("00") + ":" + _mm.ToString("00") + ":" + _ss.ToString("00");
-                m_Progress[3].fillAmount = (float)(_all.TotalMilliseconds / 86400000);
-                if (_all.TotalMilliseconds <= 0)
+                m_Progress[3].fillAmount = (float)(_left.TotalMilliseconds / 86400000);
+                if (_left.TotalMilliseconds <= 0)
                 {
                     m_Progress[3].fillAmount = 1f;
                     GoUtil.SetActive(m_ProgressBar, false);

@@ -135,9 +135,8 @@ public partial class PxTapGameControl : MonoBehaviour
 		this.m_LevelBakemono.BakamonoInit (m_LevelSceneBG.m_NowBGT.m_MapNumber, this.m_BakemonoType);
 		yield return new WaitForSeconds (1.0f);
 		StartCoroutine (NextBakemono (this.m_isType));
-		int _BGT = this.m_LevelSceneBG.m_NowBGT.m_MapNumber;
 		var _BGName = string.Empty;
-		switch (_BGT) {
+		switch (this.m_LevelSceneBG.m_NowBGT.m_MapNumber) {
 		case 0:
 			_BGName = TextLocalization.Language.text ("Map0");
 			break;

@@ -128,8 +128,6 @@ public partial class PxTapGameControl : MonoBehaviour
                         m_isType = 0;
                     }
 
-                    int _level = (int)PXSave.instance.NowLevel + 1;
-                    int _AZscenes = (int)PXSave.instance.NowLevel % 5;
                     int _scenes = ((int)PXSave.instance.NowLevel / 5) % m_LevelSceneBG.m_BGList.Length;
                     StartCoroutine(ExitDailyBoss(_scenes));
                 }
