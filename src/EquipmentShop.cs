@@ -24,7 +24,7 @@ public class EquipmentShop : MonoBehaviour {
 	public static DailyMission[] ShopDaily;
 	
 	private int m_DStime = 0;
-	private bool Ebe = false;
+	private bool inited = false;
 	private GFXS m_LongEffect;
 	private GFX m_ShortEffect;
 	private GFX m_ef4xxS;
@@ -56,7 +56,7 @@ public class EquipmentShop : MonoBehaviour {
 		for(int a = 0; a < m_Item.Length; a++){
 			UIEventListener.Get(m_Item[a].gameObject).onClick = OnClickBuyInfo;
 		}
-		Ebe = true;
+		inited = true;
 	}
 	
 	public void TeachSelectItem(){
@@ -263,7 +263,7 @@ public class EquipmentShop : MonoBehaviour {
 	}
 	
 	private void OnEnable(){
-		if(!Ebe){
+		if(!inited){
 			Init();
 		}
 		for(int a = 0; a < m_NowHeros.Length; a ++){
