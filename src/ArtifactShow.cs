@@ -60,7 +60,7 @@ public class ArtifactShow : MonoBehaviour
         m_AFName.text = "[58C0FFFF]" + TextLocalization.Language.text(ArtifactForm.instance.GetAFData(m_Number, 1)) + "[-]";
         yield return new WaitForSeconds(1f);
         m_isClose = false;
-        ((BoxCollider)m_Btn.GetComponent<BoxCollider>()).enabled = true;
+        m_Btn.GetComponent<BoxCollider>().enabled = true;
 
     }
 

@@ -228,13 +228,13 @@ public class HeroEquipmentStock : MonoBehaviour
         if (i_go.GetComponent<EquipmentItem>().m_NewMask.activeInHierarchy)
         {
             i_go.GetComponent<EquipmentItem>().m_NewMask.SetActive(value: false);
-            EquipmentForm.instance.m_NewEMItem.Remove(EquipmentForm.GetEMHave((int)m_nowPage, (int)i_go.GetComponent<EquipmentItem>().m_EMNumber, 1));
+            EquipmentForm.instance.m_NewEMItem.Remove(EquipmentForm.GetEMHave((int)m_nowPage, i_go.GetComponent<EquipmentItem>().m_EMNumber, 1));
             SetEMBtn();
         }
         MasterAudio.PlaySoundAndForget("Click");
         PxTapGameControl.SaveSoon();
-        m_EqForm[(int)m_nowPage].spriteName = SetFrom(int.Parse(EquipmentForm.GetEMHave((int)m_nowPage, (int)i_go.GetComponent<EquipmentItem>().m_EMNumber, 3)));
-        m_EqBtnIcon[(int)m_nowPage].spriteName = EquipmentForm.GetEMHave((int)m_nowPage, (int)i_go.GetComponent<EquipmentItem>().m_EMNumber, 0);
+        m_EqForm[(int)m_nowPage].spriteName = SetFrom(int.Parse(EquipmentForm.GetEMHave((int)m_nowPage, i_go.GetComponent<EquipmentItem>().m_EMNumber, 3)));
+        m_EqBtnIcon[(int)m_nowPage].spriteName = EquipmentForm.GetEMHave((int)m_nowPage, i_go.GetComponent<EquipmentItem>().m_EMNumber, 0);
         switch ((int)m_nowPage)
         {
             case 0:
@@ -242,9 +242,9 @@ public class HeroEquipmentStock : MonoBehaviour
                 {
                     m_ef1xx.SetClose();
                 }
-                HeroForm.m_EM1xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
-                HeroForm.m_EM1xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
-                HeroForm.m_EM1xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
+                HeroForm.m_EM1xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
+                HeroForm.m_EM1xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
+                HeroForm.m_EM1xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
                 if (HeroForm.m_EM1xx[0] != "NoItem")
                 {
                     HeroForm.m_1xx = ObjectPool.instance.GetObj<GFXS>(HeroForm.m_EM1xx[0]);
@@ -275,9 +275,9 @@ public class HeroEquipmentStock : MonoBehaviour
                 {
                     HeroForm.m_2xx.SetClose();
                 }
-                HeroForm.m_EM2xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
-                HeroForm.m_EM2xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
-                HeroForm.m_EM2xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
+                HeroForm.m_EM2xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
+                HeroForm.m_EM2xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
+                HeroForm.m_EM2xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
                 if (HeroForm.m_EM2xx[0] != "NoItem")
                 {
                     HeroForm.m_2xx = ObjectPool.instance.GetObj<GFXS>(HeroForm.m_EM2xx[0]);
@@ -308,9 +308,9 @@ public class HeroEquipmentStock : MonoBehaviour
                 {
                     m_ef3xx.SetClose();
                 }
-                HeroForm.m_EM3xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
-                HeroForm.m_EM3xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
-                HeroForm.m_EM3xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
+                HeroForm.m_EM3xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
+                HeroForm.m_EM3xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
+                HeroForm.m_EM3xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
                 if (HeroForm.m_EM3xx[0] != "NoItem")
                 {
                     HeroForm.m_3xx = ObjectPool.instance.GetObj<GFXS>(HeroForm.m_EM3xx[0]);
@@ -333,9 +333,9 @@ public class HeroEquipmentStock : MonoBehaviour
                 }
                 break;
             case 3:
-                HeroForm.m_EM4xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
-                HeroForm.m_EM4xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
-                HeroForm.m_EM4xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
+                HeroForm.m_EM4xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
+                HeroForm.m_EM4xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
+                HeroForm.m_EM4xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
                 m_ef4xxS = ((m_efcount != 0) ? ObjectPool.instance.GetObj<GFX>("GKRatkmahon") : ObjectPool.instance.GetObj<GFX>("GKLatkmahon"));
                 if (HeroForm.m_EM4xx[0] != "NoItem")
                 {
@@ -377,9 +377,9 @@ public class HeroEquipmentStock : MonoBehaviour
                 {
                     HeroForm.m_5xx.SetClose();
                 }
-                HeroForm.m_EM5xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
-                HeroForm.m_EM5xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
-                HeroForm.m_EM5xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
+                HeroForm.m_EM5xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
+                HeroForm.m_EM5xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
+                HeroForm.m_EM5xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
                 if (HeroForm.m_EM5xx[0] != "NoItem")
                 {
                     HeroForm.m_5xx = ObjectPool.instance.GetObj<GFXS>(HeroForm.m_EM5xx[0]);
@@ -414,9 +414,9 @@ public class HeroEquipmentStock : MonoBehaviour
                 {
                     HeroForm.m_6xx.SetClose();
                 }
-                HeroForm.m_EM6xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
-                HeroForm.m_EM6xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
-                HeroForm.m_EM6xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,(int)i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
+                HeroForm.m_EM6xx[0]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,0);
+                HeroForm.m_EM6xx[1]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,1);
+                HeroForm.m_EM6xx[2]=EquipmentForm.GetEMHave((int)m_nowPage,i_go.GetComponent<EquipmentItem>().m_EMNumber,3);
                 if (HeroForm.m_EM6xx[0] != "NoItem")
                 {
                     HeroForm.m_6xx = ObjectPool.instance.GetObj<GFXS>(HeroForm.m_EM6xx[0]);

@@ -125,7 +125,7 @@ public class HeroItem : MonoBehaviour
         m_Number = i_number;
         m_HeadSprite.spriteName = m_HeadIcon[m_Number];
         m_NameTxt.text = PXSave.instance.playerName;
-        m_LvTxt.text = ((int)i_lv).ToString();
+        m_LvTxt.text = i_lv.ToString();
 
         m_DpsTxt.text =  ACValue.instance.SetString(HeroForm.instance.GetAllTouchDamage());
         m_RankTxt.text = (string)ZallaDexLogin.GameServer.playerStats["tickG"];

@@ -70,7 +70,7 @@ public class PetDeath : MonoBehaviour {
             }
             else
             {
-                m_Lists[nn] = Instantiate(m_List) as PetDeathList;
+                m_Lists[nn] = Instantiate(m_List);
                 m_Lists[nn].transform.parent = m_List.transform.parent;
                 m_Lists[nn].transform.localScale = m_List.transform.localScale;
                 m_Lists[nn].transform.localPosition = m_List.transform.localPosition + (Vector3.up * m_rowHeight * (-nn + 1));
