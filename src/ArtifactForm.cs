@@ -47,7 +47,7 @@ public class ArtifactForm : MonoBehaviour
     }
     private void LoadJSON()
     {
-        JSONClass _PetForm =
+        JSONClass _form =
         (JSONClass)
             JSONNode.Parse(((TextAsset)Resources.Load("Config/ArtifactForm")).text);
 
@@ -57,7 +57,7 @@ public class ArtifactForm : MonoBehaviour
         {
             for (int _j = 0; _j < 10; _j++)
             {
-                m_AFData[_i, _j] = (string)_PetForm["AFData"][_i][_j];
+                m_AFData[_i, _j] = (string)_form["AFData"][_i][_j];
             }
         }
 

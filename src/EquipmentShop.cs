@@ -40,7 +40,7 @@ public class EquipmentShop : MonoBehaviour {
 	private GameSecurity.safeDouble _nowBuy = 0d;
 	private GameSecurity.safeInt _nowMPos = 0;
 	private GameSecurity.safeInt _nowSPos = 0;
-	private string[] m_NowDate = new string[5];
+	private string[] m_NowData = new string[5];
 	
 	public void Init(){
 		ShopDaily = GameServer.Daily.Where(x => x.TrophyName[0] == 'D' && x.TrophyName[1] == 'S' && x.TrophyName[2] == 'H').ToArray();
@@ -110,51 +110,51 @@ public class EquipmentShop : MonoBehaviour {
 			}
 			for(int i = 0; i < EquipmentForm.instance.m_EMData.GetLength(0); i ++){
 				if(EquipmentForm.GetEMData(i, 1) == _nowID){
-					m_NowDate[0] = EquipmentForm.GetEMData(i, 0);
-					m_NowDate[1] = EquipmentForm.GetEMData(i, 1);
-					m_NowDate[2] = EquipmentForm.GetEMData(i, 2);
-					m_NowDate[3] = EquipmentForm.GetEMData(i, 3);
-					m_NowDate[4] = GameServer.ExchangeRate[i_go.GetComponent<EquipmentItem>().m_EMNumber].receive.ToString();
+					m_NowData[0] = EquipmentForm.GetEMData(i, 0);
+					m_NowData[1] = EquipmentForm.GetEMData(i, 1);
+					m_NowData[2] = EquipmentForm.GetEMData(i, 2);
+					m_NowData[3] = EquipmentForm.GetEMData(i, 3);
+					m_NowData[4] = GameServer.ExchangeRate[i_go.GetComponent<EquipmentItem>().m_EMNumber].receive.ToString();
 					
-					_nowName = TextLocalization.Language.text(m_NowDate[1]);
+					_nowName = TextLocalization.Language.text(m_NowData[1]);
 					
-					switch(int.Parse(m_NowDate[0].Substring(0, 1))){
+					switch(int.Parse(m_NowData[0].Substring(0, 1))){
 					case 1:
-						_nowAby = TextLocalization.Language.text("cohtap032") + "+" + m_NowDate[2] + "%";
+						_nowAby = TextLocalization.Language.text("cohtap032") + "+" + m_NowData[2] + "%";
 						break;
 					case 2:
-						_nowAby = TextLocalization.Language.text("cohtap127") + m_NowDate[2] + "%";
+						_nowAby = TextLocalization.Language.text("cohtap127") + m_NowData[2] + "%";
 						break;
 					case 3:
-						_nowAby = TextLocalization.Language.text("cohtap126") + m_NowDate[2] + "%";
+						_nowAby = TextLocalization.Language.text("cohtap126") + m_NowData[2] + "%";
 						break;
 					case 4:
-						_nowAby = TextLocalization.Language.text("cohtap118") + m_NowDate[2] + "%";
+						_nowAby = TextLocalization.Language.text("cohtap118") + m_NowData[2] + "%";
 						break;
 					case 5:
-						_nowAby = TextLocalization.Language.text("cohtap123") + m_NowDate[2] + "%";
+						_nowAby = TextLocalization.Language.text("cohtap123") + m_NowData[2] + "%";
 						break;
 					default:
-						_nowAby = TextLocalization.Language.text("cohtap125") + m_NowDate[2] + "%";
+						_nowAby = TextLocalization.Language.text("cohtap125") + m_NowData[2] + "%";
 						break;
 					}
 					break;
 				}
 			}
-			if(int.Parse(m_NowDate[0]) >= 400 && int.Parse(m_NowDate[0]) < 500){
+			if(int.Parse(m_NowData[0]) >= 400 && int.Parse(m_NowData[0]) < 500){
 				if(PxTapGameControl.instance.m_Character == 0){
 					m_ef4xxS = m_efcount == 0 ? ObjectPool.instance.GetObj<GFX>("GKLatkmahon") : ObjectPool.instance.GetObj<GFX>("GKRatkmahon");
 					m_ef4xxS.Setup(m_HeroPos.transform.position);
-					m_ShortEffect = ObjectPool.instance.GetObj<GFX>("ShowEF/ef" + m_NowDate[0]);
+					m_ShortEffect = ObjectPool.instance.GetObj<GFX>("ShowEF/ef" + m_NowData[0]);
 					Transform blackfx = m_ef4xxS.transform.GetChild(0);
 					m_ShortEffect.Setup(new Vector3(blackfx.transform.position.x, m_HeroPos.transform.position.y));
 					m_efcount = Mathf.Abs(m_efcount - 1);
 				}else{
-					m_ShortEffect = ObjectPool.instance.GetObj<GFX>("ShowEF/ef" + m_NowDate[0]);
+					m_ShortEffect = ObjectPool.instance.GetObj<GFX>("ShowEF/ef" + m_NowData[0]);
 					m_ShortEffect.Setup(m_HeroPos.transform.position);
 				}
 			}else{
-				m_LongEffect = ObjectPool.instance.GetObj<GFXS>("ShowEF/ef" + m_NowDate[0]);
+				m_LongEffect = ObjectPool.instance.GetObj<GFXS>("ShowEF/ef" + m_NowData[0]);
 				m_LongEffect.SetOpen(m_HeroPos.transform.position);
 			}
 		}
@@ -200,11 +200,11 @@ public class EquipmentShop : MonoBehaviour {
 					for(int j = 0; j < EquipmentForm.instance.m_EMData.GetLength(0); j ++){
 						string ToEID = _BoxContent["wpInfo"][i]["toCur"];
 						if(EquipmentForm.GetEMData(j, 1) == ToEID){
-							m_NowDate[0] = EquipmentForm.GetEMData(j, 0);
-							m_NowDate[1] = EquipmentForm.GetEMData(j, 1);
-							m_NowDate[2] = EquipmentForm.GetEMData(j, 2);
-							m_NowDate[3] = EquipmentForm.GetEMData(j, 3);
-							m_NowDate[4] = 1.ToString();
+							m_NowData[0] = EquipmentForm.GetEMData(j, 0);
+							m_NowData[1] = EquipmentForm.GetEMData(j, 1);
+							m_NowData[2] = EquipmentForm.GetEMData(j, 2);
+							m_NowData[3] = EquipmentForm.GetEMData(j, 3);
+							m_NowData[4] = 1.ToString();
 							EarnEM();
 							break;
 						}
@@ -221,9 +221,9 @@ public class EquipmentShop : MonoBehaviour {
 				EarnEM();
 				
 				GFX a;
-				if(int.Parse(m_NowDate[3]) == 0 || int.Parse(m_NowDate[3]) == 1){
+				if(int.Parse(m_NowData[3]) == 0 || int.Parse(m_NowData[3]) == 1){
 					a = ObjectPool.instance.GetObj<GFX>("BuyItem");
-				}else if(int.Parse(m_NowDate[3]) == 2){
+				}else if(int.Parse(m_NowData[3]) == 2){
 					a = ObjectPool.instance.GetObj<GFX>("EMEranA");
 				}else{
 					a = ObjectPool.instance.GetObj<GFX>("EMEranS");
@@ -353,32 +353,32 @@ public class EquipmentShop : MonoBehaviour {
 	}
 	
 	private void EarnEM(){
-		if(!EquipmentForm.instance.m_NewEMItem.Contains(m_NowDate[1])){
-			EquipmentForm.instance.m_NewEMItem.Add(m_NowDate[1]);
+		if(!EquipmentForm.instance.m_NewEMItem.Contains(m_NowData[1])){
+			EquipmentForm.instance.m_NewEMItem.Add(m_NowData[1]);
 		}
-		int EMnumH = int.Parse(m_NowDate[0].Substring(0, 1)) - 1;
+		int EMnumH = int.Parse(m_NowData[0].Substring(0, 1)) - 1;
 		bool ChangeAby = false;
 		for(int i = 0; i < EquipmentForm.GetEMQuantity(EMnumH); i ++){
-			if(EquipmentForm.GetEMHave(EMnumH, i, 1) == m_NowDate[1]){
+			if(EquipmentForm.GetEMHave(EMnumH, i, 1) == m_NowData[1]){
 				ChangeAby = true;
 				switch(EMnumH){
 				case 0:
-					EquipmentForm.instance.m_1xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_1xxShiRei[i, 4]) + int.Parse(m_NowDate[4])).ToString();
+					EquipmentForm.instance.m_1xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_1xxShiRei[i, 4]) + int.Parse(m_NowData[4])).ToString();
 					break;
 				case 1:
-					EquipmentForm.instance.m_2xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_2xxShiRei[i, 4]) + int.Parse(m_NowDate[4])).ToString();
+					EquipmentForm.instance.m_2xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_2xxShiRei[i, 4]) + int.Parse(m_NowData[4])).ToString();
 					break;
 				case 2:
-					EquipmentForm.instance.m_3xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_3xxShiRei[i, 4]) + int.Parse(m_NowDate[4])).ToString();
+					EquipmentForm.instance.m_3xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_3xxShiRei[i, 4]) + int.Parse(m_NowData[4])).ToString();
 					break;
 				case 3:
-					EquipmentForm.instance.m_4xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_4xxShiRei[i, 4]) + int.Parse(m_NowDate[4])).ToString();
+					EquipmentForm.instance.m_4xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_4xxShiRei[i, 4]) + int.Parse(m_NowData[4])).ToString();
 					break;
 				case 4:
-					EquipmentForm.instance.m_5xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_5xxShiRei[i, 4]) + int.Parse(m_NowDate[4])).ToString();
+					EquipmentForm.instance.m_5xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_5xxShiRei[i, 4]) + int.Parse(m_NowData[4])).ToString();
 					break;
 				default:
-					EquipmentForm.instance.m_6xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_6xxShiRei[i, 4]) + int.Parse(m_NowDate[4])).ToString();
+					EquipmentForm.instance.m_6xxShiRei[i, 4] = (int.Parse(EquipmentForm.instance.m_6xxShiRei[i, 4]) + int.Parse(m_NowData[4])).ToString();
 					break;
 				}
 				break;
@@ -387,46 +387,46 @@ public class EquipmentShop : MonoBehaviour {
 		if(!ChangeAby){
 			switch(EMnumH){
 			case 0:
-				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowDate[0];
-				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowDate[1];
-				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowDate[2];
-				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowDate[3];
-				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowDate[4];
+				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowData[0];
+				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowData[1];
+				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowData[2];
+				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowData[3];
+				EquipmentForm.instance.m_1xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowData[4];
 				break;
 			case 1:
-				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowDate[0];
-				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowDate[1];
-				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowDate[2];
-				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowDate[3];
-				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowDate[4];
+				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowData[0];
+				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowData[1];
+				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowData[2];
+				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowData[3];
+				EquipmentForm.instance.m_2xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowData[4];
 				break;
 			case 2:
-				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowDate[0];
-				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowDate[1];
-				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowDate[2];
-				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowDate[3];
-				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowDate[4];
+				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowData[0];
+				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowData[1];
+				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowData[2];
+				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowData[3];
+				EquipmentForm.instance.m_3xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowData[4];
 				break;
 			case 3:
-				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowDate[0];
-				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowDate[1];
-				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowDate[2];
-				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowDate[3];
-				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowDate[4];
+				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowData[0];
+				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowData[1];
+				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowData[2];
+				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowData[3];
+				EquipmentForm.instance.m_4xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowData[4];
 				break;
 			case 4:
-				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowDate[0];
-				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowDate[1];
-				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowDate[2];
-				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowDate[3];
-				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowDate[4];
+				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowData[0];
+				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowData[1];
+				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowData[2];
+				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowData[3];
+				EquipmentForm.instance.m_5xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowData[4];
 				break;
 			default:
-				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowDate[0];
-				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowDate[1];
-				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowDate[2];
-				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowDate[3];
-				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowDate[4];
+				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 0] = m_NowData[0];
+				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 1] = m_NowData[1];
+				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 2] = m_NowData[2];
+				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 3] = m_NowData[3];
+				EquipmentForm.instance.m_6xxShiRei[EquipmentForm.GetEMQuantity(EMnumH), 4] = m_NowData[4];
 				break;
 			}
 			EquipmentForm.instance.m_EquipmentQuantity[EMnumH] ++;

@@ -128,28 +128,28 @@ public class HeroReincarn : MonoBehaviour
             }
         }
 
-        double m_PetAFCount = isAwakening ? HeroAF + ClearanceAF : 0d;
+        double PetAF = isAwakening ? HeroAF + ClearanceAF : 0d;
 
-        m_PetAF.text = "+ " + m_PetAFCount;
+        m_PetAF.text = "+ " + PetAF;
 
-        double PeelintCount = 0;
+        double PeelingAF = 0;
 
         m_PeelingCount.text = TextLocalization.Language.text("cohtap028") + "( " + PXSave.instance.Peeling + " )";
 
         if ((int)PXSave.instance.Peeling > 0 && m_IsToggle.value)
         {
-            PeelintCount = HeroAF + ClearanceAF + m_PetAFCount;
+            PeelingAF = HeroAF + ClearanceAF + PetAF;
         }
         else
         {
-            PeelintCount = 0;
+            PeelingAF = 0;
         }
 
-        m_PeelingAF.text = PeelintCount.ToString();
+        m_PeelingAF.text = PeelingAF.ToString();
 
-        m_AllAF.text = (HeroAF + ClearanceAF + m_PetAFCount + PeelintCount).ToString();
+        m_AllAF.text = (HeroAF + ClearanceAF + PetAF + PeelingAF).ToString();
 
-        m_AF = HeroAF + ClearanceAF + m_PetAFCount + PeelintCount;
+        m_AF = HeroAF + ClearanceAF + PetAF + PeelingAF;
 
         this.gameObject.SetActive(true);
     }

@@ -10,17 +10,17 @@ public class PetDeathList : MonoBehaviour {
     public UILabel m_AllDPS;
     public UILabel m_BakemonoMoney;
     public UILabel m_RebirthTime;
-    public void SetList(int i_Numper)
+    public void SetList(int i_Number)
     {
-        m_Icon.spriteName = GetName(i_Numper);
-        m_DPS.text = "-" + ACValue.instance.SetString(PetForm.instance.GetDps(i_Numper));
-        m_TouchDPS.text = PetForm.instance.m_DMGpasu[i_Numper].ToString();
-        m_Money.text = PetForm.instance.m_addCoin[i_Numper].ToString();
-        m_Crity.text = (PetForm.instance.m_Critpasu[i_Numper]* 100f).ToString();
-        m_AllDPS.text = PetForm.instance.m_BossAddDamage[i_Numper].ToString();
-        m_BakemonoMoney.text = PetForm.instance.m_addRWCoin[i_Numper].ToString();
+        m_Icon.spriteName = GetName(i_Number);
+        m_DPS.text = "-" + ACValue.instance.SetString(PetForm.instance.GetDps(i_Number));
+        m_TouchDPS.text = PetForm.instance.m_DMGpasu[i_Number].ToString();
+        m_Money.text = PetForm.instance.m_addCoin[i_Number].ToString();
+        m_Crity.text = (PetForm.instance.m_Critpasu[i_Number]* 100f).ToString();
+        m_AllDPS.text = PetForm.instance.m_BossAddDamage[i_Number].ToString();
+        m_BakemonoMoney.text = PetForm.instance.m_addRWCoin[i_Number].ToString();
 
-        int _Limit = (i_Numper +1) * 900;
+        int _Limit = (i_Number +1) * 900;
         int _Hour = _Limit / 3600;
         int _min = 0;
         if ((_Limit / 3600) > 0 && (_Limit % 3600) == 0)

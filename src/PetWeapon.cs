@@ -51,21 +51,21 @@ public class PetWeapon : MonoBehaviour {
 	}
 
 	void OnInfoClick(GameObject i_go){
-		int i_name = int.Parse(i_go.name);
-		m_PetHead.spriteName = GetName(i_name);
-			m_PetName.text = PetForm.instance.GetName(i_name);
-			m_Wcount.text = PetForm.instance.GetStrengthenCount(i_name).ToString();
-			m_Txt.text = "+"+PetForm.instance.GetStrengthenCount(i_name)*50+"% DPS";
+		int _number = int.Parse(i_go.name);
+		m_PetHead.spriteName = GetName(_number);
+			m_PetName.text = PetForm.instance.GetName(_number);
+			m_Wcount.text = PetForm.instance.GetStrengthenCount(_number).ToString();
+			m_Txt.text = "+"+PetForm.instance.GetStrengthenCount(_number)*50+"% DPS";
 	}
 
 
 	string GetName(int i){
-		string[] strr = new string[]{"PT0011h", "PT0041h","PT0051h", "PT0061h", "PT0071h", "PT0081h", "PT0091h", "PT0101h", "PT0161h", "PT0191h", "PT0221h", "PT0231h", "PT0241h", "PT0251h", "PT0261h", "PT0271h", "PT0341h", "PT0351h", "PT0361h", "PT0381h", "PT0391h", "PT0281h", "PT0411h", "PT0421h", "PT0431h", "PT0441h", "PT0451h", "PT0461h", "PT0471h", "PT0531h", "PT0541h", "PT0551h", "PT0592h"};
-		string[] strr1 = new string[]{"PT0013h","PT0043h", "PT0053h", "PT0063h", "PT0073h", "PT0083h", "PT0093h", "PT0103h", "PT0163h", "PT0193h", "PT0223h", "PT0233h", "PT0243h", "PT0253h", "PT0263h", "PT0273h", "PT0343h", "PT0353h", "PT0363h", "PT0383h", "PT0393h", "PT0283h", "PT0413h", "PT0423h", "PT0433h", "PT0443h", "PT0453h", "PT0463h", "PT0473h", "PT0533h", "PT0543h", "PT0553h", "PT0593h"};
+		string[] _icon = new string[]{"PT0011h", "PT0041h","PT0051h", "PT0061h", "PT0071h", "PT0081h", "PT0091h", "PT0101h", "PT0161h", "PT0191h", "PT0221h", "PT0231h", "PT0241h", "PT0251h", "PT0261h", "PT0271h", "PT0341h", "PT0351h", "PT0361h", "PT0381h", "PT0391h", "PT0281h", "PT0411h", "PT0421h", "PT0431h", "PT0441h", "PT0451h", "PT0461h", "PT0471h", "PT0531h", "PT0541h", "PT0551h", "PT0592h"};
+		string[] _evoIcon = new string[]{"PT0013h","PT0043h", "PT0053h", "PT0063h", "PT0073h", "PT0083h", "PT0093h", "PT0103h", "PT0163h", "PT0193h", "PT0223h", "PT0233h", "PT0243h", "PT0253h", "PT0263h", "PT0273h", "PT0343h", "PT0353h", "PT0363h", "PT0383h", "PT0393h", "PT0283h", "PT0413h", "PT0423h", "PT0433h", "PT0443h", "PT0453h", "PT0463h", "PT0473h", "PT0533h", "PT0543h", "PT0553h", "PT0593h"};
 		if (PetForm.instance.GetEvolution(i) == 0) {
-			return strr[i];
+			return _icon[i];
 		}else{
-			return strr1[i];
+			return _evoIcon[i];
 		}
 	}
 }
