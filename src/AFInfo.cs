@@ -1062,16 +1062,16 @@ public class AFInfo : MonoBehaviour {
 		ArtifactForm.instance.m_AFDPS = 0;
 		for(int i = 0; i < ArtifactForm.instance.GetAFHaveCount(); i++)
 		{
-			int _m_Temp;
+			int _m_Dps;
 			if(int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i, 0)), 3)) < 9000)
 			{
-				_m_Temp = (int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i,0)), 5)) + (int.Parse(ArtifactForm.instance.GetAFHave(i,2))+(int)EquipmentForm.instance.m_AFPoints[i]+(int)EquipmentForm.instance.m_AllAFPoints-1) * int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i,0)), 7)));
+				_m_Dps = (int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i,0)), 5)) + (int.Parse(ArtifactForm.instance.GetAFHave(i,2))+(int)EquipmentForm.instance.m_AFPoints[i]+(int)EquipmentForm.instance.m_AllAFPoints-1) * int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i,0)), 7)));
 			}else
 			{
-				_m_Temp = (int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i,0)), 5)) + (int.Parse(ArtifactForm.instance.GetAFHave(i,2))+(int)EquipmentForm.instance.m_AFPoints[i]+(int)EquipmentForm.instance.m_AllAFPoints+(int)HeroForm.instance.m_ChangeBuffAFLeveUp-1) * int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i,0)), 7)));
+				_m_Dps = (int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i,0)), 5)) + (int.Parse(ArtifactForm.instance.GetAFHave(i,2))+(int)EquipmentForm.instance.m_AFPoints[i]+(int)EquipmentForm.instance.m_AllAFPoints+(int)HeroForm.instance.m_ChangeBuffAFLeveUp-1) * int.Parse(ArtifactForm.instance.GetAFData(int.Parse (ArtifactForm.instance.GetAFHave(i,0)), 7)));
 			}
 
-			ArtifactForm.instance.m_DPS[i] = (int)(_m_Temp * (1+(ArtifactForm.instance.m_AFAddDPS_Off+ArtifactForm.instance.m_AFAddDPS_On)/100));
+			ArtifactForm.instance.m_DPS[i] = (int)(_m_Dps * (1+(ArtifactForm.instance.m_AFAddDPS_Off+ArtifactForm.instance.m_AFAddDPS_On)/100));
 			ArtifactForm.instance.m_AFDPS += ArtifactForm.instance.m_DPS[i];
 		}
 	}

@@ -237,83 +237,83 @@ public class HeroAllSkill : MonoBehaviour
 
 	float UDTime( int i_SkillNumber )
 	{
-		float _b = 0f;
+		float _rate = 0f;
 		
 		switch( i_SkillNumber )
 		{
 		case 0:
 			
-			_b = 1f;
+			_rate = 1f;
 			
 			break;
 		case 1:
 			
-			_b = 1f + ( ArtifactForm.instance.m_Skill2_HT / 100f );
+			_rate = 1f + ( ArtifactForm.instance.m_Skill2_HT / 100f );
 			
 			break;
 		case 2:
 			
-			_b = 1f + ( ArtifactForm.instance.m_Skill3_HT / 100f );
+			_rate = 1f + ( ArtifactForm.instance.m_Skill3_HT / 100f );
 			
 			break;
 		case 3:
 			
-			_b = 1f + ( ArtifactForm.instance.m_Skill4_HT / 100f );
+			_rate = 1f + ( ArtifactForm.instance.m_Skill4_HT / 100f );
 			
 			break;
 		case 4:
 			
-			_b = 1f + ( ArtifactForm.instance.m_Skill5_HT / 100f );
+			_rate = 1f + ( ArtifactForm.instance.m_Skill5_HT / 100f );
 			
 			break;
 		case 5:
 			
-			_b = 1f + ( ArtifactForm.instance.m_Skill6_HT / 100f );
+			_rate = 1f + ( ArtifactForm.instance.m_Skill6_HT / 100f );
 			
 			break;
 		}
 		
-		return _b;
+		return _rate;
 	}
 	
 	float CDTime( int i_SkillNumber )
 	{
-		float _b = 0f;
+		float _rate = 0f;
 		
 		switch( i_SkillNumber )
 		{
 		case 0:
 			
-			_b = 1f - ( ArtifactForm.instance.m_Skill1_CD / 100f );
+			_rate = 1f - ( ArtifactForm.instance.m_Skill1_CD / 100f );
 			
 			break;
 		case 1:
 			
-			_b = 1f - ( ArtifactForm.instance.m_Skill2_CD / 100f );
+			_rate = 1f - ( ArtifactForm.instance.m_Skill2_CD / 100f );
 			
 			break;
 		case 2:
 			
-			_b = 1f - ( ArtifactForm.instance.m_Skill3_CD / 100f );
+			_rate = 1f - ( ArtifactForm.instance.m_Skill3_CD / 100f );
 			
 			break;
 		case 3:
 			
-			_b = 1f - ( ArtifactForm.instance.m_Skill4_CD / 100f );
+			_rate = 1f - ( ArtifactForm.instance.m_Skill4_CD / 100f );
 			
 			break;
 		case 4:
 			
-			_b = 1f - ( ArtifactForm.instance.m_Skill5_CD / 100f );
+			_rate = 1f - ( ArtifactForm.instance.m_Skill5_CD / 100f );
 			
 			break;
 		case 5:
 			
-			_b = 1f - ( ArtifactForm.instance.m_Skill6_CD / 100f );
+			_rate = 1f - ( ArtifactForm.instance.m_Skill6_CD / 100f );
 			
 			break;
 		}
 		
-		return _b;
+		return _rate;
 	}
 }

@@ -78,68 +78,68 @@ public class HeroSkillInOf : MonoBehaviour {
 
 	private float UDTime(int i_SkillNumber)
 	{
-		float temp = 0f;
+		float _rate = 0f;
 		switch(i_SkillNumber)
 		{
 		case 0:
-			temp = 1f;
+			_rate = 1f;
 			break;
 
 		case 1:
-			temp = 1f + (ArtifactForm.instance.m_Skill2_HT/100f);
+			_rate = 1f + (ArtifactForm.instance.m_Skill2_HT/100f);
 			break;
 
 		case 2:
-			temp = 1f + (ArtifactForm.instance.m_Skill3_HT/100f);
+			_rate = 1f + (ArtifactForm.instance.m_Skill3_HT/100f);
 			break;
 
 		case 3:
-			temp = 1f + (ArtifactForm.instance.m_Skill4_HT/100f);
+			_rate = 1f + (ArtifactForm.instance.m_Skill4_HT/100f);
 			break;
 
 		case 4:	
-			temp = 1f + (ArtifactForm.instance.m_Skill5_HT/100f);
+			_rate = 1f + (ArtifactForm.instance.m_Skill5_HT/100f);
 			break;
 
 		case 5:		
-			temp = 1f + (ArtifactForm.instance.m_Skill6_HT/100f);
+			_rate = 1f + (ArtifactForm.instance.m_Skill6_HT/100f);
 			break;
 		}
 
-		return temp;
+		return _rate;
 	}
 
 	private float CDTime(int i_SkillNumber)
 	{
-		float temp = 0f;
+		float _rate = 0f;
 
 		switch(i_SkillNumber)
 		{
 		case 0:
-			temp = 1f - (ArtifactForm.instance.m_Skill1_CD/100f);
+			_rate = 1f - (ArtifactForm.instance.m_Skill1_CD/100f);
 			break;
 		
 		case 1:
-			temp = 1f - (ArtifactForm.instance.m_Skill2_CD/100f);
+			_rate = 1f - (ArtifactForm.instance.m_Skill2_CD/100f);
 			break;
 		
 		case 2:
-			temp = 1f - (ArtifactForm.instance.m_Skill3_CD/100f);
+			_rate = 1f - (ArtifactForm.instance.m_Skill3_CD/100f);
 			break;
 		
 		case 3:
-			temp = 1f - (ArtifactForm.instance.m_Skill4_CD/100f);
+			_rate = 1f - (ArtifactForm.instance.m_Skill4_CD/100f);
 			break;
 		
 		case 4:
-			temp = 1f - (ArtifactForm.instance.m_Skill5_CD/100f);
+			_rate = 1f - (ArtifactForm.instance.m_Skill5_CD/100f);
 			break;
 		
 		case 5:
-			temp = 1f - (ArtifactForm.instance.m_Skill6_CD/100f);
+			_rate = 1f - (ArtifactForm.instance.m_Skill6_CD/100f);
 			break;
 		}
 
-		return temp;
+		return _rate;
 	}
 }
