@@ -92,7 +92,7 @@ public class EarnEquipment : MonoBehaviour {
             {
                 if (m_isStop)
                 {
-                    CallBack(x);
+                    Skip(x);
                     break;
                 }
                 _time -= Time.deltaTime;
@@ -131,7 +131,7 @@ public class EarnEquipment : MonoBehaviour {
     }
 
     //按下跳過按鈕要做的事
-    void CallBack(int _x)
+    void Skip(int _x)
     {
         m_isStop = false;
         m_Item[_x].transform.localPosition = SetPosition(_x);
@@ -141,8 +141,6 @@ public class EarnEquipment : MonoBehaviour {
         {
             m_EranEffect.transform.position = new Vector3(0f, -100f, 0f);
         }
-
-        int _idx = int.Parse(m_Item[_x].m_Equipment.spriteName.Substring(0, 1)) - 1;
     }
 
     void OnDisable()
