@@ -37,7 +37,7 @@ public class HeroItem : MonoBehaviour
         double allSkillAndEmAllAtk = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100f)
             * (1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100f);
 
-        double dpscache = (((double)i_lv * Math.Pow(1.05f, (double)i_lv)) * petSkillAllAtk * emAllAtk * allSkillAndEmAllAtk) + (PetForm.instance.GetAllDPS() * ((float)PetForm.instance.GetPetSkillDMGPasu() / (float)100));
+        double dpscache = (((double)i_lv * Math.Pow(1.05f, (double)i_lv)) * petSkillAllAtk * emAllAtk * allSkillAndEmAllAtk) + (PetForm.instance.GetAllDPS() * (PetForm.instance.GetPetSkillDMGPasu() / (float)100));
 
 
         HeroForm.instance.m_AttackDamage = dpscache;
@@ -120,7 +120,7 @@ public class HeroItem : MonoBehaviour
         }
         double LvCoin_s = lvupSpendCoin_s - Math.Floor(lvupSpendCoin * (1f - ArtifactForm.instance.m_Upgrade_SD / 100f));
 
-        double dpsBack = (((double)count * Math.Pow(1.05f, (double)count)) * petSkillAllAtk * emAllAtk * allSkillAndEmAllAtk) + (PetForm.instance.GetAllDPS() * ((float)PetForm.instance.GetPetSkillDMGPasu() / (float)100));
+        double dpsBack = (((double)count * Math.Pow(1.05f, (double)count)) * petSkillAllAtk * emAllAtk * allSkillAndEmAllAtk) + (PetForm.instance.GetAllDPS() * (PetForm.instance.GetPetSkillDMGPasu() / (float)100));
         m_DPS = (dpsBack - dpscache);
         m_Number = i_number;
         m_HeadSprite.spriteName = m_HeadIcon[m_Number];
@@ -249,7 +249,7 @@ public class HeroItem : MonoBehaviour
         double allSkillAndEmAllAtk = (1f + ((int)EquipmentForm.GetAllDamage() + (int)SoulEquipmentForm.GetAllDamage()) / 100f)
             * (1f + ((int)EquipmentForm.GetTouchDamage() + (int)SoulEquipmentForm.GetTouchDamage()) / 100f);
 
-        HeroForm.instance.m_AttackDamage = (((double)Lv * Math.Pow(1.05f, (double)Lv)) * petSkillAllAtk * emAllAtk * allSkillAndEmAllAtk) + (PetForm.instance.GetAllDPS() * ((float)PetForm.instance.GetPetSkillDMGPasu() / (float)100));
+        HeroForm.instance.m_AttackDamage = (((double)Lv * Math.Pow(1.05f, (double)Lv)) * petSkillAllAtk * emAllAtk * allSkillAndEmAllAtk) + (PetForm.instance.GetAllDPS() * (PetForm.instance.GetPetSkillDMGPasu() / (float)100));
 
         double m_PayCoin = (spendCoinAll - spendcoin) * (1f - ArtifactForm.instance.m_Upgrade_SD / 100f);
         PXSave.pay(InGameCurrency.coin, m_PayCoin);
