@@ -220,15 +220,15 @@ public class EquipmentShop : MonoBehaviour {
 			}else{
 				EarnEM();
 				
-				GFX a;
+				GFX _effect;
 				if(int.Parse(m_NowData[3]) == 0 || int.Parse(m_NowData[3]) == 1){
-					a = ObjectPool.instance.GetObj<GFX>("BuyItem");
+					_effect = ObjectPool.instance.GetObj<GFX>("BuyItem");
 				}else if(int.Parse(m_NowData[3]) == 2){
-					a = ObjectPool.instance.GetObj<GFX>("EMEranA");
+					_effect = ObjectPool.instance.GetObj<GFX>("EMEranA");
 				}else{
-					a = ObjectPool.instance.GetObj<GFX>("EMEranS");
+					_effect = ObjectPool.instance.GetObj<GFX>("EMEranS");
 				}
-				a.Setup(m_Item[_nowSPos].transform.position);
+				_effect.Setup(m_Item[_nowSPos].transform.position);
 			}
 			NguiUtil.SetColor(m_Btn.GetComponent<UISprite>(), Color.gray);
 			m_Btn.GetComponent<BoxCollider>().enabled = false;

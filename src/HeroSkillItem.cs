@@ -223,7 +223,7 @@ public class HeroSkillItem : MonoBehaviour
     // 스킬 설명 문구
     string SkillMessage(int i_SkillNumber)
     {
-        string l_LvUp = string.Empty;
+        string l_Message = string.Empty;
 
         switch (i_SkillNumber)
         {
@@ -231,95 +231,95 @@ public class HeroSkillItem : MonoBehaviour
             case 0 :
                 if ((int)HeroForm.instance.m_ChangeBuffSkillLevel > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap003") + "×" + Mathf.Floor(HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * (HeroSkillForm.instance.GetSkillLv(i_SkillNumber) + 1) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])";
+                    l_Message = TextLocalization.Language.text("cohtap003") + "×" + Mathf.Floor(HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * (HeroSkillForm.instance.GetSkillLv(i_SkillNumber) + 1) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])";
                 }
                 else if ((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap003") + "×" + Mathf.Floor(HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * (HeroSkillForm.instance.GetSkillLv(i_SkillNumber) + 1) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")";
+                    l_Message = TextLocalization.Language.text("cohtap003") + "×" + Mathf.Floor(HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * (HeroSkillForm.instance.GetSkillLv(i_SkillNumber) + 1) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")";
                 }
                 else
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap003") + "×" + Mathf.Floor(HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * (HeroSkillForm.instance.GetSkillLv(i_SkillNumber) + 1) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]);
+                    l_Message = TextLocalization.Language.text("cohtap003") + "×" + Mathf.Floor(HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * (HeroSkillForm.instance.GetSkillLv(i_SkillNumber) + 1) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]);
                 }
                 break;
             // 몰아치기
             case 1 :
                 if ((int)HeroForm.instance.m_ChangeBuffSkillLevel > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap005") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 4) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])" + TextLocalization.Language.text("cohtap006");
+                    l_Message = TextLocalization.Language.text("cohtap005") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 4) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])" + TextLocalization.Language.text("cohtap006");
                 }
                 else if ((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap005") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 4) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")" + TextLocalization.Language.text("cohtap006");
+                    l_Message = TextLocalization.Language.text("cohtap005") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 4) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")" + TextLocalization.Language.text("cohtap006");
                 }
                 else
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap005") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 4) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + TextLocalization.Language.text("cohtap006");
+                    l_Message = TextLocalization.Language.text("cohtap005") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 4) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + TextLocalization.Language.text("cohtap006");
                 }
                 break;
             // 강타
             case 2 :
                 if ((int)HeroForm.instance.m_ChangeBuffSkillLevel > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap008") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 + 14) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])%";
+                    l_Message = TextLocalization.Language.text("cohtap008") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 + 14) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])%";
                 }
                 else if ((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap008") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 + 14) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")%";
+                    l_Message = TextLocalization.Language.text("cohtap008") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 + 14) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")%";
                 }
                 else
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap008") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 + 14) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "%";
+                    l_Message = TextLocalization.Language.text("cohtap008") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * 100 + 14) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "%";
                 }
                 break;
             // 원상회복
             case 3 :
                 if ((int)HeroForm.instance.m_ChangeBuffSkillLevel > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap010") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 100) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])" + TextLocalization.Language.text("cohtap011");
+                    l_Message = TextLocalization.Language.text("cohtap010") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 100) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])" + TextLocalization.Language.text("cohtap011");
                 }
                 else if ((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap010") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 100) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")" + TextLocalization.Language.text("cohtap011");
+                    l_Message = TextLocalization.Language.text("cohtap010") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 100) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")" + TextLocalization.Language.text("cohtap011");
                 }
                 else
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap010") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 100) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + TextLocalization.Language.text("cohtap011");
+                    l_Message = TextLocalization.Language.text("cohtap010") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 100) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + TextLocalization.Language.text("cohtap011");
                 }
                 break;
             // 절제된 힘
             case 4:
                 if ((int)HeroForm.instance.m_ChangeBuffSkillLevel > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap013") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 40) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])%";
+                    l_Message = TextLocalization.Language.text("cohtap013") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 40) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])%";
                 }
                 else if ((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap013") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 40) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")%";
+                    l_Message = TextLocalization.Language.text("cohtap013") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 40) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")%";
                 }
                 else
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap013") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 40) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "%";
+                    l_Message = TextLocalization.Language.text("cohtap013") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 40) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "%";
                 }
                 break;
             // 체력단련 스킬스크립트 함수 따라(현재 + 영웅추가버프만,패시브 비율 아님)
             case 5:
                 if ((int)HeroForm.instance.m_ChangeBuffSkillLevel > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])" + TextLocalization.Language.text("cohtap016");
+                    l_Message = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "([0044FF]+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "[-])" + TextLocalization.Language.text("cohtap016");
                 }
                 else if ((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] > 0 || (int)EquipmentForm.instance.m_AllSkillPoints > 0)
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")" + TextLocalization.Language.text("cohtap016");
+                    l_Message = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + "(+" + Mathf.Floor(((int)EquipmentForm.instance.m_SkillPoints[i_SkillNumber] + (int)EquipmentForm.instance.m_AllSkillPoints + (int)HeroForm.instance.m_ChangeBuffSkillLevel) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + ")" + TextLocalization.Language.text("cohtap016");
                 }
                 else
                 {
-                    l_LvUp = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + TextLocalization.Language.text("cohtap016");
+                    l_Message = TextLocalization.Language.text("cohtap015") + Mathf.Floor((HeroSkillForm.instance.GetSkillLv(i_SkillNumber) * HeroSkillForm.instance.GetSkillFunction(i_SkillNumber) + 10) * HeroSkillForm.instance.m_HeroAddition[i_SkillNumber]) + TextLocalization.Language.text("cohtap016");
                 }
                     break;
         }
 
-        return l_LvUp;
+        return l_Message;
     }
 
     // 스킬버튼의 레벨 값
